@@ -1,0 +1,761 @@
+using settlers_ai.aiBehavior.s3.economy;
+using settlers_ai.common;
+using settlers_ai.s3.api;
+using settlers_ai.s3.mapScriptModel;
+using settlers_ai.services;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace settlers_ai.functions
+{
+    public partial class EvaluationFunctions
+    {
+        // returns the number of resources for all fields owned by the given player for the given resource
+        private static int getRessourceByPlayer(sbyte playerIndex, ImportantResources ressource)
+        {
+            var ownedFields = GameData.Instance.mapView.GetFieldsOwnedBy(playerIndex);
+            var count = 0;
+            foreach (var mapField in ownedFields)
+            {
+                if (ressource == ImportantResources.STONES)
+                {
+                    count += mapField.numStones;
+                }
+                else if (ressource == ImportantResources.WOOD)
+                {
+                    count += mapField.numTrees;
+                }
+                else if (ressource == ImportantResources.RIVER)
+                {
+                    if (mapField.hasWater)
+                    {
+                        count++;
+                    }
+                }
+                else if (ressource == ImportantResources.FISH)
+                {
+                    mapField.numResources.TryGetValue(ResourceType.FISH, out uint numResource);
+                    count += (int)numResource;
+                }
+                else if (ressource == ImportantResources.COAL)
+                {
+                    mapField.numResources.TryGetValue(ResourceType.COAL, out uint numResource);
+                    count += (int)numResource;
+                }
+                else if (ressource == ImportantResources.IRON)
+                {
+                    mapField.numResources.TryGetValue(ResourceType.IRON, out uint numResource);
+                    count += (int)numResource;
+                }
+                else if (ressource == ImportantResources.GOLD)
+                {
+                    mapField.numResources.TryGetValue(ResourceType.GOLD, out uint numResource);
+                    count += (int)numResource;
+                }
+                else if (ressource == ImportantResources.GEMS)
+                {
+                    mapField.numResources.TryGetValue(ResourceType.GEMS, out uint numResource);
+                    count += (int)numResource;
+                }
+                else if (ressource == ImportantResources.SULFUR)
+                {
+                    mapField.numResources.TryGetValue(ResourceType.SULFUR, out uint numResource);
+                    count += (int)numResource;
+                }
+            }
+            return count;
+        }
+
+        /// <summary>
+        /// Evaluates a numeric game query and remembers the result under the trigger's name, so
+        /// later conditions and actions can read it back through variableMapFromGameNumber. A null
+        /// result is logged but not stored, so any earlier value under that name is kept.
+        /// </summary>
+        private static int? checkConditionNumberWrapper(string name, string command, string parameters)
+        {
+            int? ret = checkConditionNumber(command, parameters);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "set variableNumber: " + name + " to " + ret);
+            if (ret != null)
+            {
+                ScriptService.variableMapFromGameNumber[name] = (int)ret;
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// String counterpart of the numeric wrapper. Unlike the numeric one it always stores the
+        /// result, because checkConditionString never returns null.
+        /// </summary>
+        private static string checkConditionStringWrapper(string name, string command, string parameters)
+        {
+            string ret = checkConditionString(command, parameters);
+            ScriptService.variableMapFromGameString[name] = ret;
+            return ret;
+        }
+        /// <summary>
+        /// Appends every construction state that counts as "being built", from the icon stage
+        /// through all the ReQueued stages. The trailing numbers are the enum's underlying values.
+        /// The list passed in is changed in place and also returned.
+        /// </summary>
+        public static List<ConstructionState> addAllBuildingConstructionStates(List<ConstructionState> list)
+        {
+            list.Add(ConstructionState.Icon); //3
+            list.Add(ConstructionState.Flag); //5
+            list.Add(ConstructionState.BuildingInProgress); //6
+            list.Add(ConstructionState.ReQueued6); //7
+            list.Add(ConstructionState.ReQueued7); //8
+            list.Add(ConstructionState.ReQueued8); //9
+            list.Add(ConstructionState.ReQueued9); //10
+            list.Add(ConstructionState.ReQueued10); //11
+            list.Add(ConstructionState.ReQueued11); //12
+            list.Add(ConstructionState.ReQueued12); //13
+            list.Add(ConstructionState.ReQueued13); //14
+            list.Add(ConstructionState.ReQueued14); //15
+            list.Add(ConstructionState.ReQueued15); //16
+            list.Add(ConstructionState.ReQueued16); //17
+            list.Add(ConstructionState.ReQueued17); //18
+            list.Add(ConstructionState.ReQueued18); //19
+            list.Add(ConstructionState.ReQueued19); //20
+            list.Add(ConstructionState.ReQueued20); //21
+            list.Add(ConstructionState.ReQueued21); //22
+            list.Add(ConstructionState.ReQueued22); //23
+            list.Add(ConstructionState.ReQueued23); //24
+            list.Add(ConstructionState.ReQueued24); //25
+            list.Add(ConstructionState.ReQueued25); //26
+            list.Add(ConstructionState.ReQueued26); //27
+            list.Add(ConstructionState.ReQueued27); //28
+            list.Add(ConstructionState.ReQueued28); //29
+            list.Add(ConstructionState.ReQueued29); //30
+            list.Add(ConstructionState.ReQueued30); //31
+            list.Add(ConstructionState.ReQueued31); //32
+            list.Add(ConstructionState.ReQueued32); //33
+            list.Add(ConstructionState.ReQueued33); //34
+            list.Add(ConstructionState.ReQueued34); //35
+            list.Add(ConstructionState.ReQueued35); //36
+            list.Add(ConstructionState.ReQueued36); //37
+            list.Add(ConstructionState.ReQueued37); //38
+            list.Add(ConstructionState.ReQueued38); //39
+            list.Add(ConstructionState.ReQueued39); //40
+            list.Add(ConstructionState.ReQueued40); //41
+            list.Add(ConstructionState.ReQueued41); //42
+            list.Add(ConstructionState.ReQueued42); //43
+            list.Add(ConstructionState.ReQueued43); //44
+            list.Add(ConstructionState.ReQueued44); //45
+            list.Add(ConstructionState.ReQueued45); //46
+            list.Add(ConstructionState.ReQueued46); //47
+            list.Add(ConstructionState.ReQueued47); //48
+            list.Add(ConstructionState.ReQueued48); //49
+            list.Add(ConstructionState.ReQueued49); //50
+            list.Add(ConstructionState.ReQueued50); //51
+            list.Add(ConstructionState.ReQueued51); //52
+            list.Add(ConstructionState.ReQueued52); //53
+            list.Add(ConstructionState.ReQueued53); //54
+            list.Add(ConstructionState.ReQueued54); //55
+            list.Add(ConstructionState.ReQueued55); //56
+            list.Add(ConstructionState.ReQueued56); //57
+            list.Add(ConstructionState.ReQueued57); //58
+            list.Add(ConstructionState.ReQueued58); //59
+            list.Add(ConstructionState.ReQueued59); //60
+            list.Add(ConstructionState.ReQueued60); //61
+            list.Add(ConstructionState.ReQueued61); //62
+            list.Add(ConstructionState.ReQueued62); //63
+            list.Add(ConstructionState.ReQueued63); //64
+            list.Add(ConstructionState.ReQueued64); //65
+            list.Add(ConstructionState.ReQueued65); //66
+            list.Add(ConstructionState.ReQueued66); //67
+            list.Add(ConstructionState.ReQueued67); //68
+            list.Add(ConstructionState.ReQueued68); //69
+            list.Add(ConstructionState.ReQueued69); //70
+            list.Add(ConstructionState.ReQueued70); //71
+            list.Add(ConstructionState.ReQueued71); //72
+            list.Add(ConstructionState.ReQueued72); //73
+            list.Add(ConstructionState.ReQueued73); //74
+            list.Add(ConstructionState.ReQueued74); //75
+            list.Add(ConstructionState.ReQueued75); //76
+            list.Add(ConstructionState.ReQueued76); //77
+            list.Add(ConstructionState.ReQueued77); //78
+            list.Add(ConstructionState.ReQueued78); //79
+            list.Add(ConstructionState.ReQueued79); //80
+            list.Add(ConstructionState.ReQueued80); //81
+            list.Add(ConstructionState.ReQueued81); //82
+            list.Add(ConstructionState.ReQueued82); //83
+            list.Add(ConstructionState.ReQueued83); //84
+            list.Add(ConstructionState.ReQueued84); //85
+            list.Add(ConstructionState.ReQueued85); //86
+            list.Add(ConstructionState.ReQueued86); //87
+            list.Add(ConstructionState.ReQueued87); //88
+            list.Add(ConstructionState.ReQueued88); //89
+            list.Add(ConstructionState.ReQueued89); //90
+            list.Add(ConstructionState.ReQueued90); //91
+            list.Add(ConstructionState.ReQueued91); //92
+            list.Add(ConstructionState.ReQueued92); //93
+            list.Add(ConstructionState.ReQueued93); //94
+            list.Add(ConstructionState.ReQueued94); //95
+            list.Add(ConstructionState.ReQueued95); //96
+            list.Add(ConstructionState.ReQueued96); //97
+            list.Add(ConstructionState.ReQueued97); //98
+            list.Add(ConstructionState.ReQueued98); //99
+            list.Add(ConstructionState.ReQueued99); //100
+            return list;
+        }
+
+        /// <summary>
+        /// Dispatches one trigger command to the matching game query and returns its result as a
+        /// string, usually "True" or "False". An unknown command that is not a stored string
+        /// variable yields "False". Missing parameters throw IndexOutOfRangeException, which is
+        /// left for the caller to handle.
+        /// </summary>
+        public static string checkConditionString(string command, string parameters)
+        {
+            // Parameter positions differ per command. Each branch below reads fixed indexes, so
+            // the script's argument order must match them.
+            string[] para = ScriptFunctions.getParameters(parameters);
+
+            if (command.Equals(Trigger.listOfTriggers[Trigger.HASUNITSINAREA]))
+            {
+                Polygon polygon = null;
+                bool evaluateNotArea = false;
+                try
+                {
+                    // A leading "!" means the count is taken outside the named area rather than
+                    // inside it. The "!" is stripped before the area lookup.
+                    evaluateNotArea = para[3].StartsWith("!");
+                    if (evaluateNotArea)
+                    {
+                        polygon = ScriptService.areaMap[para[3].Substring(1)];
+                    }
+                    else
+                    {
+                        polygon = ScriptService.areaMap[para[3]];
+                    }
+                }
+                catch (Exception e)
+                {
+                    // If the area name is unknown, polygon stays null, which means the whole map.
+                    // The negation flag set above is still passed on with it.
+                    GameData.Instance.logger.Log(-1, ScriptService.className, para[3] + " area does not exist. assume whole map" + e.Message + " " + e.StackTrace);
+                }
+                int comparedToValue = 0;
+                string oper = ">=";
+                // The comparison operator and value are optional trailing parameters. Without them
+                // the test is "at least 0". For example, "...,area,x,>,3" checks for more than
+                // three units.
+                if (para.Length > 5)
+                {
+                    oper = para[5];
+                    comparedToValue = int.Parse(para[6]);
+                }
+                return GameData.Instance.settlerFunctions.HasUnitsInArea(para[0], para[1], para[2], para[4], polygon, evaluateNotArea, oper, comparedToValue).ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASUNITS]))
+            {
+                int comparedToValue = 0;
+                string oper = ">=";
+                // HASUNITS has no area parameter, so the optional operator sits one index earlier
+                // than in HASUNITSINAREA.
+                if (para.Length > 4)
+                {
+                    oper = para[4];
+                    comparedToValue = int.Parse(para[5]);
+                }
+                return GameData.Instance.settlerFunctions.HasUnitsInArea(para[0], para[1], para[2], para[3], null, false, oper, comparedToValue).ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASGOODS]))
+            {
+                // Several goods can be given in one parameter, separated by '|'. Any name that is
+                // not an ItemType value makes Enum.Parse throw.
+                string[] itemNames = para[1].Split('|');
+                ItemType[] itemTypes = new ItemType[itemNames.Length];
+                for (int i = 0; i < itemNames.Length; i++)
+                {
+                    itemTypes[i] = (ItemType)Enum.Parse(typeof(ItemType), itemNames[i]);
+                }
+                int amount = 0;
+                // The amount may be a literal integer or the name of a numeric variable stored by
+                // an earlier trigger. If neither works, it stays 0, so the check passes whenever
+                // no minimum can be resolved.
+                try
+                {
+                    amount = int.Parse(para[2]);
+                }
+                catch (Exception)
+                {
+                    try
+                    {
+                        amount = ScriptService.variableMapFromGameNumber[para[2]];
+                    }
+
+                    catch (Exception)
+                    {
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + para[2] + " no integer and nothing stored in variables");
+                    }
+                }
+                return GameData.Instance.pileFunctions.HasPilesInArea(para[0], itemTypes, amount, null, false).ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASGOODSINAREA]))
+            {
+                Polygon polygon = null;
+                bool evaluateNotArea = false;
+                try
+                {
+                    evaluateNotArea = para[3].StartsWith("!");
+                    if (evaluateNotArea)
+                    {
+                        polygon = ScriptService.areaMap[para[3].Substring(1)];
+                    }
+                    else
+                    {
+                        polygon = ScriptService.areaMap[para[3]];
+                    }
+                }
+                catch (Exception)
+                {
+                    // As with units, an unknown area falls back to the whole map.
+                    GameData.Instance.logger.Log(-1, ScriptService.className, para[3] + " area does not exist. assume whole map");
+                }
+                int amount = 0;
+                try
+                {
+                    amount = int.Parse(para[2]);
+                }
+                catch (Exception)
+                {
+                    try
+                    {
+                        amount = ScriptService.variableMapFromGameNumber[para[2]];
+                    }
+
+                    catch (Exception)
+                    {
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + para[2] + " no integer and nothing stored in variables");
+                    }
+                }
+                string[] itemNames = para[1].Split('|');
+                ItemType[] itemTypes = new ItemType[itemNames.Length];
+                for (int i = 0; i < itemNames.Length; i++)
+                {
+                    itemTypes[i] = (ItemType)Enum.Parse(typeof(ItemType), itemNames[i]);
+                }
+                return GameData.Instance.pileFunctions.HasPilesInArea(para[0], itemTypes, amount, polygon, evaluateNotArea).ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASBUILDINGS]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                BuildingType building = (BuildingType)Enum.Parse(typeof(BuildingType), para[1]);
+                // By default only finished buildings are counted. If a state list is given as the
+                // fourth parameter, it replaces this default.
+                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Ready };
+                if (para.Length > 3)
+                {
+                    try
+                    {
+                        // The default is cleared before parsing. If any state name fails to parse,
+                        // the list keeps only the states parsed before the bad one, and it can be
+                        // left empty.
+                        constructionStates.Clear();
+                        foreach (string constructionStateString in para[3].Split('|'))
+                        {
+                            ConstructionState cs = (ConstructionState)Enum.Parse(typeof(ConstructionState), constructionStateString);
+                            // Asking for BuildingInProgress pulls in every intermediate stage, so
+                            // one script keyword covers all unfinished buildings.
+                            if (cs == ConstructionState.BuildingInProgress)
+                            {
+                                constructionStates = addAllBuildingConstructionStates(constructionStates);
+                            }
+                            constructionStates.Add(cs);
+                        }
+                    }
+                    catch (Exception) { }
+                }
+                int amount = 0;
+                try
+                {
+                    amount = int.Parse(para[2]);
+                }
+                catch (Exception)
+                {
+                    try
+                    {
+                        amount = ScriptService.variableMapFromGameNumber[para[2]];
+                    }
+
+                    catch (Exception)
+                    {
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + para[2] + " no integer and nothing stored in variables");
+                    }
+                }
+                // The count is taken over the whole map and is true when it reaches the required
+                // amount. For example, an amount of 2 is met by 2 or more matching buildings.
+                bool ret = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(null, player, new BuildingType[] { building }, constructionStates.ToArray(), false).Count >= amount;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.PLAYERISALIVE]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                // A player counts as alive while owning at least one tower or fortress. The
+                // single-element state array holds the enum's default value.
+                bool ret = GameData.Instance.buildingFunctions.GetBuildingsInArea(null, player,
+                    new BuildingType[] { BuildingType.SmallTower, BuildingType.BigTower, BuildingType.Fortress },
+                    new ConstructionState[1], false).Count > 0;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.PLAYERWASALIVE]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                // Compares the number of players in the game with the given player's number rather
+                // than querying the map.
+                bool ret = ScriptService.playerCountInGame <= player.playerNumber;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASBUILDINGSINAREA]))
+            {
+                GameData.Instance.logger.Log(-1, "ScriptService", "exec has buildings in area");
+                PlayerNumber player = new PlayerNumber(para[0]);
+                BuildingType building = (BuildingType)Enum.Parse(typeof(BuildingType), para[1]);
+                // Unlike HASUNITSINAREA, the "!" check here sits outside the try block, so a
+                // missing fourth parameter throws instead of being logged.
+                bool notArea = para[3].StartsWith("!");
+                Polygon polygon = null;
+                try
+                {
+                    if (notArea)
+                    {
+                        polygon = ScriptService.areaMap[para[3].Substring(1)];
+                    }
+                    else
+                    {
+                        polygon = ScriptService.areaMap[para[3]];
+                    }
+                }
+                catch (Exception)
+                {
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "area null");
+                }
+                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Ready };
+                if (para.Length > 4)
+                {
+                    try
+                    {
+                        constructionStates.Clear();
+                        foreach (string constructionStateString in para[4].Split('|'))
+                        {
+                            ConstructionState cs = (ConstructionState)Enum.Parse(typeof(ConstructionState), constructionStateString);
+                            if (cs == ConstructionState.BuildingInProgress)
+                            {
+                                constructionStates = addAllBuildingConstructionStates(constructionStates);
+                            }
+                            constructionStates.Add(cs);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "couldnt parse states");
+                    }
+                }
+                int amount = 0;
+                try
+                {
+                    amount = int.Parse(para[2]);
+                }
+                catch (Exception)
+                {
+
+                    try
+                    {
+                        amount = ScriptService.variableMapFromGameNumber[para[2]];
+                    }
+                    catch (Exception)
+                    {
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + para[2] + " no integer and nothing stored in variables");
+                    }
+                }
+                // The construction states parsed above are not passed here. The query uses
+                // ConstructionState.Any.
+                bool ret = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(polygon, player, new BuildingType[] { building }, new ConstructionState[] { ConstructionState.Any }, notArea).Count >= amount;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.PLAYERISAI]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                // The cast to sbyte assumes the player index fits in -128..127.
+                bool ret = GameData.Instance.playerFunctions.IsCpuPlayer((sbyte)player.playerIndex);
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.PLAYERISHUMAN]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = !GameData.Instance.playerFunctions.IsCpuPlayer((sbyte)player.playerIndex);
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSWORDL1]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                // The weapon state is compared against 0, 1 and 2 for levels 1, 2 and 3.
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 0;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASBOWL1]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerBowStateBy((sbyte)player.playerIndex) == 0;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSPEARL1]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 0;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSWORDL2]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 1;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASBOWL2]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerBowStateBy((sbyte)player.playerIndex) == 1;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSPEARL2]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 1;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSWORDL3]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 2;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASBOWL3]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerBowStateBy((sbyte)player.playerIndex) == 2;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSPEARL3]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 2;
+                return ret.ToString();
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETPLAYERFACTION]))
+            {
+                PlayerNumber player = new PlayerNumber(para[0]);
+                return GameData.Instance.playerFunctions.GetPlayerFactionString((sbyte)player.playerIndex);
+            }
+            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETPEACETIME]))
+            {
+                // Peace time is returned as given by the script settings, with no comparison done
+                // here.
+                return ScriptFunctions.getPeaceTimeSetting();
+            }
+            else if (ScriptService.variableMapFromGameString.ContainsKey(command))
+            {
+                return ScriptService.variableMapFromGameString[command];
+            }
+            return "False";
+        }
+
+        /// <summary>
+        /// Evaluates a condition string made of trigger names joined by "&amp;&amp;" and "||", each
+        /// optionally prefixed with "!". "&amp;&amp;" binds tighter than "||". For example,
+        /// "a&amp;&amp;b||!c" is true if both a and b hold, or if c does not. A null condition
+        /// counts as true. Any exception makes the result false.
+        /// </summary>
+        public static bool evaluateCondition(Condition c, bool insideAction)
+        {
+            try
+            {
+                if (c == null || c.conditionString == null)
+                {
+                    return true;
+                }
+                // Conditions marked evalAtActionOnly are only considered while an action is
+                // running. Elsewhere they are always false.
+                if (c.evalAtActionOnly && !insideAction)
+                {
+                    return false;
+                }
+
+                // Empty pieces are dropped, so "a||||b" behaves like "a||b". No whitespace
+                // trimming is done, so spaces around operators become part of the name.
+                string[] orCons = c.conditionString.Split(new string[] { "||" }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (string andCons in orCons)
+                {
+                    string[] andConList = andCons.Split(new string[] { "&&" }, StringSplitOptions.RemoveEmptyEntries);
+                    bool allInAndConTrue = true;
+                    foreach (string cond in andConList)
+                    {
+                        // Short-circuits the and-group once one term has failed. This avoids
+                        // further game queries and the variable writes they cause.
+                        if (!allInAndConTrue)
+                        {
+                            break;
+                        }
+                        string evalCond = cond;
+                        bool evalNegation = false;
+                        if (evalCond.StartsWith("!"))
+                        {
+                            evalCond = evalCond.Substring(1);
+                            evalNegation = true;
+                        }
+                        // An unknown trigger name makes the whole condition false at once, even if
+                        // a later or-branch would have been true.
+                        if (!ScriptService.variableMap.ContainsKey(evalCond))
+                        {
+                            return false;
+                        }
+                        Trigger t = ScriptService.variableMap[evalCond];
+                        try
+                        {
+                            // If comparingValue is not an integer, int.Parse throws and evaluation
+                            // falls through to the string comparison in the catch block.
+                            int comparedToValue = int.Parse(t.comparingValue);
+                            // Negation is applied by swapping the operator for its opposite. For
+                            // example, "!x" with ">" is tested as "<=". Each branch marks the
+                            // group false when the inverse of the wanted relation holds.
+                            if ((t.operatorSign.Equals("==") && !evalNegation) || (t.operatorSign.Equals("!=") & evalNegation))
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) != comparedToValue)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if ((t.operatorSign.Equals(">") && !evalNegation) || (t.operatorSign.Equals("<=") & evalNegation))
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) <= comparedToValue)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if ((t.operatorSign.Equals("<") && !evalNegation) || (t.operatorSign.Equals(">=") & evalNegation))
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) >= comparedToValue)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if ((t.operatorSign.Equals(">=") && !evalNegation) || (t.operatorSign.Equals("<") & evalNegation))
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) < comparedToValue)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if ((t.operatorSign.Equals("<=") && !evalNegation) || (t.operatorSign.Equals(">") & evalNegation))
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) > comparedToValue)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if ((t.operatorSign.Equals("!=") && !evalNegation) || (t.operatorSign.Equals("==") & evalNegation))
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) == comparedToValue)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if (t.operatorSign.Equals("%") && !evalNegation)
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) % comparedToValue != 0)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if (t.operatorSign.Equals("%") & evalNegation)
+                            {
+                                if (checkConditionNumberWrapper(t.name, t.conditionVariable, t.parameters) % comparedToValue == 0)
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                        }
+                        catch (Exception)
+                        {
+                            // "True" and "False" are compared as booleans, so any result other
+                            // than "True" counts as false.
+                            if (t.comparingValue.Equals("True"))
+                            {
+                                bool toCompare = checkConditionStringWrapper(t.name, t.conditionVariable, t.parameters).Equals("True");
+                                if ((t.operatorSign.Equals("==") && !evalNegation) || (t.operatorSign.Equals("!=") & evalNegation))
+                                {
+                                    if (!toCompare.Equals(true))
+                                    {
+                                        allInAndConTrue = false;
+                                    }
+                                }
+                                else if ((t.operatorSign.Equals("!=") && !evalNegation) || (t.operatorSign.Equals("==") & evalNegation))
+                                {
+                                    if (toCompare.Equals(true))
+                                    {
+                                        allInAndConTrue = false;
+                                    }
+                                }
+                            }
+                            else if (t.comparingValue.Equals("False"))
+                            {
+                                bool toCompare = checkConditionStringWrapper(t.name, t.conditionVariable, t.parameters).Equals("True");
+                                if ((t.operatorSign.Equals("==") && !evalNegation) || (t.operatorSign.Equals("!=") & evalNegation))
+                                {
+                                    if (!toCompare.Equals(false))
+                                    {
+                                        allInAndConTrue = false;
+                                    }
+                                }
+                                else if ((t.operatorSign.Equals("!=") && !evalNegation) || (t.operatorSign.Equals("==") & evalNegation))
+                                {
+                                    if (toCompare.Equals(false))
+                                    {
+                                        allInAndConTrue = false;
+                                    }
+                                }
+                            }
+                            else if ((t.operatorSign.Equals("==") && !evalNegation) || (t.operatorSign.Equals("!=") & evalNegation))
+                            {
+                                if (!checkConditionStringWrapper(t.name, t.conditionVariable, t.parameters).Equals(t.comparingValue))
+                                {
+
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else if ((t.operatorSign.Equals("!=") && !evalNegation) || (t.operatorSign.Equals("==") & evalNegation))
+                            {
+
+                                if (checkConditionStringWrapper(t.name, t.conditionVariable, t.parameters).Equals(t.comparingValue))
+                                {
+                                    allInAndConTrue = false;
+                                }
+                            }
+                            else
+                            {
+                                // Any other operator makes this term fail and is logged, rather
+                                // than being ignored.
+                                GameData.Instance.logger.Log(-1, ScriptService.className, " ERROR unknown string operator:" + t.operatorSign);
+                                allInAndConTrue = false;
+                            }
+                        }
+                    }
+                    // The first or-group whose terms all hold decides the result. Later groups are
+                    // not evaluated, so their variables are not updated.
+                    if (allInAndConTrue)
+                    {
+                        return true;
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                GameData.Instance.logger.Log(-1, ScriptService.className, " ERROR eval condition:" + e.Message + "\n" + e.StackTrace);
+            }
+            return false;
+        }
+
+
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using settlers_installer.shared.log;
+
+namespace settlers_installer.shared.hash
+{
+    /// <summary>
+    /// Accumulates mismatches across several CheckMD5Hash calls. Filename lists the failing names
+    /// separated by spaces, and Error stays true once set.
+    /// </summary>
+    internal class Hash
+    {
+        /// <summary>
+        /// A single SHA256 instance is shared by all callers. HashAlgorithm is not thread-safe, so
+        /// concurrent calls would corrupt each other's results.
+        /// </summary>
+        private static readonly SHA256 Sha256 = SHA256.Create();
+        internal string Filename;
+        internal bool Error;
+
+        /// <summary>
+        /// Despite the names, this compares SHA-256. The file passes if it matches either expected
+        /// hash, ignoring case. Read errors, such as a missing file, are swallowed and do not set
+        /// Error.
+        /// </summary>
+        internal void CheckMD5Hash(string Path, string File, string MD256, string MD256Alt = "")
+        {
+            //SHA256
+            try
+            {
+                if ((GetMD5Hash(Path + File) != MD256.ToUpper()) && (GetMD5Hash(Path + File) != MD256Alt.ToUpper()))
+                {
+                    Filename = Filename + " " + File;
+                    Error = true;
+                    Logger.LogError(File + " : " + GetMD5Hash(Path + File));
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Returns uppercase hex without dashes, which is why the expected values are upper-cased
+        /// before comparing.
+        /// </summary>
+        private static string GetMD5Hash(String filename)
+        {
+            using (var fs = File.OpenRead(filename))
+            {
+                return BitConverter.ToString(Sha256.ComputeHash(fs)).Replace("-", "");
+            }
+        }
+    }
+}
