@@ -113,7 +113,7 @@ namespace s4settings
 
             if (hashCheck.Error)
             {
-                MessageBox.Show(Resources.MSB_Error_Mod_Text + hashCheck.Filename, Resources.MSB_Error_Mod, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Properties.Resources.MSB_Error_Mod_Text + hashCheck.Filename, Properties.Resources.MSB_Error_Mod, MessageBoxButton.OK, MessageBoxImage.Error);
                 Environment.Exit(1);
             }
         }

@@ -62,25 +62,25 @@ namespace s4settings.Windows
                                 }
                             }
                             zip1.ExtractAll(App.S4HE_AppPath);
-                            MessageBox.Show(Resources.MSB_Info_Text, Resources.MSB_Info, MessageBoxButton.OK, MessageBoxImage.Information);
+                            MessageBox.Show(Properties.Resources.MSB_Info_Text, Properties.Resources.MSB_Info, MessageBoxButton.OK, MessageBoxImage.Information);
                             Close();
                         }
                     }
                     else
                     {
-                        MessageBox.Show(Resources.MSB_Error_Generic_Text, Resources.MSB_Error_Generic, MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show(Properties.Resources.MSB_Error_Generic_Text, Properties.Resources.MSB_Error_Generic, MessageBoxButton.OK, MessageBoxImage.Error);
                         Close();
                     }
                 }
                 catch
                 {
-                    MessageBox.Show(Resources.MSB_Error_Generic_Text, Resources.MSB_Error_Generic, MessageBoxButton.OK, MessageBoxImage.Error);
+                    MessageBox.Show(Properties.Resources.MSB_Error_Generic_Text, Properties.Resources.MSB_Error_Generic, MessageBoxButton.OK, MessageBoxImage.Error);
                     Close();
                 }
             }
             else
             {
-                MessageBox.Show(Resources.MSB_Error_Generic_Text, Resources.MSB_Error_Generic, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Properties.Resources.MSB_Error_Generic_Text, Properties.Resources.MSB_Error_Generic, MessageBoxButton.OK, MessageBoxImage.Error);
                 Close();
             }
 
@@ -104,7 +104,7 @@ namespace s4settings.Windows
             if (isHDPatchPresent == true)
             {
                 Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatch" + HDType + "VersionDownloaded", HDVersion);
-                DownloadLabel.Content = Resources.App_Installation + " " + DownloadLabel.Content?.ToString();
+                DownloadLabel.Content = Properties.Resources.App_Installation + " " + DownloadLabel.Content?.ToString();
                 await settlers_installer.shared.zip.ZipFile.ZipInstallerAsync("", HDType);
                 Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatch" + HDType + "VersionInstalled", HDVersion);
             }
@@ -123,7 +123,7 @@ namespace s4settings.Windows
             Image_HDPatch.Visibility = Visibility.Visible;
             Image_Maps.Visibility = Visibility.Collapsed;
 
-            DownloadLabel.Content = Resources.App_Installation + " " + Name;
+            DownloadLabel.Content = Properties.Resources.App_Installation + " " + Name;
             ProgressBar.Visibility = Visibility.Hidden;
         }
         private void DownloadFileAsync(string URI, string File, string Name, string Type)

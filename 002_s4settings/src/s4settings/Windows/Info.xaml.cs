@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Intrinsics.X86;
 using System.Windows;
 using System.Windows.Controls;
-using static s4settings.Windows.Settings;
 
 namespace s4settings.Windows
 {

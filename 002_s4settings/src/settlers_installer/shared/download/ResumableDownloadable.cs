@@ -4,7 +4,6 @@ using settlers_installer.shared.ini;
 using System;
 using settlers_installer.shared.html;
 using System.Threading;
-using System.Net;
 using System.ComponentModel;
 using Downloader;
 using Microsoft.Win32;

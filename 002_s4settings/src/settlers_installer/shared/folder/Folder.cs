@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
-using settlers_installer.shared.lang;
 using settlers_installer.shared.constants;
 using System.Globalization;
 using System.Collections.Generic;

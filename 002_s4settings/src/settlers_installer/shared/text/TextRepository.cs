@@ -1,5 +1,4 @@
 using settlers_installer.shared.constants;
-using settlers_installer.shared.labels;
 using settlers_installer.shared.log;
 using System.Collections.Generic;
 

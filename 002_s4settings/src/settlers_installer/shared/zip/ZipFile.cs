@@ -5,16 +5,10 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows;
 using settlers_installer.shared.log;
-using settlers_installer.shared.web;
-using Downloader;
-using settlers_installer.shared.labels;
-using settlers_installer.shared.pic;
-using settlers_installer.shared.misc;
 using settlers_installer.shared.constants;
 using System.Linq;
 using System.Windows.Media.Effects;
 using settlers_installer.shared.exe;
-using settlers_installer.shared.compare;
 using settlers_installer.shared.text;
 
 namespace settlers_installer.shared.zip
