@@ -24,22 +24,22 @@ namespace settlers_ai.common
                 return resultCoords;
             }
 
-            List<Offset> spaceCoords = bsData.spaceOffsets;
-            List<Offset> surroundingCoords = bsData.surroundingOffsets;
+            List<RadiusOffset> spaceCoords = bsData.spaceOffsets;
+            List<RadiusOffset> surroundingCoords = bsData.surroundingOffsets;
 
             
 
             // Offsets may be negative; the sum is cast to ushort, so a result below zero wraps to
             // a large coordinate. The HashSet drops cells shared by the digger, surrounding and
             // space lists.
-            foreach (Offset offset in bsData.diggerOffsets)
+            foreach (RadiusOffset offset in bsData.diggerOffsets)
             {
                 int resX = buildingCoord.x + offset.x;
                 int resY = buildingCoord.y + offset.y;
                 resultCoords.Add(new Coord((ushort)resX, (ushort)resY));
             }
 
-            foreach (Offset offset in surroundingCoords)
+            foreach (RadiusOffset offset in surroundingCoords)
             {
                 int resX = buildingCoord.x + offset.x;
                 int resY = buildingCoord.y + offset.y;
@@ -47,7 +47,7 @@ namespace settlers_ai.common
                 resultCoords.Add(new Coord((ushort)resX, (ushort)resY));
             }
 
-            foreach (Offset offset in spaceCoords)
+            foreach (RadiusOffset offset in spaceCoords)
             {
                 int resX = buildingCoord.x + offset.x;
                 int resY = buildingCoord.y + offset.y;
@@ -66,7 +66,7 @@ namespace settlers_ai.common
         {
             BuildingSizeData bsData = BuildingSizeCoords.bsData.Find(b => b.buildingType == buildingType && b.race == race);
 
-            Offset doorOffset = bsData.doorOffset;
+            RadiusOffset doorOffset = bsData.doorOffset;
             return new Coord((ushort)(x + doorOffset.x), (ushort)(y + doorOffset.y));
         }
     }

@@ -29,6 +29,18 @@ namespace settlers_ai.common
         {
         }
 
+        /// <summary>
+        /// CONSOLE lines are also written to the console; every level goes on as a line of no player.
+        /// </summary>
+        public void Log(LogLevel level, string className, string message)
+        {
+            if (level == LogLevel.CONSOLE)
+            {
+                Console.WriteLine(prepareLogLine(-1, className, message));
+            }
+            Log(-1, className, message);
+        }
+
         static string prepareLogLine(sbyte playerId, string className, string message)
         {
             // Game time is formatted with hh, so the hours wrap after 24.

@@ -28,7 +28,7 @@ namespace settlers_ai.functions {
 				default:
 					// An unknown race is only logged at debug level and the building's own
 					// position is returned as the centre.
-					GameData.Instance.logger.Log(MessageType.debug, className, $"GetWorkingAreaFarmBy: race not exists{race.ToString()}");
+					GameData.Instance.logger.Log(LogLevel.Debug, className, $"GetWorkingAreaFarmBy: race not exists{race.ToString()}");
 					return coord;
 			}
 		}
@@ -44,7 +44,7 @@ namespace settlers_ai.functions {
 				case Race.Roman:
 					return new Coord(coord.x, (ushort) (coord.y + 4));
 				default:
-					GameData.Instance.logger.Log(MessageType.debug, className, $"GetWorkingAreaWoodcutterBy: race not exists{race.ToString()}");
+					GameData.Instance.logger.Log(LogLevel.Debug, className, $"GetWorkingAreaWoodcutterBy: race not exists{race.ToString()}");
 					return coord;
 			}
 		}
@@ -60,7 +60,7 @@ namespace settlers_ai.functions {
 				case Race.Roman:
 					return new Coord((ushort) (coord.x + 4), (ushort) (coord.y + 3));
 				default:
-					GameData.Instance.logger.Log(MessageType.debug, className, $"GetWorkingAreaForesterBy: race not exists{race.ToString()}");
+					GameData.Instance.logger.Log(LogLevel.Debug, className, $"GetWorkingAreaForesterBy: race not exists{race.ToString()}");
 					return coord;
 			}
 		}

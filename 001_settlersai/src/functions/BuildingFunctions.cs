@@ -81,7 +81,7 @@ namespace settlers_ai.functions
                     // tiles within 70 of any headquarters variant. After that the faction's
                     // recorded owned tiles are used.
                     if (GameData.Instance.playerFunctions.GetGameTimeSeconds() < 30) {
-                        ownedTiles = MapFunctions.GetCoordsAroundBuilding(GetBuildingsBy(playerIndex, BuildingType.MilitaryHQ).Concat(GetBuildingsBy(playerIndex, BuildingType.MilitaryHQ2)).Concat(GetBuildingsBy(playerIndex, BuildingType.MilitaryHQ4)).ToArray(), 70).ToHashSet();
+                        ownedTiles = MapFunctions.GetCoordsAroundBuilding(GetBuildingsBy(playerIndex, BuildingType.SmallTower).Concat(GetBuildingsBy(playerIndex, BuildingType.BigTower)).Concat(GetBuildingsBy(playerIndex, BuildingType.Fortress)).ToArray(), 70).ToHashSet();
                     }
                     else {
                         ownedTiles = GameData.Instance.factions[playerIndex].ownedMapTileCoords.ToHashSet();
@@ -147,7 +147,7 @@ namespace settlers_ai.functions
                 }
                 if (buildingTypetoExchange == BuildingType.Pyramid || buildingTypetoExchange == BuildingType.BigTempleAmazon || buildingTypetoExchange == BuildingType.BigTemple3)
                 {
-                    return BuildingType.BigTempleAsia;
+                    return BuildingType.BigTempleAsian;
                 }
                 if (buildingTypetoExchange == BuildingType.Sphinx || buildingTypetoExchange == BuildingType.SmallTempleAsia || buildingTypetoExchange == BuildingType.SmallTempleAmazon)
                 {
@@ -170,11 +170,11 @@ namespace settlers_ai.functions
                 }
                 if (buildingTypetoExchange == BuildingType.BigTempleAmazon || buildingTypetoExchange == BuildingType.BigTemple2 || buildingTypetoExchange == BuildingType.BigTemple3)
                 {
-                    return BuildingType.BigTempleEgypt;
+                    return BuildingType.Pyramid;
                 }
                 if (buildingTypetoExchange == BuildingType.SmallTempleAmazon || buildingTypetoExchange == BuildingType.SmallTempleAsia || buildingTypetoExchange == BuildingType.SmallTempleRomans)
                 {
-                    return BuildingType.SmallTempleEgypt;
+                    return BuildingType.Sphinx;
                 }
                 if (buildingTypetoExchange == BuildingType.CannonFactory || buildingTypetoExchange == BuildingType.CatapultFactory || buildingTypetoExchange == BuildingType.GongFactory)
                 {
@@ -222,7 +222,7 @@ namespace settlers_ai.functions
                 // recorded yet so early in the game.
                 if (GameData.Instance.playerFunctions.GetGameTimeSeconds() < 30)
                 {
-                    ownedTiles = MapFunctions.GetCoordsAroundBuilding(GetBuildingsBy(playerIndex, BuildingType.MilitaryHQ).Concat(GetBuildingsBy(playerIndex, BuildingType.MilitaryHQ2)).Concat(GetBuildingsBy(playerIndex, BuildingType.MilitaryHQ4)).ToArray(), 70);
+                    ownedTiles = MapFunctions.GetCoordsAroundBuilding(GetBuildingsBy(playerIndex, BuildingType.SmallTower).Concat(GetBuildingsBy(playerIndex, BuildingType.BigTower)).Concat(GetBuildingsBy(playerIndex, BuildingType.Fortress)).ToArray(), 70);
                 }
                 else
                 {
@@ -583,8 +583,8 @@ namespace settlers_ai.functions
                 if (building.owningPlayerIndex == playerIndex)
                 {
                     // A listed state matches directly. ConstructionState.Any matches every state
-                    // ordered at or after Unoccupied, which relies on the enum's numeric order.
-                    if (constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState >= ConstructionState.Unoccupied))
+                    // ordered at or after Placed, which relies on the enum's numeric order.
+                    if (constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState >= ConstructionState.Placed))
                     {
                         indexes.Add(buildingIndex);
                         GameData.Instance.logger.Log(-1,ScriptService.className, "added building with state:" + building.type + " " + building.constructionState);
@@ -606,7 +606,7 @@ namespace settlers_ai.functions
                     // BuildingType.Any disables the type filter.
                     if (buildingTypeToCheck == BuildingType.Any || buildingTypeToCheck == building.type)
                     {
-                        if (constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState >= ConstructionState.Unoccupied))
+                        if (constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState >= ConstructionState.Placed))
                         {
                             indexes.Add(buildingIndex);
                             GameData.Instance.logger.Log(-1,ScriptService.className, "added building with state:" + building.type + " " + building.constructionState);
@@ -676,7 +676,7 @@ namespace settlers_ai.functions
                 return building.type == BuildingType.SmallTower || building.type == BuildingType.BigTower || building.type == BuildingType.Fortress;
             });
         }
-        public IEnumerable<Building> GetAllCompletedTowers(int? continent)
+        public IEnumerable<Building> GetAllCompletedTowers(int? continent = null)
         {
             return GetBuildingsBy(i =>
             {
@@ -1093,13 +1093,13 @@ namespace settlers_ai.functions
 
         /// <summary>
         /// Filters every slot by owner, continent at the door tile, type, state and polygon.
-        /// anyPlayer matches any owned building and skips owner -1. Listing ConnectedWithStorage in
-        /// the states lets every state pass. Any matches every state except Completed.
-        /// AnyButNotCompleted matches only Placed and DiggingInProgress. A null area matches
+        /// anyPlayer matches any owned building and skips owner -1. Listing Any in
+        /// the states lets every state pass.
+        /// NotStarted matches only Placed and DiggingInProgress. A null area matches
         /// everywhere, and areaNegated inverts the area test. An exception stops the scan and
         /// returns the indices collected so far.
         /// </summary>
-        public List<int> GetBuildingIndexessInArea(Polygon areaToSearchIn, PlayerNumber player, BuildingType[] buildingTypes, ConstructionState[] constructionStates, bool areaNegated, int? continent)
+        public List<int> GetBuildingIndexessInArea(Polygon areaToSearchIn, PlayerNumber player, BuildingType[] buildingTypes, ConstructionState[] constructionStates, bool areaNegated, int? continent = null)
         {
             List<int> listofBuildings = new List<int>();
             try
@@ -1115,7 +1115,7 @@ namespace settlers_ai.functions
                     {
                         if (buildingTypes.Contains(BuildingType.Any) || buildingTypes.Contains(building.type))
                         {
-                            if (constructionStates.Contains(ConstructionState.ConnectedWithStorage) || constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.AnyButNotCompleted) && (building.constructionState == ConstructionState.Placed || building.constructionState == ConstructionState.DiggingInProgress)) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState != ConstructionState.Completed))
+                            if (constructionStates.Contains(ConstructionState.Any) || constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.NotStarted) && (building.constructionState == ConstructionState.Placed || building.constructionState == ConstructionState.DiggingInProgress)) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState != ConstructionState.Completed))
                             {
                                 bool isPointInPolygon = areaToSearchIn == null || Utilities.IsPointInPolygon(building.center, areaToSearchIn.points);
                                 if (areaNegated)
@@ -1142,7 +1142,7 @@ namespace settlers_ai.functions
         /// Same filter as GetBuildingIndexessInArea, returning the building records instead of
         /// indices.
         /// </summary>
-        public List<Building> GetBuildingsInArea(Polygon areaToSearchIn, PlayerNumber player, BuildingType[] buildingTypes, ConstructionState[] constructionStates, bool areaNegated, int? continent)
+        public List<Building> GetBuildingsInArea(Polygon areaToSearchIn, PlayerNumber player, BuildingType[] buildingTypes, ConstructionState[] constructionStates, bool areaNegated, int? continent = null)
         {
             List<Building> listofBuildings = new List<Building>();
             try
@@ -1158,7 +1158,7 @@ namespace settlers_ai.functions
                     {
                         if (buildingTypes.Contains(BuildingType.Any) || buildingTypes.Contains(building.type))
                         {
-                            if (constructionStates.Contains(ConstructionState.ConnectedWithStorage) || constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.AnyButNotCompleted) && (building.constructionState == ConstructionState.Placed || building.constructionState == ConstructionState.DiggingInProgress)) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState != ConstructionState.Completed))
+                            if (constructionStates.Contains(ConstructionState.Any) || constructionStates.Contains(building.constructionState) || (constructionStates.Contains(ConstructionState.NotStarted) && (building.constructionState == ConstructionState.Placed || building.constructionState == ConstructionState.DiggingInProgress)) || (constructionStates.Contains(ConstructionState.Any) && building.constructionState != ConstructionState.Completed))
                             {
                                 bool isPointInPolygon = areaToSearchIn == null || Utilities.IsPointInPolygon(building.center, areaToSearchIn.points);
                                 if (areaNegated)

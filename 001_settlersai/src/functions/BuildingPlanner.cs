@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using settlers_ai.aiBehavior.s3.factions;
-using settlers_ai.aiBehavior.s3.factions.algorithms.building;
-using settlers_ai.aiBehavior.s3.jobs.build;
 using settlers_ai.common;
 using settlers_ai.s3.api;
 

@@ -100,103 +100,103 @@ namespace settlers_ai.functions
         /// </summary>
         public static List<ConstructionState> addAllBuildingConstructionStates(List<ConstructionState> list)
         {
-            list.Add(ConstructionState.Icon); //3
-            list.Add(ConstructionState.Flag); //5
+            list.Add(ConstructionState.BuildingInProgress_3); //3
+            list.Add(ConstructionState.BuildingInProgress_5); //5
             list.Add(ConstructionState.BuildingInProgress); //6
-            list.Add(ConstructionState.ReQueued6); //7
-            list.Add(ConstructionState.ReQueued7); //8
-            list.Add(ConstructionState.ReQueued8); //9
-            list.Add(ConstructionState.ReQueued9); //10
-            list.Add(ConstructionState.ReQueued10); //11
-            list.Add(ConstructionState.ReQueued11); //12
-            list.Add(ConstructionState.ReQueued12); //13
-            list.Add(ConstructionState.ReQueued13); //14
-            list.Add(ConstructionState.ReQueued14); //15
-            list.Add(ConstructionState.ReQueued15); //16
-            list.Add(ConstructionState.ReQueued16); //17
-            list.Add(ConstructionState.ReQueued17); //18
-            list.Add(ConstructionState.ReQueued18); //19
-            list.Add(ConstructionState.ReQueued19); //20
-            list.Add(ConstructionState.ReQueued20); //21
-            list.Add(ConstructionState.ReQueued21); //22
-            list.Add(ConstructionState.ReQueued22); //23
-            list.Add(ConstructionState.ReQueued23); //24
-            list.Add(ConstructionState.ReQueued24); //25
-            list.Add(ConstructionState.ReQueued25); //26
-            list.Add(ConstructionState.ReQueued26); //27
-            list.Add(ConstructionState.ReQueued27); //28
-            list.Add(ConstructionState.ReQueued28); //29
-            list.Add(ConstructionState.ReQueued29); //30
-            list.Add(ConstructionState.ReQueued30); //31
-            list.Add(ConstructionState.ReQueued31); //32
-            list.Add(ConstructionState.ReQueued32); //33
-            list.Add(ConstructionState.ReQueued33); //34
-            list.Add(ConstructionState.ReQueued34); //35
-            list.Add(ConstructionState.ReQueued35); //36
-            list.Add(ConstructionState.ReQueued36); //37
-            list.Add(ConstructionState.ReQueued37); //38
-            list.Add(ConstructionState.ReQueued38); //39
-            list.Add(ConstructionState.ReQueued39); //40
-            list.Add(ConstructionState.ReQueued40); //41
-            list.Add(ConstructionState.ReQueued41); //42
-            list.Add(ConstructionState.ReQueued42); //43
-            list.Add(ConstructionState.ReQueued43); //44
-            list.Add(ConstructionState.ReQueued44); //45
-            list.Add(ConstructionState.ReQueued45); //46
-            list.Add(ConstructionState.ReQueued46); //47
-            list.Add(ConstructionState.ReQueued47); //48
-            list.Add(ConstructionState.ReQueued48); //49
-            list.Add(ConstructionState.ReQueued49); //50
-            list.Add(ConstructionState.ReQueued50); //51
-            list.Add(ConstructionState.ReQueued51); //52
-            list.Add(ConstructionState.ReQueued52); //53
-            list.Add(ConstructionState.ReQueued53); //54
-            list.Add(ConstructionState.ReQueued54); //55
-            list.Add(ConstructionState.ReQueued55); //56
-            list.Add(ConstructionState.ReQueued56); //57
-            list.Add(ConstructionState.ReQueued57); //58
-            list.Add(ConstructionState.ReQueued58); //59
-            list.Add(ConstructionState.ReQueued59); //60
-            list.Add(ConstructionState.ReQueued60); //61
-            list.Add(ConstructionState.ReQueued61); //62
-            list.Add(ConstructionState.ReQueued62); //63
-            list.Add(ConstructionState.ReQueued63); //64
-            list.Add(ConstructionState.ReQueued64); //65
-            list.Add(ConstructionState.ReQueued65); //66
-            list.Add(ConstructionState.ReQueued66); //67
-            list.Add(ConstructionState.ReQueued67); //68
-            list.Add(ConstructionState.ReQueued68); //69
-            list.Add(ConstructionState.ReQueued69); //70
-            list.Add(ConstructionState.ReQueued70); //71
-            list.Add(ConstructionState.ReQueued71); //72
-            list.Add(ConstructionState.ReQueued72); //73
-            list.Add(ConstructionState.ReQueued73); //74
-            list.Add(ConstructionState.ReQueued74); //75
-            list.Add(ConstructionState.ReQueued75); //76
-            list.Add(ConstructionState.ReQueued76); //77
-            list.Add(ConstructionState.ReQueued77); //78
-            list.Add(ConstructionState.ReQueued78); //79
-            list.Add(ConstructionState.ReQueued79); //80
-            list.Add(ConstructionState.ReQueued80); //81
-            list.Add(ConstructionState.ReQueued81); //82
-            list.Add(ConstructionState.ReQueued82); //83
-            list.Add(ConstructionState.ReQueued83); //84
-            list.Add(ConstructionState.ReQueued84); //85
-            list.Add(ConstructionState.ReQueued85); //86
-            list.Add(ConstructionState.ReQueued86); //87
-            list.Add(ConstructionState.ReQueued87); //88
-            list.Add(ConstructionState.ReQueued88); //89
-            list.Add(ConstructionState.ReQueued89); //90
-            list.Add(ConstructionState.ReQueued90); //91
-            list.Add(ConstructionState.ReQueued91); //92
-            list.Add(ConstructionState.ReQueued92); //93
-            list.Add(ConstructionState.ReQueued93); //94
-            list.Add(ConstructionState.ReQueued94); //95
-            list.Add(ConstructionState.ReQueued95); //96
-            list.Add(ConstructionState.ReQueued96); //97
-            list.Add(ConstructionState.ReQueued97); //98
-            list.Add(ConstructionState.ReQueued98); //99
-            list.Add(ConstructionState.ReQueued99); //100
+            list.Add(ConstructionState.BuildingInProgress_7); //7
+            list.Add(ConstructionState.BuildingInProgress_8); //8
+            list.Add(ConstructionState.BuildingInProgress_9); //9
+            list.Add(ConstructionState.BuildingInProgress_10); //10
+            list.Add(ConstructionState.BuildingInProgress_11); //11
+            list.Add(ConstructionState.BuildingInProgress_12); //12
+            list.Add(ConstructionState.BuildingInProgress_13); //13
+            list.Add(ConstructionState.BuildingInProgress_14); //14
+            list.Add(ConstructionState.BuildingInProgress_15); //15
+            list.Add(ConstructionState.BuildingInProgress_16); //16
+            list.Add(ConstructionState.BuildingInProgress_17); //17
+            list.Add(ConstructionState.BuildingInProgress_18); //18
+            list.Add(ConstructionState.BuildingInProgress_19); //19
+            list.Add(ConstructionState.BuildingInProgress_20); //20
+            list.Add(ConstructionState.BuildingInProgress_21); //21
+            list.Add(ConstructionState.BuildingInProgress_22); //22
+            list.Add(ConstructionState.BuildingInProgress_23); //23
+            list.Add(ConstructionState.BuildingInProgress_24); //24
+            list.Add(ConstructionState.BuildingInProgress_25); //25
+            list.Add(ConstructionState.BuildingInProgress_26); //26
+            list.Add(ConstructionState.BuildingInProgress_27); //27
+            list.Add(ConstructionState.BuildingInProgress_28); //28
+            list.Add(ConstructionState.BuildingInProgress_29); //29
+            list.Add(ConstructionState.BuildingInProgress_30); //30
+            list.Add(ConstructionState.BuildingInProgress_31); //31
+            list.Add(ConstructionState.BuildingInProgress_32); //32
+            list.Add(ConstructionState.BuildingInProgress_33); //33
+            list.Add(ConstructionState.BuildingInProgress_34); //34
+            list.Add(ConstructionState.BuildingInProgress_35); //35
+            list.Add(ConstructionState.BuildingInProgress_36); //36
+            list.Add(ConstructionState.BuildingInProgress_37); //37
+            list.Add(ConstructionState.BuildingInProgress_38); //38
+            list.Add(ConstructionState.BuildingInProgress_39); //39
+            list.Add(ConstructionState.BuildingInProgress_40); //40
+            list.Add(ConstructionState.BuildingInProgress_41); //41
+            list.Add(ConstructionState.BuildingInProgress_42); //42
+            list.Add(ConstructionState.BuildingInProgress_43); //43
+            list.Add(ConstructionState.BuildingInProgress_44); //44
+            list.Add(ConstructionState.BuildingInProgress_45); //45
+            list.Add(ConstructionState.BuildingInProgress_46); //46
+            list.Add(ConstructionState.BuildingInProgress_47); //47
+            list.Add(ConstructionState.BuildingInProgress_48); //48
+            list.Add(ConstructionState.BuildingInProgress_49); //49
+            list.Add(ConstructionState.BuildingInProgress_50); //50
+            list.Add(ConstructionState.BuildingInProgress_51); //51
+            list.Add(ConstructionState.BuildingInProgress_52); //52
+            list.Add(ConstructionState.BuildingInProgress_53); //53
+            list.Add(ConstructionState.BuildingInProgress_54); //54
+            list.Add(ConstructionState.BuildingInProgress_55); //55
+            list.Add(ConstructionState.BuildingInProgress_56); //56
+            list.Add(ConstructionState.BuildingInProgress_57); //57
+            list.Add(ConstructionState.BuildingInProgress_58); //58
+            list.Add(ConstructionState.BuildingInProgress_59); //59
+            list.Add(ConstructionState.BuildingInProgress_60); //60
+            list.Add(ConstructionState.BuildingInProgress_61); //61
+            list.Add(ConstructionState.BuildingInProgress_62); //62
+            list.Add(ConstructionState.BuildingInProgress_63); //63
+            list.Add(ConstructionState.BuildingInProgress_64); //64
+            list.Add(ConstructionState.BuildingInProgress_65); //65
+            list.Add(ConstructionState.BuildingInProgress_66); //66
+            list.Add(ConstructionState.BuildingInProgress_67); //67
+            list.Add(ConstructionState.BuildingInProgress_68); //68
+            list.Add(ConstructionState.BuildingInProgress_69); //69
+            list.Add(ConstructionState.BuildingInProgress_70); //70
+            list.Add(ConstructionState.BuildingInProgress_71); //71
+            list.Add(ConstructionState.BuildingInProgress_72); //72
+            list.Add(ConstructionState.BuildingInProgress_73); //73
+            list.Add(ConstructionState.BuildingInProgress_74); //74
+            list.Add(ConstructionState.BuildingInProgress_75); //75
+            list.Add(ConstructionState.BuildingInProgress_76); //76
+            list.Add(ConstructionState.BuildingInProgress_77); //77
+            list.Add(ConstructionState.BuildingInProgress_78); //78
+            list.Add(ConstructionState.BuildingInProgress_79); //79
+            list.Add(ConstructionState.BuildingInProgress_80); //80
+            list.Add(ConstructionState.BuildingInProgress_81); //81
+            list.Add(ConstructionState.BuildingInProgress_82); //82
+            list.Add(ConstructionState.BuildingInProgress_83); //83
+            list.Add(ConstructionState.BuildingInProgress_84); //84
+            list.Add(ConstructionState.BuildingInProgress_85); //85
+            list.Add(ConstructionState.BuildingInProgress_86); //86
+            list.Add(ConstructionState.BuildingInProgress_87); //87
+            list.Add(ConstructionState.BuildingInProgress_88); //88
+            list.Add(ConstructionState.BuildingInProgress_89); //89
+            list.Add(ConstructionState.BuildingInProgress_90); //90
+            list.Add(ConstructionState.BuildingInProgress_91); //91
+            list.Add(ConstructionState.BuildingInProgress_92); //92
+            list.Add(ConstructionState.BuildingInProgress_93); //93
+            list.Add(ConstructionState.BuildingInProgress_94); //94
+            list.Add(ConstructionState.BuildingInProgress_95); //95
+            list.Add(ConstructionState.BuildingInProgress_96); //96
+            list.Add(ConstructionState.BuildingInProgress_97); //97
+            list.Add(ConstructionState.BuildingInProgress_98); //98
+            list.Add(ConstructionState.BuildingInProgress_99); //99
+            list.Add(ConstructionState.BuildingInProgress_100); //100
             return list;
         }
 
@@ -345,7 +345,7 @@ namespace settlers_ai.functions
                 BuildingType building = (BuildingType)Enum.Parse(typeof(BuildingType), para[1]);
                 // By default only finished buildings are counted. If a state list is given as the
                 // fourth parameter, it replaces this default.
-                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Ready };
+                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Completed };
                 if (para.Length > 3)
                 {
                     try
@@ -432,7 +432,7 @@ namespace settlers_ai.functions
                 {
                     GameData.Instance.logger.Log(-1, ScriptService.className, "area null");
                 }
-                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Ready };
+                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Completed };
                 if (para.Length > 4)
                 {
                     try
@@ -567,7 +567,7 @@ namespace settlers_ai.functions
         /// "a&amp;&amp;b||!c" is true if both a and b hold, or if c does not. A null condition
         /// counts as true. Any exception makes the result false.
         /// </summary>
-        public static bool evaluateCondition(Condition c, bool insideAction)
+        public static bool evaluateCondition(Condition c, bool insideAction = false)
         {
             try
             {

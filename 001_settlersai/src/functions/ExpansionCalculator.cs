@@ -210,7 +210,7 @@ public class ExpansionCalculator
             map[b.center.x, b.center.y].PlayerId = b.owningPlayerIndex;
         }
 
-        while(queue.Count() > 0)
+        while(queue.Count > 0)
         {
             // Get tile with smallest costs
             Coord p = queue.Dequeue();

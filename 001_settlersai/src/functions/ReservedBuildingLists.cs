@@ -52,8 +52,8 @@ namespace settlers_ai.functions
             var buildingQueue = new LinkedList<CustomBuilding>();
             // Two entries of the same type and variant are added, so a consumer that counts
             // entries reserves two fortresses.
-            buildingQueue.AddLast(new CustomBuilding(BuildingType.FortressLeft, BuildingVariant.Variant1));
-            buildingQueue.AddLast(new CustomBuilding(BuildingType.FortressLeft, BuildingVariant.Variant1));
+            buildingQueue.AddLast(new CustomBuilding(BuildingType.Fortress, BuildingVariant.Variant1));
+            buildingQueue.AddLast(new CustomBuilding(BuildingType.Fortress, BuildingVariant.Variant1));
             return buildingQueue;
         }
 

@@ -15,7 +15,7 @@ namespace settlers_ai.functions
 
         public static readonly Dictionary<String, List<SettlerIdentification>> defendingGroups = new Dictionary<string, List<SettlerIdentification>>();
         private static readonly SettlerType[] swordsOrSpears = new[] { SettlerType.Sword, SettlerType.SwordLevel2, SettlerType.SwordLevel3, SettlerType.Spear, SettlerType.SpearLevel2, SettlerType.SpearLevel3};
-        private static readonly List<int> towerStatesSwordOrSpear = new List<int>{(int)SettlerState.IsSword_InTower, (int)SettlerState.IsSpear_InTower };
+        private static readonly List<int> towerStatesSwordOrSpear = new List<int>{(int)SettlerState.SWORD_IN_TOWER_STATE, (int)SettlerState.SPEAR_IN_TOWER_STATE };
 
         public static Point spawnUnits(Point intendedSpawnPoint, SettlerType? settlerType, PlayerNumber player, int count)
         {
@@ -196,7 +196,7 @@ namespace settlers_ai.functions
             removeAction.actionName = ScriptAction.listOfActions[ScriptAction.REMOVE_CONDITION];
             addedCondition.actions = new ScriptAction[] { addedAction, removeAction };
 
-            addedCondition.populatedActions = new Actions.ScriptActionBase[addedCondition.actions.Length];
+            addedCondition.populatedActions = new s3.mapScriptModel.Actions.ScriptActionBase[addedCondition.actions.Length];
 
             for (int j = 0; j < addedCondition.actions.Length; j++)
             {
@@ -658,11 +658,11 @@ namespace settlers_ai.functions
                     || oldSettler.owningPlayerIndex == -1
                     || oldSettler.type != oldSolider.type
                     || oldSettler.race != oldSolider.race
-                    || (oldSettler.currentState != (int)SettlerState.IsSword_InTower
-                        && oldSettler.currentState != (int)SettlerState.IsSpear_InTower
-                        && oldSettler.currentState != (int)SettlerState.Attacking_GoTo
-                        && oldSettler.currentState != (int)SettlerState.IsSword_OnGuard
-                        && oldSettler.currentState != (int)SettlerState.IsSpear_OnGuard))
+                    || (oldSettler.currentState != (int)SettlerState.SWORD_IN_TOWER_STATE
+                        && oldSettler.currentState != (int)SettlerState.SPEAR_IN_TOWER_STATE
+                        && oldSettler.currentState != (int)SettlerState.SOLDIER_DEFAULT_MOVING_STATE
+                        && oldSettler.currentState != (int)SettlerState.SOLDIER_IDLE_STATE
+                        && oldSettler.currentState != (int)SettlerState.SOLDIER_IDLE_STATE))
                     {
                         groupIdentifications.RemoveAt(i);
                     }
@@ -861,8 +861,8 @@ namespace settlers_ai.functions
         #region AttackPlayer
         public static unsafe void Attack(PlayerNumber attacker, PlayerNumber attacking, int amountPercent, SoldierType soldiertype)
         {
-            List<SettlerType> offenseSoldierTypes = new List<SettlerType>() { SettlerType.ThiefBow, SettlerType.Sword, SettlerType.AxeLevel3,
-                SettlerType.BowLevel2, SettlerType.SwordLevel2, SettlerType.AxeLevel2, SettlerType.BowLevel3, SettlerType.SwordLevel3, SettlerType.AxeLevel1, SettlerType.Thief
+            List<SettlerType> offenseSoldierTypes = new List<SettlerType>() { SettlerType.Bow, SettlerType.Sword, SettlerType.SpearLevel3,
+                SettlerType.BowLevel2, SettlerType.SwordLevel2, SettlerType.SpearLevel2, SettlerType.BowLevel3, SettlerType.SwordLevel3, SettlerType.Spear, SettlerType.Thief
             };
             List<int> offensiveSoldiers = GameData.Instance.settlerFunctions.GetUnitsInArea(attacker, offenseSoldierTypes.ToArray(),null, -1, null, false, ">=", 0, null);
             List<int> continentsOfSoldiers = new List<int>();
@@ -972,7 +972,7 @@ namespace settlers_ai.functions
         public static unsafe int FixMapTiles()
         {
             GameData.Instance.logger.Log(LogLevel.Info, className, "UNSAFE FUNCTION fixMapTiles");
-            int sizeOfMap = (ScriptService.gameDataApi)->mapSize;
+            int sizeOfMap = (int)(ScriptService.gameDataApi)->mapSize;
             int counter = 0;
             for (ushort x = 0; x < sizeOfMap; x++)
             {
@@ -998,9 +998,9 @@ namespace settlers_ai.functions
                     Coord realTestCoord = new Coord(x, y);
                     MapTile* realTestTile = GameData.Instance.mapView.GetTilePointer(realTestCoord.x, realTestCoord.y);
 
-                    if (realTestTile->terrain == (byte)TerrainType.DESERT_SAND_OR_ROAD_5)
+                    if (realTestTile->terrain == (byte)TerrainType.SAND)
                     {
-                        realTestTile->terrain = (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1;
+                        realTestTile->terrain = (byte)TerrainType.SAND_Spacer;
                         counter++;
                     }
                 }
@@ -1013,7 +1013,7 @@ namespace settlers_ai.functions
         {
             int counter = 0;
             //DESERTS:
-            if (testTile->terrain == (byte)TerrainType.DESERT_SAND_AFTER_GRASS_2
+            if (testTile->terrain == (byte)TerrainType.DESERT
                     && neighbourTerrainIs(c, water))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_DESERT_2;
@@ -1034,7 +1034,7 @@ namespace settlers_ai.functions
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);
                 counter++;
             }
-            else if (testTile->terrain == (byte)TerrainType.DESERT_SAND_AFTER_GRASS_2
+            else if (testTile->terrain == (byte)TerrainType.DESERT
                     && neighbourTerrainIs(c, (byte)TerrainType.GRASS_TO_DESERT_1))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_DESERT_2;
@@ -1049,21 +1049,21 @@ namespace settlers_ai.functions
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_DESERT_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
                 testTile->terrain = (byte)TerrainType.GRASS;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_DESERT_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_DESERT_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_DESERT_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_DESERT_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);
@@ -1080,23 +1080,23 @@ namespace settlers_ai.functions
             if (testTile->terrain == (byte)TerrainType.GRASS
                     && neighbourTerrainIs(c, water))
             {
-                testTile->terrain = (byte)TerrainType.DESERT_SAND_OR_ROAD_5;
+                testTile->terrain = (byte)TerrainType.SAND;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.SAND);
                 testTile->otherEntityIndex = 0;
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
-                testTile->terrain = (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1;
+                testTile->terrain = (byte)TerrainType.SAND_Spacer;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.SAND);
                 testTile->otherEntityIndex = 0;
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_SWAMP_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
-                testTile->terrain = (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1;
+                testTile->terrain = (byte)TerrainType.SAND_Spacer;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.SAND);
                 testTile->otherEntityIndex = 0;
                 counter++;
@@ -1156,21 +1156,21 @@ namespace settlers_ai.functions
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.ROCK_TO_SNOW_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
                 testTile->terrain = (byte)TerrainType.ROCK_TO_SNOW_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.ROCK_TO_SNOW_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.ROCK_TO_SNOW_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.ROCK_TO_SNOW_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.ROCK_TO_SNOW_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.ROCK_TO_SNOW_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.ROCK;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.ROCK);
@@ -1263,21 +1263,21 @@ namespace settlers_ai.functions
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_ROCK_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_ROCK_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_ROCK_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_ROCK_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_ROCK_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_ROCK_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_ROCK_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);
@@ -1326,21 +1326,21 @@ namespace settlers_ai.functions
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_MARSH_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_MARSH_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_MARSH_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_MARSH_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_MARSH_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_MARSH_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_MARSH_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);
@@ -1389,28 +1389,28 @@ namespace settlers_ai.functions
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_SWAMP_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
                 testTile->terrain = (byte)TerrainType.GRASS;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_SWAMP_2
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_SWAMP_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_SWAMP_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_SWAMP_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_OR_ROAD_5))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND))
             {
                 testTile->terrain = (byte)TerrainType.GRASS_TO_SWAMP_1;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS_TO_SWAMP_1);
                 counter++;
             }
             else if (testTile->terrain == (byte)TerrainType.GRASS_TO_SWAMP_1
-                    && neighbourTerrainIs(c, (byte)TerrainType.DESERT_SAND_AFTER_GRASS_1))
+                    && neighbourTerrainIs(c, (byte)TerrainType.SAND_Spacer))
             {
                 testTile->terrain = (byte)TerrainType.GRASS;
                 testTile->bitmask = getBitmaskForTerrain(TerrainType.GRASS);

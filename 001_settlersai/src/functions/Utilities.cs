@@ -85,6 +85,19 @@ namespace settlers_ai.functions
         }
 
 
+        /// <summary>
+        /// The map's name from the game's fixed 256-byte buffer, up to the first NUL.
+        /// </summary>
+        public static unsafe string getMapName(GameDataApi* gameData)
+        {
+            int length = 0;
+            while (length < 256 && gameData->mapName[length] != 0)
+            {
+                length++;
+            }
+            return System.Text.Encoding.UTF8.GetString(gameData->mapName, length);
+        }
+
         public static IEnumerable<Coord> GetCoordinatesAround(Coord center, int maxDistance)
         {
 

@@ -109,7 +109,7 @@ namespace settlers_ai.functions
         }
         public static IEnumerable<ScoredBuildingSpot> FindBestConstructionPositionWinery(sbyte playerIndex, int ecoSectorIndex, HashSet<Coord> mapTileCoords, bool skipLandOwnerCheck)
         {
-            var scoredBuildingSpots = FindScoredBuildingSpots(playerIndex, ecoSectorIndex, mapTileCoords, BuildingType.Winery, Race.RomanAndAmazon,
+            var scoredBuildingSpots = FindScoredBuildingSpots(playerIndex, ecoSectorIndex, mapTileCoords, BuildingType.Winery, Race.Roman,
                 (x, y) => GameData.Instance.mapView.SupportsWine((ushort)x, (ushort)y),BuildingVariant.Variant1, skipLandOwnerCheck);
 
             foreach (var spot in scoredBuildingSpots)
@@ -241,7 +241,7 @@ namespace settlers_ai.functions
         {
             GameData.Instance.logger.Log(playerIndex, CLASS_NAME, "FindBestConstructionPositionBakery ");
             var scoredBuildingSpots = GetAllBuildingsSpotsBy(playerIndex, BuildingType.Bakery, mapTileCoords, ecoSectorIndex,BuildingVariant.Variant1, skipLandOwnerCheck).ToList();
-            var buildingTypes = new List<BuildingType>() { BuildingType.WindMill, BuildingType.Mill };
+            var buildingTypes = new List<BuildingType>() { BuildingType.WindMill };
             var bakeryCoords = GameData.Instance.buildingFunctions.GetBuildingCoords(playerIndex, buildingTypes).ToList();
 
             bakeryCoords.Add(GameData.Instance.factions[playerIndex].startPosition);
@@ -419,7 +419,7 @@ namespace settlers_ai.functions
             return buildingSpots;
         }
 
-        public static IEnumerable<ScoredBuildingSpot> ScoredBuildingSpotsForMine(sbyte playerIndex, int ecoSectorIndex, BuildingType buildingType, ResourceType resourceType, HashSet<Coord> mapTileCoords, BuildingVariant variant, bool skipLandOwnerCheck)
+        public static IEnumerable<ScoredBuildingSpot> ScoredBuildingSpotsForMine(sbyte playerIndex, int ecoSectorIndex, BuildingType buildingType, ResourceType resourceType, HashSet<Coord> mapTileCoords, BuildingVariant variant, bool skipLandOwnerCheck = false)
         {
             GameData.Instance.logger.Log(playerIndex, CLASS_NAME, "ScoredBuildingSpotsForMine ");
             var buildingSpots = GetAllBuildingsSpotsBy(playerIndex, buildingType, mapTileCoords, ecoSectorIndex,variant, skipLandOwnerCheck);
@@ -607,7 +607,7 @@ namespace settlers_ai.functions
             return AddDistanceToScore(GameData.Instance.buildingFunctions.GetBuildingCoords(playerIndex, buildingTypeNear), scoredBuildingSpots, maxDistance, race);
         }
 
-        public static IEnumerable<ScoredBuildingSpot> GetAllBuildingsSpotsBy(sbyte playerIndex, BuildingType buildingTyp, HashSet<Coord> mapTileCoords, int ecoSectorIndex, BuildingVariant variant, bool skipLandOwnerCheck)
+        public static IEnumerable<ScoredBuildingSpot> GetAllBuildingsSpotsBy(sbyte playerIndex, BuildingType buildingTyp, HashSet<Coord> mapTileCoords, int ecoSectorIndex, BuildingVariant variant, bool skipLandOwnerCheck = false)
         {
 
             foreach (var coord in mapTileCoords)
@@ -748,7 +748,7 @@ namespace settlers_ai.functions
             Race race,
             Func<int, int, bool> mapViewSupportsFunction,
             BuildingVariant variant,
-            bool skipLandOwnerCheck
+            bool skipLandOwnerCheck = false
             )
         {
             var buildingSpots = GetAllBuildingsSpotsBy(playerIndex, buildingType, mapTileCoords, ecoSectorIndex, variant, skipLandOwnerCheck).ToList();

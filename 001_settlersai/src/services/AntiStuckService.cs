@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using settlers_ai.s3.api;
-using settlers_ai.s3.constants;
 using settlers_ai.s3.mapScriptModel;
 using static settlers_ai.services.VirtualHealthService;
 using Coord = settlers_ai.s3.api.Coord;

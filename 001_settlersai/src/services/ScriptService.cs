@@ -1,6 +1,5 @@
 using settlers_ai.aiBehavior.s3.economy;
 using settlers_ai.common;
-using settlers_ai.core;
 using settlers_ai.functions;
 using settlers_ai.s3.api;
 using settlers_ai.s3.mapScriptModel;
@@ -321,7 +320,7 @@ namespace settlers_ai.services
                     {                        
                         Point actualSpawnPoint = ScriptService.teleportJobs[i-1].actualSpawnPoint;
                         
-                        int[] ids = ScriptFunctions.getUnitsAroundPoint(actualSpawnPoint, ScriptService.teleportJobs[i-1].playerToSelect, ScriptService.teleportJobs[i-1].settlerType, ScriptService.teleportJobs[i-1].count);
+                        List<int> ids = ScriptFunctions.getUnitsAroundPoint(actualSpawnPoint, ScriptService.teleportJobs[i-1].playerToSelect, ScriptService.teleportJobs[i-1].settlerType, ScriptService.teleportJobs[i-1].count);
                         
                         ScriptFunctions.teleportUnits(ids, ScriptService.teleportJobs[i-1].intendedSpawnPoint);
 
@@ -410,7 +409,7 @@ namespace settlers_ai.services
                         spj_to_remove.Add(job);
                         // First() needs the player to have a completed headquarters. Without one
                         // it throws, and the tick's later work is lost to the caller.
-                        Building headquarter = GameData.Instance.buildingFunctions.GetBuildingsCompletedBy((sbyte)job.player.playerIndex, BuildingType.Headquarter).First<Building>();
+                        Building headquarter = GameData.Instance.buildingFunctions.GetBuildingsCompletedBy((sbyte)job.player.playerIndex, BuildingType.Fortress).First<Building>();
                         GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "job is done. move pios to:  " + headquarter.center);
                         // The whole pioneer list is sent back, not just those this job used.
                         // Pioneers from other jobs of the same player are sent to the headquarters
@@ -490,13 +489,13 @@ namespace settlers_ai.services
                     if (queue.buildings != null && queue.buildings.Count > 0)
                     {
                         // These states count as active buildings against maxConcurrentBuildings.
-                        // The list is planned, waiting for headquarters, every construction state
-                        // and done.
+                        // The list is placed, digging, every construction state
+                        // and progress 4, which has no name.
                         List<ConstructionState> constructionStatesToLookFor = new List<ConstructionState>();
-                        constructionStatesToLookFor.Add(ConstructionState.Planned);
-                        constructionStatesToLookFor.Add(ConstructionState.WaitingHeadquarterNearby);
+                        constructionStatesToLookFor.Add(ConstructionState.Placed);
+                        constructionStatesToLookFor.Add(ConstructionState.DiggingInProgress);
                         constructionStatesToLookFor = EvaluationFunctions.addAllBuildingConstructionStates(constructionStatesToLookFor);
-                        constructionStatesToLookFor.Add(ConstructionState.Done);
+                        constructionStatesToLookFor.Add((ConstructionState)4);
                         List<int> indices = GameData.Instance.buildingFunctions.GetBuildingsFromPlayerInStates((sbyte)queue.player.playerIndex, constructionStatesToLookFor);
                         // A queue is only worked while the player has fewer active buildings than
                         // its limit. A null index list counts as zero.
@@ -740,7 +739,7 @@ namespace settlers_ai.services
                                     {
                                         if( building.constructionState == ConstructionState.Placed
                                            || building.constructionState == ConstructionState.DiggingInProgress
-                                           || building.constructionState >= ConstructionState.ConstructionInProgress
+                                           || building.constructionState >= ConstructionState.BuildingInProgress_3
                                          ){
                                             int currentTime = GameData.Instance.playerFunctions.GetGameTimeSeconds();
                                             var log = new BuildingLog(building.type, building.center.x, building.center.y, building.owningPlayerIndex);

@@ -25,7 +25,7 @@ public class SettlerService : IService
     /// </summary>
     public static readonly int[] settlerSoldierStateTypeList =
     {
-        (int)SettlerState.StartActivity, (int)SettlerState.MoveWithHiearchyFree, (int)SettlerState.Activity
+        (int)SettlerState.SOLDIER_IDLE_STATE, (int)SettlerState.SOLDIER_DEFAULT_MOVING_STATE, (int)SettlerState.SOLDIER_ATTACKING_UNIT_IN_TOWER
     };
 
     private int settlerIndex;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using settlers_ai.s3.api;
-using settlers_ai.s3.mapScriptModel.map;
 using settlers_ai.s3.mapScriptModel;
 
 namespace settlers_ai.services

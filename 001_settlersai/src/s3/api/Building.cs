@@ -165,7 +165,7 @@ namespace settlers_ai.s3.api
 
         public int getNumRequestedStones()
         {
-            if (constructionState == ConstructionState.Built)
+            if (constructionState == ConstructionState.Completed)
             {
                 return -1;
             }
@@ -177,7 +177,7 @@ namespace settlers_ai.s3.api
 
         public int getNumRequestedWood()
         {
-            if (constructionState == ConstructionState.Built)
+            if (constructionState == ConstructionState.Completed)
             {
                 return -1;
             }
@@ -220,7 +220,7 @@ namespace settlers_ai.s3.api
             // The work center is read from different bytes depending on the state. Offset 48
             // applies only once the building is Built. Any other state uses the split fields at
             // offsets 14 and 20.
-            if (constructionState == ConstructionState.Built)
+            if (constructionState == ConstructionState.Completed)
             {
                 return workCenter;
             }

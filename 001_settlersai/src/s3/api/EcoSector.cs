@@ -37,6 +37,14 @@ namespace settlers_ai.s3.api
         [FieldOffset(0x244)]
         public byte numSpearsToRecruit;
 
+        /// <summary>
+        /// The fixed number of items of this type still ordered for production in this sector.
+        /// </summary>
+        public unsafe int GetOutstandingProductionCount(ItemType itemType)
+        {
+            return fixedAmountProductionByItemType[(int)itemType];
+        }
+
         public bool IsDefined()
         {
             // An owningPlayer of -1 marks an unused sector.

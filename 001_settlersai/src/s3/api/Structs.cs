@@ -685,6 +685,15 @@ public enum MoveMode
       /// </summary>
       [FieldOffset(220)]
       public unsafe fixed ushort goodCounts[36];
+
+      /// <summary>
+      /// The player's stock of an item type; 0 for a value outside the 36 counts.
+      /// </summary>
+      public unsafe int GetGoodCounts(ItemType itemType)
+      {
+          int index = (int)itemType;
+          return index >= 0 && index < 36 ? goodCounts[index] : 0;
+      }
   }
 
   public enum PlayerType

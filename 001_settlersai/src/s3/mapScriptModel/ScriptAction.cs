@@ -1,4 +1,3 @@
-using settlers_ai.logger;
 using settlers_ai.s3.mapScriptModel.Actions;
 using settlers_ai.services;
 using System;
@@ -279,7 +278,7 @@ new TeleportGoodsInAreaToPointAction()
             {
                 if (String.Equals(clazz.isAction(), actionName, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    GameData.Instance.logger.Log(loglevel.INFO, ScriptService.className, " create Action of type "+clazz.GetType());
+                    GameData.Instance.logger.Log(LogLevel.Info, ScriptService.className, " create Action of type "+clazz.GetType());
                     // A new instance is created per call so that parse state is never shared
                     // between scripts or between uses of the same action.
                     return (ScriptActionBase)Activator.CreateInstance(clazz.GetType());
@@ -299,7 +298,7 @@ new TeleportGoodsInAreaToPointAction()
             {
                 if (actions[i] != null)
                 {
-                    GameData.Instance.logger.Log(loglevel.INFO, ScriptService.className, " execute Action: " + i + " " + actions[i].isAction() + " from condition:" + callingCondition);
+                    GameData.Instance.logger.Log(LogLevel.Info, ScriptService.className, " execute Action: " + i + " " + actions[i].isAction() + " from condition:" + callingCondition);
                     // These checks compare strings with ==, which for String compares by value, so
                     // the isAction name must match the listOfActions entry exactly in case.
                     if (actions[i].isAction() == listOfActions[REMOVE_CONDITION])
@@ -317,13 +316,13 @@ new TeleportGoodsInAreaToPointAction()
                     // The calling context is assigned before execute so that the action can use it
                     // while running.
                     bool ans = actions[i].execute();
-                    GameData.Instance.logger.Log(loglevel.INFO, ScriptService.className, " action result:" + ans+" from: "+ actions[i].isAction()+" " +
+                    GameData.Instance.logger.Log(LogLevel.Info, ScriptService.className, " action result:" + ans+" from: "+ actions[i].isAction()+" " +
                         (actions[i].isAction() == listOfActions[SLEEP]) +" "+listOfActions[SLEEP]);
                     // The target is checked only against the upper bound; a target at or past the
                     // array length is ignored and execution falls through to the next action.
                     if (ans && actions[i].isAction() == listOfActions[GO_TO] && ((GoToAction)actions[i]).actionNumber<actions.Length)
                     {
-                        GameData.Instance.logger.Log(loglevel.INFO, ScriptService.className, " goTo " + ((GoToAction)actions[i]).actionNumber + " From:" + i);
+                        GameData.Instance.logger.Log(LogLevel.Info, ScriptService.className, " goTo " + ((GoToAction)actions[i]).actionNumber + " From:" + i);
                         // The loop's i++ runs after this assignment, so execution resumes at
                         // actionNumber + 1, not at actionNumber itself. For example, goTo 2
                         // continues with action 3.
@@ -334,7 +333,7 @@ new TeleportGoodsInAreaToPointAction()
                         // Returning here leaves every later action in the array unexecuted in this
                         // call; any continuation depends on the sleep action having stored i and
                         // the condition name.
-                        GameData.Instance.logger.Log(loglevel.INFO, ScriptService.className, " hibernate execution of condition due to sleep: " + callingCondition);
+                        GameData.Instance.logger.Log(LogLevel.Info, ScriptService.className, " hibernate execution of condition due to sleep: " + callingCondition);
                         // A sleep whose execute returns false does not stop the run, and the next
                         // action follows directly.
                         return;

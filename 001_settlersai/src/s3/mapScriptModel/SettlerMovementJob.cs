@@ -1,7 +1,6 @@
 using settlers_ai.functions;
 using settlers_ai.s3.api;
 using settlers_ai.services;
-using settlers_ai.states;
 
 namespace settlers_ai.s3.mapScriptModel {
 	public class SettlerMovementJob {

@@ -118,7 +118,7 @@ namespace settlers_ai.aiBehavior.s3.economy
 					// a null match simply returns false.
 					CustomBuilding crushedBuilding = faction.buildingsBuild.Find(b => b.Coord.DistanceTo(smallHouse.center) < 4);
 					faction.buildingsBuild.Remove(crushedBuilding);
-					(faction.managers.Find(m => m.GetManagerTyp() == ManagerTyp.ECONOMY_MANAGER) as EconomyManager)?.AddBuildingAndIgnoreBuildingList(new CustomBuilding(BuildingType.WOOD_CUTTER_TOWER_VARIANT1, BuildingVariant.Variant1));
+					(faction.managers.Find(m => m.GetManagerTyp() == ManagerTyp.ECONOMY_MANAGER) as EconomyManager)?.AddBuildingAndIgnoreBuildingList(new CustomBuilding(BuildingType.WoodCutter, BuildingVariant.Variant1));
 					return true;
 				}
 			}
@@ -131,7 +131,7 @@ namespace settlers_ai.aiBehavior.s3.economy
 						GameData.Instance.logger.Log(-1, CLASS_NAME, "CrushNotNeededHouses! Player:" + faction.playerIndex.ToString());
 						CustomBuilding crushedBuilding = faction.buildingsBuild.Find(b => b.Coord.DistanceTo(middleHouse.center) < 4);
 						faction.buildingsBuild.Remove(crushedBuilding);
-						(faction.managers.Find(m => m.GetManagerTyp() == ManagerTyp.ECONOMY_MANAGER) as EconomyManager)?.AddBuildingAndIgnoreBuildingList(new CustomBuilding(BuildingType.WOOD_CUTTER_TOWER_VARIANT1, BuildingVariant.Variant1));
+						(faction.managers.Find(m => m.GetManagerTyp() == ManagerTyp.ECONOMY_MANAGER) as EconomyManager)?.AddBuildingAndIgnoreBuildingList(new CustomBuilding(BuildingType.WoodCutter, BuildingVariant.Variant1));
 						return true;
 					}
 				}
@@ -143,7 +143,7 @@ namespace settlers_ai.aiBehavior.s3.economy
 						GameData.Instance.logger.Log(-1, CLASS_NAME, "CrusheNotNeededHouses! Player:" + faction.playerIndex.ToString());
 						CustomBuilding crushedBuilding = faction.buildingsBuild.Find(b => b.Coord.DistanceTo(largeHouse.center) < 4);
 						faction.buildingsBuild.Remove(crushedBuilding);
-						(faction.managers.Find(m => m.GetManagerTyp() == ManagerTyp.ECONOMY_MANAGER) as EconomyManager)?.AddBuildingAndIgnoreBuildingList(new CustomBuilding(BuildingType.STONE_CUTTER_TOWER_VARIANT1, BuildingVariant.Variant1));
+						(faction.managers.Find(m => m.GetManagerTyp() == ManagerTyp.ECONOMY_MANAGER) as EconomyManager)?.AddBuildingAndIgnoreBuildingList(new CustomBuilding(BuildingType.StoneCutter, BuildingVariant.Variant1));
 						return true;
 					}
 				}

@@ -4,7 +4,6 @@ using settlers_ai.aiBehavior.s3.factions;
 using settlers_ai.common;
 using settlers_ai.s3.api;
 using settlers_ai.functions;
-using settlers_ai.math;
 
 namespace settlers_ai.aiBehavior.s3.economy
 {
@@ -34,11 +33,11 @@ namespace settlers_ai.aiBehavior.s3.economy
 
         private bool BuildTool(ItemType itemType)
         {
-            var buildngs = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Weaponsmith).ToList();
+            var buildngs = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.ToolSmith).ToList();
             if (buildngs.Any())
             {
                 // Tools have to be ordered in the sector that holds the toolmaking building. With
-                // several Weaponsmiths, only the first one's door tile is used. With none, the
+                // several ToolSmiths, only the first one's door tile is used. With none, the
                 // sector found at construction stays in use.
                 ecoSectorIndex = GameData.Instance.mapView.GetTile(buildngs.First().door.x, buildngs.First().door.y).ecoSectorIndex;
                 ecoSector = GameData.Instance.playerFunctions.GetEcoSector(ecoSectorIndex);

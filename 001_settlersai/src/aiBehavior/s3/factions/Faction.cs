@@ -132,7 +132,7 @@ namespace settlers_ai.aiBehavior.s3.factions
             ecoSectorIndexes.Insert(0, GameData.Instance.mapView.GetTile(towerList.First().door.x, towerList.First().door.y).ecoSectorIndex) ;
             this.hasValidEcoSector = true;
 
-            var hq = GameData.Instance.buildingFunctions.GetBuildingsBy(this.playerIndex, BuildingType.Headquarter).ToList();
+            var hq = GameData.Instance.buildingFunctions.GetBuildingsBy(this.playerIndex, BuildingType.Fortress).ToList();
             if (hq.Any())
             {
                 // The HQ sector is inserted last, so when present it ends up at the front, ahead

@@ -41,10 +41,10 @@ namespace settlers_ai.aiBehavior.s3.military
             }
             if (checkedAllready > 20)
             {
-                List<Building> hospitalList = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Hospital).ToList();
+                List<Building> hospitalList = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.MilitaryHospital).ToList();
                 // Only the first hospital is checked and it must be fully built; once found, its
                 // door is stored and further searching is switched off.
-                if (hospitalList.Any() && hospitalList.First().constructionState == ConstructionState.Done)
+                if (hospitalList.Any() && hospitalList.First().constructionState == ConstructionState.Completed)
                 {
                     heal = true;
                     faction.hospitalCoord = hospitalList.First().door;
@@ -82,7 +82,7 @@ namespace settlers_ai.aiBehavior.s3.military
                     {
                         // Only walking or standing soldiers are redirected, and NO_ATTACKING keeps
                         // them from engaging on the way.
-                        if (settler.currentState == SettlerState.Walk || settler.currentState == SettlerState.WalkTo || settler.currentState == SettlerState.StayAtPosition)
+                        if (settler.currentState == (int)SettlerState.SOLDIER_DEFAULT_MOVING_STATE || settler.currentState == (int)SettlerState.SOLDIER_MOVING_TO_TOWER_STATE_OR_SETTLER_MOVING_TO_DESTNATION || settler.currentState == (int)SettlerState.SOLDIER_HOLD_POSITION)
                         {
                             GameData.Instance.gameApi.MoveSettler(soldierIndex, faction.hospitalCoord.Value.x, faction.hospitalCoord.Value.y, MoveMode.NO_ATTACKING, true);
                         }

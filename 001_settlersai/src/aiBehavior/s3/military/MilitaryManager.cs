@@ -163,7 +163,7 @@ namespace settlers_ai.aiBehavior.s3.military
         {
             // Each free soldier gets a share of towers proportional to threat; with no towers
             // nothing moves.
-            var allTowers = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Tower).ToList();
+            var allTowers = GameData.Instance.buildingFunctions.GetAllTowers().Where(b => b.owningPlayerIndex == faction.playerIndex).ToList();
             if (allTowers.Any())
             {
                 //Idlying or attacking
@@ -215,7 +215,7 @@ namespace settlers_ai.aiBehavior.s3.military
                         {
                             // While no attack is under way, idle soldiers walk in non-attacking
                             // mode so the defence pass does not start fights.
-                            if (soldier.currentState == (byte)State.IDLE || soldier.currentState == (byte)State.IDLE_IN_STAIRS || soldier.currentState == 142)
+                            if (soldier.currentState == (byte)SettlerState.SOLDIER_IDLE_STATE || soldier.currentState == (byte)SettlerState.SOLDIER_HOLD_POSITION || soldier.currentState == 142)
                             {
                                 MoveSoldier(soldierIndex, AddDoorOffset(tower.Key.door), MoveMode.NO_ATTACKING);
                                 continue;
@@ -286,7 +286,7 @@ namespace settlers_ai.aiBehavior.s3.military
         {
             foreach (var tower in towers)
             {
-                int index = GameData.Instance.buildingFunctions.GetBuildingsIndexBy(faction.playerIndex, BuildingType.Tower, tower.center);
+                int index = GameData.Instance.buildingFunctions.GetBuildingsIndexBy(faction.playerIndex, tower.type, tower.center);
                 // Only towers whose construction state is 0 get the staffing change to 2 bowmen.
                 if ((byte)tower.constructionState == 0)
                 {

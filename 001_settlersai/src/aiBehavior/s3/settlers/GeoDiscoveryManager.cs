@@ -136,7 +136,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
                     {
                         // Without a shuffle, only geologists in the EnteringBuilding state get a
                         // new target. Busy ones are left alone.
-                        if (forceShuffle || geo.currentState == (int)SettlerState.EnteringBuilding)
+                        if (forceShuffle || geo.currentState == (int)SettlerState.SOLDIER_IDLE_STATE)
                         {
                             //random coord
                             int randomCoord = GameData.Instance.gameApi.NextRandomInt(coordsInQuestion.Count()) - 1;

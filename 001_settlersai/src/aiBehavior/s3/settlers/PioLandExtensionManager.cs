@@ -52,7 +52,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
 
             // A residence door is preferred over the given start position, so pioneers are
             // recalled to a spot this player has built.
-            var townCenters = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.RESIDENCE).ToList();
+            var townCenters = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Fortress).ToList();
             if (townCenters.Any())
             {
                 this.startPosition = townCenters.First().door;
@@ -292,7 +292,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
                 for (int i = 0; i < numb && i < freeCarrier.Count(); i++)
                 {
                     GameData.Instance.logger.Log(faction.playerIndex, className,  " carrier to pio: " + i);
-                    GameData.Instance.gameApi.ConvertSettler(freeCarrier.ElementAt(i), SettlerType.Pioneer);
+                    GameData.Instance.gameApi.ConvertSettler(freeCarrier.ElementAt(i), (int)SettlerType.Pioneer);
                 }
                 return true;
             }
@@ -446,7 +446,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
         }
         private bool CheckIfCoordIsCloseOtherPlayer(Coord coord, int distance)
         {
-            MapField[] closefields = GameData.Instance.mapView.GetFieldsAround(coord, distance);
+            MapField[] closefields = GameData.Instance.mapView.GetFieldsAround(coord, distance).ToArray();
             foreach (MapField m in closefields)
             {
                 foreach (sbyte p in m.owners)
@@ -465,13 +465,13 @@ namespace settlers_ai.aiBehavior.s3.settlers
         /// </summary>
         private int GetEconemySectorIndex()
         {
-            var townCenters = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.HEADQUARTER).ToList();
+            var townCenters = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Fortress).ToList();
             if (townCenters.Any())
             {
                 return GameData.Instance.mapView.GetTile(townCenters.First().door.x, townCenters.First().door.y).ecoSectorIndex;
             }
 
-            var residences = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.RESIDENCE).ToList();
+            var residences = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Fortress).ToList();
             if (residences.Any())
             {
                 return GameData.Instance.mapView.GetTile(residences.First().door.x, residences.First().door.y).ecoSectorIndex;
@@ -545,7 +545,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
 
             // Fields are searched in the order GetFieldsAround returns them, and the first one
             // with a usable spot wins.
-            MapField[] fields = GameData.Instance.mapView.GetFieldsAround(startPosition, extensionDistance);
+            MapField[] fields = GameData.Instance.mapView.GetFieldsAround(startPosition, extensionDistance).ToArray();
 
             foreach (MapField m in MapFunctions.GetFieldsNotOwnedByAnyPlayer(fields.ToList()))
             {
@@ -558,7 +558,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
                 {
 
                     List<BuildingSpot> possible = new List<BuildingSpot>();
-                    List<Building> residences = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.RESIDENCE).ToList();
+                    List<Building> residences = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex, BuildingType.Fortress).ToList();
 
                     foreach (BuildingSpot b in buildingSpots)
                     {

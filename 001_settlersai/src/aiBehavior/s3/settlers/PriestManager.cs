@@ -154,7 +154,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
         public bool SendPriestToMarket(int priestIndex)
         {
             GameData.Instance.logger.Log(playerIndex, className, "SendPriestToMarket: Player:" + playerIndex.ToString() + " priestIndex:" + priestIndex.ToString());
-            List<Building> markets = GameData.Instance.buildingFunctions.GetBuildingsBy(playerIndex, BuildingType.Storehouse).ToList();
+            List<Building> markets = GameData.Instance.buildingFunctions.GetBuildingsBy(playerIndex, BuildingType.Storage).ToList();
             if (markets.Any())
             {
                 Building market = markets.First();
@@ -172,7 +172,7 @@ namespace settlers_ai.aiBehavior.s3.settlers
         /// </summary>
         public void MakeMagic()
         {
-            List<Building> castleList = GameData.Instance.buildingFunctions.GetBuildingsBy(playerIndex, BuildingType.Castle).ToList();
+            List<Building> castleList = GameData.Instance.buildingFunctions.GetBuildingsBy(playerIndex, BuildingType.Fortress).ToList();
             if (castleList.Any())
             {
                 if (Utilities.GetDistance(GameData.Instance.settlerFunctions.GetSettler(ecoPriestIndex).currentCoord, new Coord(castleList.First().door.x, castleList.First().door.y)) < 20)

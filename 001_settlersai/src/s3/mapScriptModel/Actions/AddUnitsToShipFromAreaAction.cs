@@ -8,7 +8,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
     /// <summary>
     /// Script action that moves matching units from an area onto the position of a ship ferry.
     /// </summary>
-    public class AddUnitsToShipFromAreaAction : settlers_ai.s3.mapScriptModel.ScriptActionBase {
+    public class AddUnitsToShipFromAreaAction : ScriptActionBase {
 
 		string areaName;
 		PlayerNumber player;
@@ -116,7 +116,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 				ScriptService.gameDataApi->settlers [builderId].targetCoord.x = origShip.targetCoord.x;
 				ScriptService.gameDataApi->settlers [builderId].targetCoord.y = (ushort)(origShip.targetCoord.y+6);
 				// The Recruited state is written directly into game memory.
-				ScriptService.gameDataApi->settlers [builderId].currentState = settlers_ai.s3.api.SettlerState.Recruited;
+				ScriptService.gameDataApi->settlers [builderId].currentState = (ushort)settlers_ai.s3.api.SettlerState.UNIT_ON_FERRY;
 			}
 			return true;
 		}

@@ -2,7 +2,6 @@ using settlers_ai.common;
 using System;
 using System.Linq;
 using settlers_ai.functions;
-using settlers_ai.output;
 using settlers_ai.s3.api;
 using settlers_ai.services;
 

@@ -1,6 +1,5 @@
 using settlers_ai.common;
 using System;
-using settlers_ai.output;
 using settlers_ai.s3.api;
 using settlers_ai.functions;
 using settlers_ai.services;

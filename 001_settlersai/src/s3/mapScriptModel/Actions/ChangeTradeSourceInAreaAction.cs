@@ -107,7 +107,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 
 			List<int> overlays = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(area, pl, buildings, constructionStates,
-				negateArea:areaNegated);
+				areaNegated:areaNegated);
 
 			// Handles at most amountToChange buildings, in the order they are returned. A negative
 			// amount changes none.

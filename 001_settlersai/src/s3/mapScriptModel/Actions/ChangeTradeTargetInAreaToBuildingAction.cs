@@ -112,7 +112,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				}
 			}
 
-			List<int> overlays = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(area, pl, buildings, constructionStates, negateArea:areaNegated);
+			List<int> overlays = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(area, pl, buildings, constructionStates, areaNegated:areaNegated);
 
 			// The counter covers skipped entries too. For example, with an amount of 2 and
 			// overlays [-1, 5, 7], only 5 is changed.
@@ -126,7 +126,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
 					// search for nearest target building
 					List<int> targetBuildings = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(null,
-						plTarget, new BuildingType[1] { targetBuilding }, new ConstructionState[1] { ConstructionState.Any }, negateArea: areaNegated);
+						plTarget, new BuildingType[1] { targetBuilding }, new ConstructionState[1] { ConstructionState.Any }, areaNegated: areaNegated);
 					int minDistance = Int32.MaxValue;
 					Building? buildingNearest = null;
 					foreach (var targetBu in targetBuildings)

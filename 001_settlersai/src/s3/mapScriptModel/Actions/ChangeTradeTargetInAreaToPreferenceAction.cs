@@ -4,7 +4,6 @@ using System.Linq;
 using settlers_ai.common;
 using settlers_ai.functions;
 using settlers_ai.s3.api;
-using settlers_ai.s3.mapScriptModel.values;
 using settlers_ai.s3.mapScriptModel;
 using settlers_ai.services;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using settlers_ai.common;
 using settlers_ai.functions;
 using settlers_ai.s3.api;
-using settlers_ai.s3.mapScriptModel.values;
 using settlers_ai.s3.mapScriptModel;
 using settlers_ai.services;
 
@@ -34,7 +33,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 		/// </summary>
 		private static readonly List<ushort> statesAllowingConvert = new List<ushort>()
 		{
-			1, 2, (ushort)SettlerState.In_War, (ushort)SettlerState.Garrison, (ushort)SettlerState.Attacking, (ushort)SettlerState.BeingAttacked
+			1, 2, (ushort)SettlerState.SOLDIER_IDLE_STATE, (ushort)SettlerState.SWORD_IN_TOWER_STATE, (ushort)SettlerState.SOLDIER_ATTACKING_UNIT_IN_TOWER, (ushort)SettlerState.TOWER_SOLDIER_DEFENDING_IN_DOOR
 		};
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using settlers_ai.functions;
-using settlers_ai.s3.mapScriptModel.values;
 using settlers_ai.s3.mapScriptModel;
 using settlers_ai.services;
 

@@ -33,7 +33,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         {
             try
             {
-                var parameter = parameterString.getParameters();
+                var parameter = ScriptFunctions.getParameters(parameterString);
                 player = new PlayerNumber(parameter[0]);
                 buildingType = (BuildingType)Enum.Parse(typeof(BuildingType), parameter[1]);
                 var arraystates = parameter[2].Split('|');

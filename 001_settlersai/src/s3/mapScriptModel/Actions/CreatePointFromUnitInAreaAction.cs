@@ -33,7 +33,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             try
             {
                 
-                var parameter = parameterString.getParameters();
+                var parameter = ScriptFunctions.getParameters(parameterString);
 
                 player = new PlayerNumber(parameter[0]);
                 settlerType = (SettlerType)Enum.Parse(typeof(SettlerType), parameter[1]);

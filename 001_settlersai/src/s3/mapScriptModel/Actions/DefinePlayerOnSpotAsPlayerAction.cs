@@ -19,7 +19,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         {
             try
             {
-                var parameters = parameterString.getParameters();
+                var parameters = functions.ScriptFunctions.getParameters(parameterString);
                
                 // The point must already be defined by the time this line is parsed. Only its
                 // first coordinate is checked.

@@ -1,5 +1,4 @@
 using settlers_ai.functions;
-using settlers_ai.s3.mapScriptModel.Conditions;
 using settlers_ai.services;
 using System;
 
@@ -30,7 +29,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             try
             {
 
-                filledInParameters = parameterString.getParameters();
+                filledInParameters = ScriptFunctions.getParameters(parameterString);
                 GameData.Instance.logger.Log(-1, ScriptService.className, " about to execute action ");
 
                 GameData.Instance.logger.Log(-1, ScriptService.className, " execute disable building action with params: " + parameterString);

@@ -25,7 +25,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             try
             {
 
-                filledInParameters = parameterString.getParameters();
+                filledInParameters = ScriptFunctions.getParameters(parameterString);
                 // A null first entry becomes "", so any failure comes from PlayerNumber and not
                 // from a null.
                 player = new PlayerNumber(filledInParameters[0] ?? "");

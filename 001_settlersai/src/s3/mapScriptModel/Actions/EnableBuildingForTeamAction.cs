@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using settlers_ai.aiBehavior.s3.persistence.model.map;
 using settlers_ai.services;
 
 namespace settlers_ai.s3.mapScriptModel.Actions

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using settlers_ai.aiBehavior.s3.persistence.model.map;
 using settlers_ai.services;
 
 namespace settlers_ai.s3.mapScriptModel.Actions

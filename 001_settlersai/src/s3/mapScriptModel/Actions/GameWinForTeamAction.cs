@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using settlers_ai.aiBehavior.s3.persistence.model;
 using settlers_ai.services;
 
 namespace settlers_ai.s3.mapScriptModel.Actions

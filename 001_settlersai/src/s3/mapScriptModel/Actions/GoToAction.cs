@@ -1,4 +1,3 @@
-using settlers_ai.@base;
 using settlers_ai.functions;
 using settlers_ai.services;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using settlers_ai.aiBehavior;
-using settlers_ai.aiBehavior.s3.persistence.model;
 using settlers_ai.functions;
 using settlers_ai.services;
 

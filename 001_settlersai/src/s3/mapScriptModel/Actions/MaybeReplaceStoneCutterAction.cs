@@ -1,7 +1,6 @@
 using System;
 using settlers_ai.aiBehavior;
 using settlers_ai.aiBehavior.s3.economy;
-using settlers_ai.aiBehavior.s3.persistence.model;
 using settlers_ai.functions;
 using settlers_ai.services;
 

@@ -35,7 +35,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 // Need to get playerIndex. Only pointcan be used to do this.
                 if (player.anyPlayer)
                 {
-                    sbyte p = GameData.Instance.playerFunctions.getPlayerIndexOnPoint((ushort) spawnPoint.x, (ushort) spawnPoint.y);
+                    int p = GameData.Instance.playerFunctions.getPlayerIndexOnPoint((ushort) spawnPoint.x, (ushort) spawnPoint.y);
                     player.playerIndex = p;
                 }
                 // An invalid index is only logged here, so parse still succeeds and execute later

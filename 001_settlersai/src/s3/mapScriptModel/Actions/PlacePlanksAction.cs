@@ -9,7 +9,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
     /// Script action that places a ship plank from a free shipyard or landing place to the nearest
     /// water.
     /// </summary>
-    public class PlacePlanksAction : settlers_ai.s3.mapScriptModel.ScriptActionBase {
+    public class PlacePlanksAction : ScriptActionBase {
 
 		BuildingType[] buildings;
 		string variableOrAmount;
@@ -26,14 +26,14 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 				pl = new PlayerNumber (pieces [0]);
 				areaName = pieces [1];
 				variableOrAmount = pieces [2];
-				// Building types are separated by "|". If Empty appears anywhere, the whole list
+				// Building types are separated by "|". If Any appears anywhere, the whole list
 				// becomes Shipyard and LandingPlace.
 				string[] buildingNames = pieces [3].Split ('|');
 				buildings = new BuildingType[buildingNames.Length];
 				for (int i = 0; i < buildingNames.Length; i++) {
 					buildings [i] = (BuildingType)Enum.Parse (typeof(BuildingType), buildingNames [i]);
 				}
-				if (buildings.Contains (BuildingType.Empty)) {
+				if (buildings.Contains (BuildingType.Any)) {
 					buildings = new BuildingType[] {BuildingType.Shipyard, BuildingType.LandingPlace};
 				}
 			}catch(Exception e){
@@ -72,8 +72,8 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 				}
 			}
 
-			// Only buildings in the Free construction state are selected.
-			List<int> list = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(area,pl,buildings, new ConstructionState[]{ConstructionState.Free}, areaNegated);
+			// Only buildings in the Completed construction state are selected.
+			List<int> list = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(area,pl,buildings, new ConstructionState[]{ConstructionState.Completed}, areaNegated);
 			// At most one plank is placed per execute, because the loop returns after the first
 			// building that has water in reach. Buildings without water are skipped and the next
 			// one is tried, up to amount candidates.

@@ -57,7 +57,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         {
             // The building list is fetched at execute time, so it covers the buildings that exist
             // when the action runs.
-            buildingslist = GameData.Instance.buildingFunctions.GetBuildingsBy((sbyte)player.playerIndex, buildingType, ConstructionState.Finished);
+            buildingslist = GameData.Instance.buildingFunctions.GetBuildingsBy((sbyte)player.playerIndex, buildingType, new[] { ConstructionState.Completed });
             foreach (Building b in buildingslist)
             {
                // Each building's index is found again from its type and center, because the list

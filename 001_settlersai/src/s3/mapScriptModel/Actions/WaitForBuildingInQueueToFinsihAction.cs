@@ -7,7 +7,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
     /// Script action that appends a blocker entry to the building queue of one player, or of every
     /// player whose faction matches.
     /// </summary>
-    public class WaitForBuildingInQueueToFinsihAction : settlers_ai.s3.mapScriptModel.ScriptActionBase {
+    public class WaitForBuildingInQueueToFinsihAction : ScriptActionBase {
 		PlayerNumber player;
 		Race faction;
 		BuildingType buildingType;

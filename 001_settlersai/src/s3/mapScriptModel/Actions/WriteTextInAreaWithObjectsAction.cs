@@ -5,7 +5,7 @@ using settlers_ai.functions;
 using System.Collections.Generic;
 
 namespace settlers_ai.s3.mapScriptModel.Actions {
-    public class WriteTextInAreaWithObjectsAction : settlers_ai.s3.mapScriptModel.ScriptActionBase {
+    public class WriteTextInAreaWithObjectsAction : ScriptActionBase {
 
 		PlayerNumber player;
 		string areaName;

@@ -3,7 +3,6 @@ using System.Linq;
 using settlers_ai.aiBehavior.s3.factions;
 using settlers_ai.common;
 using settlers_ai.functions;
-using settlers_ai.math;
 using settlers_ai.s3.api;
 
 namespace settlers_ai.aiBehavior.s3.economy.builders
