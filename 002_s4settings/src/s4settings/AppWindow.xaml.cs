@@ -240,11 +240,11 @@ namespace s4settings
             else
             {
 
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchAssetsVersionInstalled", "0");
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchPluginVersionInstalled", "0");
+                Registry.SetValue(Constants.RegistryBasePath, "HDPatchAssetsVersionInstalled", "0");
+                Registry.SetValue(Constants.RegistryBasePath, "HDPatchPluginVersionInstalled", "0");
                 await ZipFile.ZipInstallerAsync("Plugin_HDPatch_Remove.zip");
             }
-            Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "DefaultPatchSettings", App.S4_DefaultPatchSettings, RegistryValueKind.QWord);
+            Registry.SetValue(Constants.RegistryBasePath, "DefaultPatchSettings", App.S4_DefaultPatchSettings, RegistryValueKind.QWord);
         }
 
 
@@ -258,10 +258,10 @@ namespace s4settings
         [SuppressMessage("ReSharper", "AsyncVoidMethod")]
         private static async void ResetGame()
         {
-            Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchAssetsVersionDownloaded", "0");
-            Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchAssetsVersionInstalled", "0");
-            Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchPluginVersionDownloaded", "0");
-            Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchPluginVersionInstalled", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchAssetsVersionDownloaded", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchAssetsVersionInstalled", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchPluginVersionDownloaded", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchPluginVersionInstalled", "0");
 
             if (File.Exists(Constants.S4HE_AppPath + @"\.talrezo\.hdpatch\assets.zip"))
             {
@@ -317,7 +317,7 @@ namespace s4settings
                         });
                         break;
                 }
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "LanguageEditor", App.S4_Language);
+                Registry.SetValue(Constants.RegistryBasePath, "LanguageEditor", App.S4_Language);
             }
             else
             {

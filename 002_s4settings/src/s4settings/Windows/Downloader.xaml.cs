@@ -103,17 +103,17 @@ namespace s4settings.Windows
 
             if (isHDPatchPresent == true)
             {
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatch" + HDType + "VersionDownloaded", HDVersion);
+                Registry.SetValue(Constants.RegistryBasePath, "HDPatch" + HDType + "VersionDownloaded", HDVersion);
                 DownloadLabel.Content = Properties.Resources.App_Installation + " " + DownloadLabel.Content?.ToString();
                 await settlers_installer.shared.zip.ZipFile.ZipInstallerAsync("", HDType);
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatch" + HDType + "VersionInstalled", HDVersion);
+                Registry.SetValue(Constants.RegistryBasePath, "HDPatch" + HDType + "VersionInstalled", HDVersion);
             }
             else
             {
                 Logger.LogError("Download Fehlgeschlagen");
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchAssetsVersionInstalled", "0");
-                Registry.SetValue(@"HKEY_CURRENT_USER\Software\TalreZo\S4\Game", "HDPatchPluginVersionInstalled", "0");
-                await settlers_installer.shared.zip.ZipFile.ZipInstallerAsync("Mod_HDPatch_false.zip");
+                Registry.SetValue(Constants.RegistryBasePath, "HDPatchAssetsVersionInstalled", "0");
+                Registry.SetValue(Constants.RegistryBasePath, "HDPatchPluginVersionInstalled", "0");
+                await settlers_installer.shared.zip.ZipFile.ZipInstallerAsync("Plugin_HDPatch_Remove.zip");
             }
             Close();
 

@@ -166,7 +166,7 @@ namespace s4settings.Windows
         private void DownloadFileEventCompletedHDPatch(object sender, DownloadbleCompletedEventArgs e)
         {
             IDownloadable Target = sender as IDownloadable;
-            Registry.SetValue("HKEY_CURRENT_USER\\Software\\TalreZo\\S4\\Game", "HDPatch" + Target.Name + "VersionDownloaded", Target.RemoteVersion);
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatch" + Target.Name + "VersionDownloaded", Target.RemoteVersion);
 
             DownloadLabel.Content = $"{TextRepository.MessageTextInstall} {Target.Name} - Version {Target.RemoteVersion}";
             GUIUpdater(UISate.Installing);
@@ -201,8 +201,8 @@ namespace s4settings.Windows
 
                     // Both keys are set only after a successful extraction, so a failed install
                     // never records the remote version as installed.
-                    Registry.SetValue("HKEY_CURRENT_USER\\Software\\TalreZo\\S4\\Game", "HDPatch" + downloadTarget.Name + "VersionInstalled", downloadTarget.RemoteVersion);
-                    Registry.SetValue("HKEY_CURRENT_USER\\Software\\TalreZo\\S4\\Game", "HDPatch" + downloadTarget.Name + "VersionDownloaded", downloadTarget.RemoteVersion);
+                    Registry.SetValue(Constants.RegistryBasePath, "HDPatch" + downloadTarget.Name + "VersionInstalled", downloadTarget.RemoteVersion);
+                    Registry.SetValue(Constants.RegistryBasePath, "HDPatch" + downloadTarget.Name + "VersionDownloaded", downloadTarget.RemoteVersion);
 
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -241,9 +241,9 @@ namespace s4settings.Windows
         private static void ResetRegistry()
         {
             // Only the Installed keys are reset. The Downloaded keys keep their values.
-            Registry.SetValue("HKEY_CURRENT_USER\\Software\\TalreZo\\S4\\Game", "HDPatchAssetsVersionInstalled", "0");
-            Registry.SetValue("HKEY_CURRENT_USER\\Software\\TalreZo\\S4\\Game", "HDPatchPluginVersionInstalled", "0");
-            Registry.SetValue("HKEY_CURRENT_USER\\Software\\TalreZo\\S4\\Game", "HDPatchModApiVersionInstalled", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchAssetsVersionInstalled", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchPluginVersionInstalled", "0");
+            Registry.SetValue(Constants.RegistryBasePath, "HDPatchModApiVersionInstalled", "0");
         }
 
         private void Uninstall()

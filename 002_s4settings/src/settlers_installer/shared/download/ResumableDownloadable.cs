@@ -124,7 +124,7 @@ namespace settlers_installer.shared.download
                 OnTheFlyDownload = false,
                 Timeout = 1000,
                 CheckDiskSizeBeforeDownload = true,
-                TempDirectory = Constants.S4HE_AppPath + ".settlers-united\\.hdpatch\\.downloader",
+                TempDirectory = Constants.S4HE_AppPath + ".talrezo\\.hdpatch\\.downloader",
                 RequestConfiguration =
                 {
                     UserAgent = Assembly.GetExecutingAssembly().GetName().Name+"/"+Assembly.GetExecutingAssembly().GetName().Version.ToString(3),
@@ -202,7 +202,7 @@ namespace settlers_installer.shared.download
             downloader.DownloadProgressChanged += OnDownloaderOnDownloadProgressChanged;
             downloader.DownloadFileCompleted += OnDownloaderOnDownloadFileCompleted;
 
-            if (File.Exists(DownloadProgressPath))
+            if (IsProgressAvailable())
             {
                 var package = GetAvailableProgress();
                 downloader.DownloadFileTaskAsync(package);

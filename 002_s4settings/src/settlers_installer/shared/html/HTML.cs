@@ -14,9 +14,9 @@ namespace settlers_installer.shared.html
         /// </summary>
         internal static string GetHTML(string url)
         {
-            var request = GetDefaultHttpWebRequest(url);
             try
             {
+                var request = GetDefaultHttpWebRequest(url);
                 var response = (HttpWebResponse)request.GetResponse();
                 var reader = new StreamReader(response.GetResponseStream());
                 var SourceCode = reader.ReadToEnd();
@@ -33,11 +33,11 @@ namespace settlers_installer.shared.html
         /// </summary>
         public static bool DoesUrlExist(string url, int timeOutMs = 1000)
         {
-            var request = GetDefaultHttpWebRequest(url);
-            request.Method = "HEAD";
-            request.Timeout = timeOutMs;
             try
             {
+                var request = GetDefaultHttpWebRequest(url);
+                request.Method = "HEAD";
+                request.Timeout = timeOutMs;
                 var response = request.GetResponse();
                 response.Close();
                 response.Dispose();

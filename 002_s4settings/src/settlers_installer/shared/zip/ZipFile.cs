@@ -22,7 +22,7 @@ namespace settlers_installer.shared.zip
         /// <summary>
         /// An empty mode means zipFilePath is relative to the s4_Artifacts folder beside the app
         /// and is extracted into the game root. "Plugin" and "Assets" ignore the path argument and
-        /// use fixed archives under .settlers-united\.hdpatch.
+        /// use fixed archives under .talrezo\.hdpatch.
         /// </summary>
         internal static async Task ZipInstallerAsync(string zipFilePath, string mode = "")
         {
@@ -33,16 +33,16 @@ namespace settlers_installer.shared.zip
                 
                 case "Plugin":
                 {
-                    // There is no separator between the app path and ".settlers-united", so
+                    // There is no separator between the app path and ".talrezo", so
                     // S4HE_AppPath must already end with a backslash here. The Plugins paths below
                     // add their own leading backslash.
-                    zipFilePath = Constants.S4HE_AppPath + @".settlers-united\.hdpatch\plugin.zip";
+                    zipFilePath = Constants.S4HE_AppPath + @".talrezo\.hdpatch\plugin.zip";
                     ExtractDir = Constants.S4HE_AppPath + @"\Plugins";
                 }
                     break;
                 case "Assets":
                 {
-                    zipFilePath = Constants.S4HE_AppPath + @".settlers-united\.hdpatch\assets.zip";
+                    zipFilePath = Constants.S4HE_AppPath + @".talrezo\.hdpatch\assets.zip";
                     ExtractDir = Constants.S4HE_AppPath + @"\Plugins\HDPatch";
                 }
                     break;
