@@ -154,9 +154,9 @@ namespace settlers_ai
                 return "Your victory marks the end of an era.";
             }
 
-            // The bound passed is Count - 1, which is 19 for a 20-message list and 17 for Polish;
+            // The bound is exclusive, so every message of the language can be drawn;
             // the draw itself comes from the game API's shared random source.
-            var nextInt = GameData.Instance.gameApi.NextRandomInt(langDefeatMessages.Count-1);
+            var nextInt = GameData.Instance.gameApi.NextRandomInt(langDefeatMessages.Count);
             return langDefeatMessages[nextInt];
         }
     }

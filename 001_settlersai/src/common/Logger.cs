@@ -5,8 +5,8 @@ using System.IO;
 namespace settlers_ai.common
 {
     /// <summary>
-    /// Log is empty, so every call is a no-op, and the filter fields and file names are not used by
-    /// the code shown.
+    /// Writes the debug log to Map/debug.log when Map/ENABLELOGFILEDEBUGGING exists, and nothing
+    /// otherwise. CONSOLE lines also go to the console.
     /// </summary>
     public class Logger
     {
@@ -22,11 +22,24 @@ namespace settlers_ai.common
         private StreamWriter sw;
         public Logger()
         {
-            
+            if (File.Exists(LOG_DEBUG_ENABLE_FILENAME))
+            {
+                sw = new StreamWriter(LOG_DEBUG_OUTPUT_FILENAME, true) { AutoFlush = true };
+                _allowAllLogingFile = true;
+            }
         }
         
         public void Log(sbyte playerId, string className, string message)
         {
+            if (sw == null || !(_allowAllLogingFile || _playerIdsFile.Contains(playerId) || _allowedClassesFile.Contains(className)))
+            {
+                return;
+            }
+            // Builders run in parallel and log from several threads.
+            lock (sw)
+            {
+                sw.WriteLine(prepareLogLine(playerId, className, message));
+            }
         }
 
         /// <summary>

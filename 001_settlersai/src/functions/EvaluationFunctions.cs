@@ -102,7 +102,7 @@ namespace settlers_ai.functions
         {
             list.Add(ConstructionState.BuildingInProgress_3); //3
             list.Add(ConstructionState.BuildingInProgress_5); //5
-            list.Add(ConstructionState.BuildingInProgress); //6
+            list.Add(ConstructionState.BuildingInProgress_6); //6
             list.Add(ConstructionState.BuildingInProgress_7); //7
             list.Add(ConstructionState.BuildingInProgress_8); //8
             list.Add(ConstructionState.BuildingInProgress_9); //9
@@ -504,7 +504,7 @@ namespace settlers_ai.functions
             else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSPEARL1]))
             {
                 PlayerNumber player = new PlayerNumber(para[0]);
-                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 0;
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSpearStateBy((sbyte)player.playerIndex) == 0;
                 return ret.ToString();
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSWORDL2]))
@@ -522,7 +522,7 @@ namespace settlers_ai.functions
             else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSPEARL2]))
             {
                 PlayerNumber player = new PlayerNumber(para[0]);
-                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 1;
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSpearStateBy((sbyte)player.playerIndex) == 1;
                 return ret.ToString();
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSWORDL3]))
@@ -540,7 +540,7 @@ namespace settlers_ai.functions
             else if (command.Equals(Trigger.listOfTriggers[Trigger.HASSPEARL3]))
             {
                 PlayerNumber player = new PlayerNumber(para[0]);
-                bool ret = GameData.Instance.playerFunctions.GetPlayerSwordStateBy((sbyte)player.playerIndex) == 2;
+                bool ret = GameData.Instance.playerFunctions.GetPlayerSpearStateBy((sbyte)player.playerIndex) == 2;
                 return ret.ToString();
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.GETPLAYERFACTION]))

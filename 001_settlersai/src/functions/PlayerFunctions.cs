@@ -319,13 +319,13 @@ namespace settlers_ai.functions
         }
 
         /// <summary>
-        /// Tower lookup through PlayerNumber, built from the index as a string. Whether that string
-        /// is read as an index or a number is decided by PlayerNumber.
+        /// Tower lookup through PlayerNumber, built from the player number (index + 1) as a string,
+        /// as Faction does.
         /// </summary>
         public static bool IsAlive(int playerIndex)
         {
             // new ConstructionState[1] passes one element holding the enum's default value.
-            List<Building> towers = GameData.Instance.buildingFunctions.GetBuildingsInArea(null, new PlayerNumber(playerIndex.ToString()), new BuildingType[] { BuildingType.SmallTower, BuildingType.BigTower, BuildingType.Fortress }, new ConstructionState[1], false);
+            List<Building> towers = GameData.Instance.buildingFunctions.GetBuildingsInArea(null, new PlayerNumber((playerIndex + 1).ToString()), new BuildingType[] { BuildingType.SmallTower, BuildingType.BigTower, BuildingType.Fortress }, new ConstructionState[1], false);
             return towers.Count > 0;
         }
 

@@ -654,7 +654,7 @@ namespace settlers_ai.functions
                     SettlerIdentification oldSolider = groupIdentifications.ElementAt(i);
                     Settler oldSettler = (ScriptService.gameDataApi)->settlers[oldSolider.settlerIndex];
                     //check if the player behind still the same, since play can have some access to dead or no more attacking units...
-                    if (oldSettler.owningPlayerIndex != oldSolider.settlerIndex
+                    if (oldSettler.owningPlayerIndex != oldSolider.playerIndex
                     || oldSettler.owningPlayerIndex == -1
                     || oldSettler.type != oldSolider.type
                     || oldSettler.race != oldSolider.race

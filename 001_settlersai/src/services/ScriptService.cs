@@ -148,7 +148,7 @@ namespace settlers_ai.services
 
             try
             {
-                var filename = "Map\\" + mapname + ".json";
+                var filename = "Map/" + mapname + ".json";
                 if (!File.Exists(filename))
                 {
                     GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " File does not exist:" + filename);

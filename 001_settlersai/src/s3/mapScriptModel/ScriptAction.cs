@@ -264,7 +264,7 @@ new SetVariableMathAction(),new SetHealthAction(),new SleepAction(),new SpawnGoo
 new SpawnUnitNearBuildingInAreaAction(),new SpawnUnitMoveOnPathAction(),new StopAudioAction(),new TalkTextAction(),new TeleportUnitsInAreaToPointAction(),
 new UpdateAutomaticRecruitingAction(),new UpdateFixedRecruitingAction(),new UpdateGoodDistributionAction(),new UpdateStorageSettingActionAction(),
 new WaitForBuildingInQueueToFinsihAction(),new WriteTextInAreaWithObjectsAction(),new PlacePlanksAction(),new AddUnitsToShipFromAreaAction(),
-new TeleportGoodsInAreaToPointAction()
+new TeleportGoodsInAreaToPointAction(),new CastSpellAction(),new SetAntiStuckServiceAction()
     };
 
         /// <summary>

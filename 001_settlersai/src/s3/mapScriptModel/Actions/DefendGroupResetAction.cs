@@ -1,12 +1,13 @@
 using settlers_ai.functions;
 using settlers_ai.services;
 using System;
+using System.Linq;
 
 namespace settlers_ai.s3.mapScriptModel.Actions
 {
     /// <summary>
-    /// Clears a defending group's entry so DefendTowers can form it again. The key format
-    /// "playerIndex/group" must match the one ScriptFunctions uses.
+    /// Clears a defending group's entries so DefendTowers can form it again. The key format
+    /// "playerIndex/continent/_continent_group" must match the one ScriptFunctions uses.
     /// </summary>
     public class DefendGroupResetAction : ScriptActionBase
     {
@@ -38,12 +39,14 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         }
         public override bool execute()
         {
-            if (ScriptFunctions.defendingGroups.ContainsKey(player.playerIndex+"/"+group))
+            // The group is stored once per continent of the player's towers.
+            foreach (string key in ScriptFunctions.defendingGroups.Keys.ToList())
             {
-
-                // The entry is set to null rather than removed, so the key stays in the
-                // dictionary.
-                ScriptFunctions.defendingGroups[player.playerIndex + "/" + group] = null;
+                string continent = key.Split('/')[1];
+                if (key == player.playerIndex + "/" + continent + "/_" + continent + "_" + group)
+                {
+                    ScriptFunctions.defendingGroups.Remove(key);
+                }
             }
 
             return true;

@@ -4,8 +4,8 @@ using System;
 namespace settlers_ai.s3.mapScriptModel.Actions
 {
     /// <summary>
-    /// Turns on the AI for one player or for all players. The anti-stuck status is set to false
-    /// here just as in the disable action.
+    /// Turns on the AI for one player or for all players, and with it the anti-stuck service
+    /// that the disable action turns off.
     /// </summary>
     public class EnableAiAction: ScriptActionBase
     {
@@ -42,7 +42,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             {
                 GameData.Instance.logger.Log(-1, ScriptService.className, " enable AI " + ai.playerIndex);
                 GameData.Instance.factions[ai.playerIndex].EnableAi();
-                AntiStuckService.status[ai.playerIndex] = false;
+                AntiStuckService.status[ai.playerIndex] = true;
             }
             else if (ai.anyPlayer)
             {
@@ -54,7 +54,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     if (GameData.Instance.factions[i] != null)
                     {
                         GameData.Instance.factions[i].EnableAi();
-                        AntiStuckService.status[i] = false;
+                        AntiStuckService.status[i] = true;
                     }
 
                 }
