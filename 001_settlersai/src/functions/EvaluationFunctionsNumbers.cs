@@ -27,6 +27,16 @@ namespace settlers_ai.functions
             Trigger.GETBUILDINGSINAREA, Trigger.GETGOODS };
 
         /// <summary>
+        /// The available...() triggers and the resource each one counts on the player's land.
+        /// </summary>
+        private static readonly Dictionary<string, ImportantResources> resourceTriggers = new Dictionary<string, ImportantResources> {
+            { Trigger.listOfTriggers[Trigger.GETAVAILABLESTONES], ImportantResources.STONES }, { Trigger.listOfTriggers[Trigger.GETAVAILABLETREES], ImportantResources.WOOD },
+            { Trigger.listOfTriggers[Trigger.GETAVAILABLERIVER], ImportantResources.RIVER }, { Trigger.listOfTriggers[Trigger.GETAVAILABLEFISH], ImportantResources.FISH },
+            { Trigger.listOfTriggers[Trigger.GETAVAILABLECOAL], ImportantResources.COAL }, { Trigger.listOfTriggers[Trigger.GETAVAILABLEIRON], ImportantResources.IRON },
+            { Trigger.listOfTriggers[Trigger.GETAVAILABLEGOLD], ImportantResources.GOLD }, { Trigger.listOfTriggers[Trigger.GETAVAILABLEGEMS], ImportantResources.GEMS },
+            { Trigger.listOfTriggers[Trigger.GETAVAILABLESULFUR], ImportantResources.SULFUR } };
+
+        /// <summary>
         /// Dispatches one trigger command to the matching game query and returns its result as a
         /// number. A stored numeric variable of that name wins over everything else. Null means the
         /// command is no numeric trigger, so the caller tries the string path. Parameter positions
@@ -74,50 +84,10 @@ namespace settlers_ai.functions
                 PlayerNumber player = new PlayerNumber(para[0]);
                 return GameData.Instance.playerFunctions.GetMana((sbyte)player.playerIndex);
             }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLESTONES]))
+            else if (resourceTriggers.TryGetValue(command, out ImportantResources resource))
             {
                 PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.STONES);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLETREES]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.WOOD);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLERIVER]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.RIVER);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLEFISH]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.FISH);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLECOAL]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.COAL);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLEIRON]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.IRON);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLEGOLD]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.GOLD);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLEGEMS]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.GEMS);
-            }
-            else if (command.Equals(Trigger.listOfTriggers[Trigger.GETAVAILABLESULFUR]))
-            {
-                PlayerNumber player = new PlayerNumber(para[0]);
-                return getRessourceByPlayer((sbyte)player.playerIndex, ImportantResources.SULFUR);
+                return getRessourceByPlayer((sbyte)player.playerIndex, resource);
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.GETUNITS]))
             {
