@@ -1,10 +1,11 @@
 // Stand-in for the S3 game (see GameHost.cs): starts settlers_ai on the demo map the way the game
 // does, runs it for the given number of ticks, saves and restores its state, and prints each game
-// call the AI made with a short summary.
+// call the AI made with a short summary after staying open for 3 s, as the game does.
 //   dotnet run --project stubs/S3GameHost -- <ticks> [map script .json]
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using settlers_ai;
 using settlers_ai.s3.api;
 
@@ -48,6 +49,9 @@ namespace S3GameHost
             }
             host.Data->gameTick++;
             S3Ai.run(host.Api, host.Data);
+            // The game stays open after the AI's last tick; the build-order recorder writes its
+            // file once runs have stopped for 2 s.
+            Thread.Sleep(3000);
 
             Console.WriteLine("== summary");
             for (int p = 0; p < 20; p++)

@@ -4,11 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Threading;
+using Newtonsoft.Json;
 using settlers_ai.aiBehavior.s3.factions;
 using settlers_ai.common;
 using settlers_ai.functions;
 using settlers_ai.services;
 using settlers_ai.s3.api;
+using settlers_ai.s3.mapScriptModel;
 using Xunit;
 
 namespace settlers_ai.Tests
@@ -127,6 +130,45 @@ namespace settlers_ai.Tests
             {
                 File.Delete("Map/ENABLELOGFILEDEBUGGING");
                 File.Delete("Map/debug.log");
+            }
+        }
+
+        [Fact]
+        public void TheBuildOrderRecorderWritesItsFileOnceRunsStop()
+        {
+            const string log = "Map/buildorderlog-demo.log";
+            const string never = "{\"id\": 1, \"name\": \"never\", \"conditionVariable\": \"counter\", \"parameters\": \"\", \"operatorSign\": \"==\", \"comparingValue\": \"99\"}";
+            const string waiting = "{\"id\": 1, \"name\": \"Waiting\", \"conditionString\": \"never\", \"actions\": [{\"id\": 1, \"actionName\": \"setVariable\", \"parameters\": \"counter;1\"}]}";
+            Directory.CreateDirectory("Map");
+            File.Delete(log);
+            File.WriteAllText("Map/ENABLEBUILDINGLOGGING", "");
+            try
+            {
+                using var game = new Game(Game.Script("", never, waiting));
+                game.Run(10);
+                string[] lines = null;
+                for (var deadline = DateTime.Now.AddSeconds(10); lines == null && DateTime.Now < deadline; Thread.Sleep(200))
+                {
+                    try
+                    {
+                        // Opening it with FileShare.Read fails while the recorder still writes it.
+                        using var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.Read));
+                        lines = reader.ReadToEnd().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+                    }
+                    catch (IOException) { }
+                }
+                Assert.NotNull(lines);
+                var point = JsonConvert.DeserializeObject<Polygon>(lines[0].TrimEnd(','));
+                Assert.Contains(game.Host.Sites, s => point.name == "P0" + s.type + "0" && s.x == point.points[0].x && s.y == point.points[0].y);
+                var recorded = JsonConvert.DeserializeObject<Condition>(lines[^1]);
+                Assert.Equal("RecordedBuildorder", recorded.name);
+                Assert.Equal("addBuildingToQueueByPoint", recorded.actions[0].actionName);
+                Assert.EndsWith(";" + point.name + ";3", recorded.actions[0].parameters);
+            }
+            finally
+            {
+                File.Delete("Map/ENABLEBUILDINGLOGGING");
+                File.Delete(log);
             }
         }
     }
