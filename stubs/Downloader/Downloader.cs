@@ -1,6 +1,7 @@
 // Stand-in for the NuGet package "Downloader" (2.x interface), which the package feed does not serve.
 // It holds only the members that 002_s4settings/src/settlers_installer/shared/download/ResumableDownloadable.cs
 // uses: an HTTP download into a file, with progress, cancel, and resume through a Range request.
+// Unless it is on the fly, the download is kept under TempDirectory until it is whole.
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -24,7 +25,8 @@ namespace Downloader
     public class DownloadConfiguration
     {
         /// <summary>
-        /// Not used: the download is always written to the file.
+        /// True writes the bytes straight to the target file. False keeps them in a file under
+        /// TempDirectory while they come, and moves it to the target once the whole file has come.
         /// </summary>
         public bool OnTheFlyDownload { get; set; }
 
@@ -41,7 +43,8 @@ namespace Downloader
         public bool CheckDiskSizeBeforeDownload { get; set; }
 
         /// <summary>
-        /// Not used: the file is written straight to its target.
+        /// Where a download that is not on the fly is kept until it is whole; the system's temp
+        /// folder when empty.
         /// </summary>
         public string TempDirectory { get; set; }
 
@@ -49,8 +52,8 @@ namespace Downloader
     }
 
     /// <summary>
-    /// Everything needed to resume a download. ReceivedBytesSize is the length of the file on disk
-    /// once Flush has run.
+    /// Everything needed to resume a download. ReceivedBytesSize is the length of the file the bytes
+    /// are kept in once Flush has run.
     /// </summary>
     [Serializable]
     public class DownloadPackage
@@ -125,7 +128,7 @@ namespace Downloader
         }
 
         /// <summary>
-        /// Resumes from ReceivedBytesSize when the file on disk has that length and the server
+        /// Resumes from ReceivedBytesSize when the file the bytes are kept in has that length and the server
         /// answers the Range request with the same file; otherwise starts over.
         /// </summary>
         public Task DownloadFileTaskAsync(DownloadPackage package)
@@ -154,8 +157,8 @@ namespace Downloader
             try
             {
                 long start = 0;
-                if (resume && package.ReceivedBytesSize > 0 && File.Exists(package.FileName)
-                    && new FileInfo(package.FileName).Length == package.ReceivedBytesSize)
+                if (resume && package.ReceivedBytesSize > 0 && File.Exists(StoragePath(package))
+                    && new FileInfo(StoragePath(package)).Length == package.ReceivedBytesSize)
                 {
                     start = package.ReceivedBytesSize;
                 }
@@ -177,16 +180,17 @@ namespace Downloader
                     package.TotalFileSize = response.Content.Headers.ContentLength is long length ? start + length : 0;
 
                     string fullName = Path.GetFullPath(package.FileName);
+                    string storage = StoragePath(package);
                     if (options.CheckDiskSizeBeforeDownload && package.TotalFileSize > 0
-                        && new DriveInfo(Path.GetPathRoot(fullName)).AvailableFreeSpace < package.TotalFileSize - start)
+                        && new DriveInfo(Path.GetPathRoot(storage)).AvailableFreeSpace < package.TotalFileSize - start)
                     {
                         throw new IOException("Not enough free disk space for " + fullName);
                     }
 
-                    Directory.CreateDirectory(Path.GetDirectoryName(fullName));
+                    Directory.CreateDirectory(Path.GetDirectoryName(storage));
                     lock (package)
                     {
-                        package.Storage = new FileStream(fullName, start > 0 ? FileMode.OpenOrCreate : FileMode.Create, FileAccess.Write, FileShare.Read);
+                        package.Storage = new FileStream(storage, start > 0 ? FileMode.OpenOrCreate : FileMode.Create, FileAccess.Write, FileShare.Read);
                         package.Storage.SetLength(start);
                         package.Storage.Position = start;
                         package.ReceivedBytesSize = start;
@@ -224,6 +228,12 @@ namespace Downloader
                     else if (package.ReceivedBytesSize != package.TotalFileSize)
                     {
                         throw new IOException("The download ended after " + package.ReceivedBytesSize + " of " + package.TotalFileSize + " bytes.");
+                    }
+                    if (storage != fullName)
+                    {
+                        CloseStorage(package);
+                        Directory.CreateDirectory(Path.GetDirectoryName(fullName));
+                        File.Move(storage, fullName, true);
                     }
                 }
             }
@@ -280,6 +290,16 @@ namespace Downloader
                 step.CancelAfter(options.Timeout);
             }
             return step;
+        }
+
+        /// <summary>
+        /// The target file for an on-the-fly download, else a file named after it in TempDirectory.
+        /// </summary>
+        private string StoragePath(DownloadPackage package)
+        {
+            string fullName = Path.GetFullPath(package.FileName);
+            return options.OnTheFlyDownload ? fullName : Path.Combine(Path.GetFullPath(
+                string.IsNullOrEmpty(options.TempDirectory) ? Path.GetTempPath() : options.TempDirectory), Path.GetFileName(fullName) + ".download");
         }
 
         private static void CloseStorage(DownloadPackage package)
