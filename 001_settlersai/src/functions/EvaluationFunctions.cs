@@ -94,6 +94,37 @@ namespace settlers_ai.functions
             return ret;
         }
         /// <summary>
+        /// The construction states named '|'-separated in para[index]; finished buildings only when
+        /// there is no such parameter. BuildingInProgress pulls in every intermediate stage. If a
+        /// name fails to parse, only the states parsed before it are kept.
+        /// </summary>
+        private static List<ConstructionState> parseConstructionStates(string[] para, int index)
+        {
+            List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Completed };
+            if (para.Length > index)
+            {
+                try
+                {
+                    constructionStates.Clear();
+                    foreach (string constructionStateString in para[index].Split('|'))
+                    {
+                        ConstructionState cs = (ConstructionState)Enum.Parse(typeof(ConstructionState), constructionStateString);
+                        if (cs == ConstructionState.BuildingInProgress)
+                        {
+                            constructionStates = addAllBuildingConstructionStates(constructionStates);
+                        }
+                        constructionStates.Add(cs);
+                    }
+                }
+                catch (Exception)
+                {
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "couldnt parse states");
+                }
+            }
+            return constructionStates;
+        }
+
+        /// <summary>
         /// Appends every construction state that counts as "being built", from the icon stage
         /// through all the ReQueued stages. The trailing numbers are the enum's underlying values.
         /// The list passed in is changed in place and also returned.
@@ -432,27 +463,7 @@ namespace settlers_ai.functions
                 {
                     GameData.Instance.logger.Log(-1, ScriptService.className, "area null");
                 }
-                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Completed };
-                if (para.Length > 4)
-                {
-                    try
-                    {
-                        constructionStates.Clear();
-                        foreach (string constructionStateString in para[4].Split('|'))
-                        {
-                            ConstructionState cs = (ConstructionState)Enum.Parse(typeof(ConstructionState), constructionStateString);
-                            if (cs == ConstructionState.BuildingInProgress)
-                            {
-                                constructionStates = addAllBuildingConstructionStates(constructionStates);
-                            }
-                            constructionStates.Add(cs);
-                        }
-                    }
-                    catch (Exception)
-                    {
-                        GameData.Instance.logger.Log(-1, ScriptService.className, "couldnt parse states");
-                    }
-                }
+                List<ConstructionState> constructionStates = parseConstructionStates(para, 4);
                 int amount = 0;
                 try
                 {

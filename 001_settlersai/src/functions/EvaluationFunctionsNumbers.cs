@@ -233,30 +233,7 @@ namespace settlers_ai.functions
                 PlayerNumber player = new PlayerNumber(para[0]);
                 BuildingType[] buildingTypes = numberTriggerEnums<BuildingType>(para[1]);
                 Polygon polygon = numberTriggerArea(para[2], out bool evaluateNotArea);
-                // Parsed as in hasBuilding(): finished buildings by default, and
-                // BuildingInProgress pulls in every intermediate stage.
-                List<ConstructionState> constructionStates = new List<ConstructionState> { ConstructionState.Completed };
-                if (para.Length > 3)
-                {
-                    try
-                    {
-                        constructionStates.Clear();
-                        foreach (string constructionStateString in para[3].Split('|'))
-                        {
-                            ConstructionState cs = (ConstructionState)Enum.Parse(typeof(ConstructionState), constructionStateString);
-                            if (cs == ConstructionState.BuildingInProgress)
-                            {
-                                constructionStates = addAllBuildingConstructionStates(constructionStates);
-                            }
-                            constructionStates.Add(cs);
-                        }
-                    }
-                    catch (Exception)
-                    {
-                        GameData.Instance.logger.Log(-1, ScriptService.className, "couldnt parse states");
-                    }
-                }
-                return GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(polygon, player, buildingTypes, constructionStates.ToArray(), evaluateNotArea, null).Count;
+                return GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(polygon, player, buildingTypes, parseConstructionStates(para, 3).ToArray(), evaluateNotArea, null).Count;
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.GETGOODS]))
             {
