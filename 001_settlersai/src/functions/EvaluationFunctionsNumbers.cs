@@ -302,7 +302,7 @@ namespace settlers_ai.functions
         /// Parses a '|'-separated list of enum names. Any name that is not a value of the enum
         /// makes Enum.Parse throw.
         /// </summary>
-        private static T[] numberTriggerEnums<T>(string names) where T : struct, Enum
+        internal static T[] numberTriggerEnums<T>(string names) where T : struct, Enum
         {
             string[] parts = names.Split('|');
             T[] values = new T[parts.Length];
@@ -317,7 +317,7 @@ namespace settlers_ai.functions
         /// Settler states as the values GetUnitsInArea takes. If any state is Any, null is
         /// returned, which means no state filter.
         /// </summary>
-        private static List<int> numberTriggerSettlerStates(string names)
+        internal static List<int> numberTriggerSettlerStates(string names)
         {
             SettlerState[] settlerStates = numberTriggerEnums<SettlerState>(names);
             if (settlerStates.Contains(SettlerState.Any))

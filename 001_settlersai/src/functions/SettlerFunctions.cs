@@ -210,13 +210,9 @@ namespace settlers_ai.functions
         public bool HasUnitsInArea(string player, string types, string amount, string states, Polygon area, bool areaNegated, string hpOperator, int hp)
         {
             PlayerNumber playerNumber = new PlayerNumber(player);
-            SettlerType[] settlerTypes = types.Split('|').Select(type => (SettlerType)Enum.Parse(typeof(SettlerType), type)).ToArray();
+            SettlerType[] settlerTypes = EvaluationFunctions.numberTriggerEnums<SettlerType>(types);
             int wantedAmount = int.Parse(amount);
-            List<int> settlerStates = states.Split('|').Select(state => (int)Enum.Parse(typeof(SettlerState), state)).ToList();
-            if (settlerStates.Contains((int)SettlerState.Any))
-            {
-                settlerStates = null;
-            }
+            List<int> settlerStates = EvaluationFunctions.numberTriggerSettlerStates(states);
 
             int countedUnits = GetUnitsInArea(playerNumber, settlerTypes, area, wantedAmount, settlerStates, areaNegated, hpOperator, hp).Count;
 
