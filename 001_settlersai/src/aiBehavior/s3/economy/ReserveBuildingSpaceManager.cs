@@ -100,8 +100,8 @@ namespace settlers_ai.aiBehavior.s3.economy
 
             FindScoredBuildingSpots();
 
-            // Waits until the rolling index has gone past every owned tile. Below 400 tiles the
-            // index never grows, so no spot is chosen.
+            // Waits until the rolling index has gone past every owned tile. Below 400 tiles one
+            // run covers every tile.
             if (currentCheckingIndex <= faction.ownedMapTileCoords.Count())
             {
                 return;
@@ -140,6 +140,7 @@ namespace settlers_ai.aiBehavior.s3.economy
             // are scanned as 0, 400 and 800.
             if (numberOfTiles < 400)
             {
+                currentCheckingIndex += 400;
                 return faction.ownedMapTileCoords.ToList();
             }
 
