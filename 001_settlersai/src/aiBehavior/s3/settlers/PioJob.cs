@@ -37,11 +37,11 @@ namespace settlers_ai.aiBehavior.s3.settlers
         }
 
         /// <summary>
-        /// The hash mixes the index with the coordinate hash.
+        /// The hash is the coordinate hash, matching Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return this.pioIndex + this.coordToPio.GetHashCode();
+            return this.coordToPio.GetHashCode();
         }
         public bool Equals(PioJob other)
         {
