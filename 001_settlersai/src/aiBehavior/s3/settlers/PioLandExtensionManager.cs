@@ -585,11 +585,10 @@ namespace settlers_ai.aiBehavior.s3.settlers
                     }
                     if (possible.Any())
                     {
-                        // Picks the highest digging effort of the qualifying spots, not the
-                        // lowest.
+                        // Picks the lowest digging effort of the qualifying spots.
                         BuildingSpot target = possible.Aggregate(
                                                     possible.First(),
-                                                    (a, b) => a.diggingEffort > b.diggingEffort ? a : b);
+                                                    (a, b) => a.diggingEffort < b.diggingEffort ? a : b);
                         ScoredBuildingSpot scoreBuildingSpot = new ScoredBuildingSpot(target, 10 - target.diggingEffort, target.diggingEffort, BuildingType.SmallTower, BuildingVariant.Variant1);
                         faction.BlockCoords(scoreBuildingSpot);
                         return scoreBuildingSpot;
