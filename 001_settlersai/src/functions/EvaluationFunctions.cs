@@ -436,7 +436,7 @@ namespace settlers_ai.functions
                 PlayerNumber player = new PlayerNumber(para[0]);
                 // Compares the number of players in the game with the given player's number rather
                 // than querying the map.
-                bool ret = ScriptService.playerCountInGame <= player.playerNumber;
+                bool ret = ScriptService.playerCountInGame >= player.playerNumber;
                 return ret.ToString();
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.HASBUILDINGSINAREA]))
@@ -481,9 +481,8 @@ namespace settlers_ai.functions
                         GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + para[2] + " no integer and nothing stored in variables");
                     }
                 }
-                // The construction states parsed above are not passed here. The query uses
-                // ConstructionState.Any.
-                bool ret = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(polygon, player, new BuildingType[] { building }, new ConstructionState[] { ConstructionState.Any }, notArea).Count >= amount;
+                // The construction states parsed above are passed to the query.
+                bool ret = GameData.Instance.buildingFunctions.GetBuildingIndexessInArea(polygon, player, new BuildingType[] { building }, constructionStates.ToArray(), notArea).Count >= amount;
                 return ret.ToString();
             }
             else if (command.Equals(Trigger.listOfTriggers[Trigger.PLAYERISAI]))
