@@ -151,14 +151,13 @@ internal static class MapFunctions
 
         if (fieldensOwned.Any())
         {
-            // Keeps a only when both fields hold fish and a holds strictly more. When b has no
-            // fish, b still replaces a, so a fish-less field later in the list can displace the
-            // richest one.
+            // Keeps a only when a holds fish and b either has no fish or holds strictly less, so a
+            // fish-less field later in the list cannot displace the richest one.
             return fieldensOwned.Aggregate(fieldensOwned.First(),
                 (a, b) =>
                     a.numResources.TryGetValue(ResourceType.FISH, out var numFishA) &&
-                    b.numResources.TryGetValue(ResourceType.FISH, out var numFishB) &&
-                    numFishA > numFishB
+                    (!b.numResources.TryGetValue(ResourceType.FISH, out var numFishB) ||
+                     numFishA > numFishB)
                         ? a
                         : b);
         }
