@@ -33,12 +33,12 @@ namespace settlers_ai.functions
 
             for (int i = 0; i < input.Length; i++)
             {
-                // Each glyph must come back exactly fontSize square; sizes that are not a multiple
-                // of 5 scale to a smaller square, and indexing it by fontSize then throws.
+                // Each glyph is copied up to fontSize square; sizes that are not a multiple
+                // of 5 scale to a smaller square, and the cells beyond it stay blank.
                 bool[,] charArray = GetCharacterArray(input[i], fontSize);
-                for (int row = 0; row < fontSize; row++)
+                for (int row = 0; row < Math.Min(fontSize, charArray.GetLength(0)); row++)
                 {
-                    for (int col = 0; col < fontSize; col++)
+                    for (int col = 0; col < Math.Min(fontSize, charArray.GetLength(1)); col++)
                     {
                         result[i * fontSize + row, col] = charArray[row, col];
                     }
