@@ -76,9 +76,8 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYEXPANSIONRESOURCE for player:" + player.playerIndex + " " + faction);
                 }
             }
-            // For "any player" this reads the queue at player.playerIndex, whatever index that
-            // holds.
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by resource expansion. Player:" + player.playerIndex + " now has " + ScriptService.buildingQueue[player.playerIndex].buildings.Count + " buildings in queue");
+            // For "any player" this reads the queue at player.playerIndex, when in range.
+            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by resource expansion. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
             return true;
         }
     }
