@@ -75,9 +75,9 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYPOINT for player:" + player.playerIndex + " " + faction);
                 }
             }
-            // For "any player" this logs the queue at player.playerIndex, not every queue that was
-            // changed.
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by Point. Player:" + player.playerIndex + " now has " + ScriptService.buildingQueue[player.playerIndex].buildings.Count + " buildings in queue");
+            // For "any player" this logs the queue at player.playerIndex, when in range, not every
+            // queue that was changed.
+            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by Point. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
             return true;
         }
     }
