@@ -84,8 +84,8 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYPREFERENCE for player(unparsed):" + player.playerIndex + " " + faction);
                 }
             }
-            // Reads the queue at player.playerIndex even on the "any player" branch.
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by Preference. Player:" + player.playerIndex + " now has " + ScriptService.buildingQueue[player.playerIndex].buildings.Count + " buildings in queue");
+            // Reads the queue at player.playerIndex, when in range, even on the "any player" branch.
+            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by Preference. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
             return true;
         }
     }
