@@ -101,8 +101,12 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 			
 			GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className,"selected settlers:"+list.Count+" moveUnits in Area: "+area?.name+" for player: "+player.playerIndex+" settler: "+string.Join(",",settlerTypes)+" amount:"+ amount + " state: "+ string.Join(",",settlerStates));
 			GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className,"ships:" + shipList.Count+" ");
-			// Precondition: at least one ferry must match, since index 0 is read. Every unit goes
-			// to that first ferry.
+			// If no ferry matches, nothing is moved. Every unit goes
+			// to the first ferry.
+			if (shipList.Count == 0) {
+				GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className,"no ferry found for player: "+player.playerIndex);
+				return false;
+			}
 			Settler origShip = ScriptService.gameDataApi->settlers [shipList [0]];
 			foreach (int builderId in list) {
 				Settler b = ScriptService.gameDataApi->settlers[builderId];
