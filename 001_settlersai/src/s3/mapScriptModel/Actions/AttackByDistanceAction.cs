@@ -40,15 +40,15 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
         public override Boolean execute()
         {
-            // For "any player" the field is overwritten with each index in turn, so after one run
-            // it no longer holds anyPlayer and later runs attack with the last player only.
+            // For "any player" each index in turn attacks, while the field keeps holding anyPlayer
+            // so that every run attacks with all players.
             if (attacker.anyPlayer)
             {
                 //all player aside from the neutral player
-                for (int index = 1; index < ScriptService.playerCountInGame; index++)
+                for (int index = 1; index <= ScriptService.playerCountInGame; index++)
                 {
-                    attacker = new PlayerNumber("" + index);
-                    ScriptFunctions.Attack(attacker, attacking, amountPercentage, soldierType);
+                    PlayerNumber currentAttacker = new PlayerNumber("" + index);
+                    ScriptFunctions.Attack(currentAttacker, attacking, amountPercentage, soldierType);
                 }
             }
             else
