@@ -66,19 +66,19 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             if (attacker.anyPlayer)
             {
                 //all player aside from the neutral player
-                for (int index = 1; index < ScriptService.playerCountInGame; index++)
+                for (int index = 1; index <= ScriptService.playerCountInGame; index++)
                 {
-                    attacker = new PlayerNumber("" + index);
-                    // With a fixed target this yields enemies of the target's team, not the target
-                    // itself as in the single-attacker branch.
-                    PlayerNumber[] attack = getPlayersNotInSameTeamAlive(playerToAttack);
+                    PlayerNumber currentAttacker = new PlayerNumber("" + index);
+                    // With a fixed target each attacker defends against the target itself, as in
+                    // the single-attacker branch.
+                    PlayerNumber[] attack = new PlayerNumber[] { playerToAttack };
                     if(playerToAttack.anyPlayer)
                     {
                         // With "any" as target each attacker defends against all living players
                         // outside its own team.
-                        attack = getPlayersNotInSameTeamAlive(attacker);
+                        attack = getPlayersNotInSameTeamAlive(currentAttacker);
                     }
-                    ScriptFunctions.DefendTowers(attacker,attack, amountPercentage, soldierType, lowThreatDistance, mediumThreatDistance, highThreatDistance, group, true);
+                    ScriptFunctions.DefendTowers(currentAttacker,attack, amountPercentage, soldierType, lowThreatDistance, mediumThreatDistance, highThreatDistance, group, true);
                 }
             }
             else
