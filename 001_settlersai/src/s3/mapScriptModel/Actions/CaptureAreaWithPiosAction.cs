@@ -29,10 +29,10 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 player = new PlayerNumber(tempParameters[0]);
                 area = ScriptService.areaMap[tempParameters[1]];
                 amountOrVariable = tempParameters[2];
-                // variableName and strat both come from the fourth parameter, so they always hold
-                // the same text.
+                // strat comes from the fifth parameter; when that is absent it falls back to the
+                // fourth, as before.
                 variableName = tempParameters[3];
-                strat = tempParameters[3];
+                strat = tempParameters.Length > 4 ? tempParameters[4] : tempParameters[3];
             }
             catch (Exception e)
             {
