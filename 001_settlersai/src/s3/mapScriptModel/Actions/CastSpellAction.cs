@@ -66,8 +66,8 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 				GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className, " parsing failed in: "+isAction()+" with: "+parameterString +" error: "+e.StackTrace);
 				return false;
 			}
-			// If no enum matches, the parse still succeeds with spellNumber left at -1.
-			return true;
+			// If no enum matches, the parse fails.
+			return false;
 		}
 
 		public override  bool execute(){
