@@ -85,9 +85,8 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 					hpOperator = split[5];
 					hp = int.Parse(split[6]);
 				}
-				// The new owner is always read from the eighth field. With fewer fields the index
-				// throws and parse returns false.
-				newPlayer = new PlayerNumber(split[7]);
+				// The new owner is always read from the last field, with or without the hp fields.
+				newPlayer = new PlayerNumber(split[split.Length - 1]);
 			}
 			catch (Exception e)
 			{
