@@ -43,6 +43,10 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 		{
 			// Only the first point of each polygon is used.
 			int building = GameData.Instance.buildingFunctions.GetBuildingIndexNearCoord(pointBuilding.points[0]);
+			if (building < 0)
+			{
+				return false;
+			}
 			var buildingObj = GameData.Instance.buildingFunctions.GetBuildingNearCoord(pointBuilding.points[0]).First();
 			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,
 				"change Workcenter to " + pointWorkcenter.name + " building " + building + " " + buildingObj.type.ToString()
