@@ -127,9 +127,6 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     if (indexOfbuildings[i] >= 0)
                     {
                         GameData.Instance.gameApi.ChangeWorkCenter(indexOfbuildings[i], spot.x, spot.y);
-                        // Returns after the first building whose work center is changed, so at
-                        // most one building is moved per run even when amount is larger.
-                        return true;
                     }
                 }
             }
