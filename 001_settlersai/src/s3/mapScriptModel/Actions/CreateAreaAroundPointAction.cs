@@ -57,7 +57,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 var p1 = new Point();
                 p1.name = "topLeft";
                 // Half sizes use integer division plus one tile of margin; for a point at 100/100
-                // with width 10 and height 6 the corners are TL 94/96, TR 106/104, BR 110/104 and
+                // with width 10 and height 6 the corners are TL 94/96, TR 106/96, BR 110/104 and
                 // BL 98/102.
                 p1.x = point.points[0].x - (xOffset / 2) - 1;
                 p1.y = point.points[0].y - (yOffset / 2) - 1;
@@ -65,7 +65,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 var p2 = new Point();
                 p2.name = "topRight";
                 p2.x = point.points[0].x + (xOffset / 2)+1;
-                p2.y = point.points[0].y + (yOffset / 2)+1;
+                p2.y = point.points[0].y - (yOffset / 2) - 1;
 
                 var p4 = new Point();
                 p4.name = "bottomLeft";
