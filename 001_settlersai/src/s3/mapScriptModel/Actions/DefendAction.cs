@@ -65,18 +65,18 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         {
             if ( defender.anyPlayer)
             {
-                // For "any" defender, the loop starts at 1 and stops before playerCountInGame. The
-                // field defender is overwritten, so a later execute no longer sees anyPlayer.
-                for (int i = 1; i < ScriptService.playerCountInGame; i++)
+                // For "any" defender, the loop runs from 1 up to and including playerCountInGame. The
+                // field defender is kept, so a later execute still sees anyPlayer.
+                for (int i = 1; i <= ScriptService.playerCountInGame; i++)
                 {
                     
-                    defender = new PlayerNumber(i + "");
+                    PlayerNumber currentDefender = new PlayerNumber(i + "");
                     PlayerNumber[] pl = new PlayerNumber[] { defending };
                     if (defending.anyPlayer)
                     {
                         pl = getPlayersInSameTeamAlive(defending);
                     }
-                    ScriptFunctions.DefendTowers(defender, pl, amountPercentage, soldierType, lowThreatDistance, mediumThreatDistance, highThreatDistance, group, false);
+                    ScriptFunctions.DefendTowers(currentDefender, pl, amountPercentage, soldierType, lowThreatDistance, mediumThreatDistance, highThreatDistance, group, false);
 
                 }
             } else
