@@ -60,7 +60,16 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             else
             {
-                TryUpgrade(soldierType, player.playerIndex);
+                if (soldierType == s3.api.SoldierType.Any)
+                {
+                    TryUpgrade(s3.api.SoldierType.Swords, player.playerIndex);
+                    TryUpgrade(s3.api.SoldierType.Bows, player.playerIndex);
+                    TryUpgrade(s3.api.SoldierType.Spears, player.playerIndex);
+                }
+                else
+                {
+                    TryUpgrade(soldierType, player.playerIndex);
+                }
             }
 
             return true;
