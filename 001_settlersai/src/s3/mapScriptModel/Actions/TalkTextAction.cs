@@ -28,7 +28,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         // The game language is captured at parse time. A change afterwards does not affect which
         // texts are spoken.
         this.gameLanguage = GameData.Instance.gameApi.GetActiveLanguage();
-        this.textLanguage = (Language)Enum.Parse(typeof(Language), parameters[1]);
+        this.textLanguage = (Language)Enum.Parse(typeof(Language), parameters[0]);
       }
       catch (Exception exc)
       {
