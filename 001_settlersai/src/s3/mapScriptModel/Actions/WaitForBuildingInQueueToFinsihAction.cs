@@ -50,7 +50,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 					GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYEXPANSIONRESOURCE for player:"+player.playerIndex +" "+faction);
 				}
 			}
-			GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className, "finished adding blocker by building to Player:"+player.playerIndex+" now has " + ScriptService.buildingQueue[player.playerIndex].buildings.Count + " items in queue");
+			GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className, "finished adding blocker by building to Player:"+player.playerIndex+" now has " + (player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "no") + " items in queue");
 
 			return true;
 		}
