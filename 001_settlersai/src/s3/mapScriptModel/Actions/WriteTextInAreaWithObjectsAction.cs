@@ -97,9 +97,10 @@ namespace settlers_ai.s3.mapScriptModel.Actions {
 					}
 				} catch (Exception) {
 					GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className, areaName+" area does not exist. asume whole map");
+					area = null;
 				}
 				GameData.Instance.logger.Log(LogLevel.CONSOLE,ScriptService.className,"parsed area");
-				tempCoords = loadAllCoordinatesIntoList (area, areaNegated);
+				tempCoords = area != null ? loadAllCoordinatesIntoList (area, areaNegated) : new List<Coord>();
 			}
 
 			// A string variable takes precedence over a number variable of the same name. If
