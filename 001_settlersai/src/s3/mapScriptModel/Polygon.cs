@@ -16,6 +16,7 @@ namespace settlers_ai.s3.mapScriptModel
         public Point[] points;
 
         private Coord[] insideCoords;
+        private int insideCoordsPlayer;
 
         /// <summary>
         ///  This  returns all points  inside this area where the player can place a new building.
@@ -28,9 +29,9 @@ namespace settlers_ai.s3.mapScriptModel
             // Only areas get a result; paths, points and any other type get null, so callers must
             // handle null.
             if (!TYPE_AREA.Equals(type)) return null;
-            // The result is cached on the first call and ignores playerIndex afterwards, so a
-            // later call for another player gets the first player's tiles.
-            if (insideCoords != null)
+            // The result is cached for the last player asked; a call for another player
+            // recomputes it.
+            if (insideCoords != null && insideCoordsPlayer == playerIndex)
             {
                 return insideCoords;
             }
@@ -73,6 +74,7 @@ namespace settlers_ai.s3.mapScriptModel
             }
 
             insideCoords = result.ToArray();
+            insideCoordsPlayer = playerIndex;
             return insideCoords;
         }
     }
