@@ -36,7 +36,7 @@ public class ToolService : IService
 
             if (building.owningPlayerIndex != -1
                 && GameData.Instance.playerFunctions.IsCpuPlayer(building.owningPlayerIndex)
-                && GameData.Instance.factions[building.owningPlayerIndex].getAIEnabled()
+                && GameData.Instance.factions[building.owningPlayerIndex]?.getAIEnabled() == true
                 && building.workerSettlerIndex == 0
                 && (byte)building.constructionState == 0
                 // we need this for handling the air phase otherwise it will crash
