@@ -19,6 +19,7 @@ namespace s4settings
     public partial class AppWindow
     {
         private readonly AppSettings AppSettings;
+        private bool patchStarted;
 
         public AppWindow()
         {
@@ -369,6 +370,11 @@ namespace s4settings
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             e.Cancel = true;
+            if (patchStarted)
+            {
+                return;
+            }
+            patchStarted = true;
             PatchGame();
         }
     }
