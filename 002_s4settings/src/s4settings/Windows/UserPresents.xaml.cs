@@ -471,8 +471,34 @@ namespace s4settings.Windows
 		/// </summary>
 		private void Button_Save_Click(object sender, RoutedEventArgs e)
 		{
+			if (!all_boxes_valid(this))
+			{
+				MessageBox.Show(Properties.Resources.MSB_Error_Generic_Text, Properties.Resources.MSB_Save, MessageBoxButton.OK, MessageBoxImage.Warning);
+				return;
+			}
 			save();
 			MessageBox.Show(Properties.Resources.MSB_Save_Text, Properties.Resources.MSB_Save, MessageBoxButton.OK, MessageBoxImage.Information);
+		}
+
+		/// <summary>
+		/// Checks that every value box holds text that int.Parse accepts, and focuses the first one
+		/// that does not.
+		/// </summary>
+		private bool all_boxes_valid(DependencyObject parent)
+		{
+			foreach (object child in LogicalTreeHelper.GetChildren(parent))
+			{
+				if (child is TextBox box && box.Name.StartsWith("Box_") && box.Name.Contains("Current") && !int.TryParse(box.Text, out _))
+				{
+					box.Focus();
+					return false;
+				}
+				if (child is DependencyObject dependency_object && !all_boxes_valid(dependency_object))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		/// <summary>
