@@ -265,8 +265,8 @@ namespace settlers_installer.shared.download
                 {
                     File.Delete(DownloadProgressPath);
                 }
-                bool _;
-                if(IsDeltaPatchAvailable(out _))
+                bool isDownloaded;
+                if(IsDeltaPatchAvailable(out isDownloaded) && isDownloaded)
                 {
                     ApplyDeltaPatch();
                 }
