@@ -92,7 +92,7 @@ namespace settlers_installer.shared.folder
 
             if (enable)
             {
-                if (File.Exists(filePath))
+                if (File.Exists(filePathCustom))
                 {
                     File.Copy(filePathCustom, filePath, true);
                 }
