@@ -21,7 +21,7 @@ namespace settlers_installer.shared.hash
 
         /// <summary>
         /// Despite the names, this compares SHA-256. The file passes if it matches either expected
-        /// hash, ignoring case. Read errors, such as a missing file, are swallowed and do not set
+        /// hash, ignoring case. Read errors, such as a missing file, count as a mismatch and set
         /// Error.
         /// </summary>
         internal void CheckMD5Hash(string Path, string File, string MD256, string MD256Alt = "")
@@ -36,8 +36,11 @@ namespace settlers_installer.shared.hash
                     Logger.LogError(File + " : " + GetMD5Hash(Path + File));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Filename = Filename + " " + File;
+                Error = true;
+                Logger.LogError(File + " : " + ex.Message);
             }
         }
 
