@@ -63,7 +63,8 @@ namespace settlers_installer.shared.log
         /// </summary>
         public static void LogError(string msg, Exception? e = null)
         {
-            Debugger.Break();
+            if (Debugger.IsAttached)
+                Debugger.Break();
             if (log != null)
             {
                 log.Error(msg, e);
