@@ -93,6 +93,17 @@ namespace settlers_ai.Tests
         }
 
         [Fact]
+        public void AScriptQueuesABuildingForEveryPlayerAndGoesOnWithItsActions()
+        {
+            const string wasAlive = "{\"id\": 1, \"name\": \"p1WasAlive\", \"conditionVariable\": \"playerWasAlive()\", \"parameters\": \"1\", \"operatorSign\": \"==\", \"comparingValue\": \"True\"}";
+            const string queue = "{\"id\": 1, \"name\": \"Queue\", \"conditionString\": \"p1WasAlive\", \"actions\": [{\"id\": 1, \"actionName\": \"addBuildingToQueueByPoint\", \"parameters\": \"Any;Any;SawMill;SpawnPoint;10\"}, {\"id\": 2, \"actionName\": \"chatText\", \"parameters\": \"1;Any;queued\"}, {\"id\": 3, \"actionName\": \"removeCondition\", \"parameters\": \"\"}]}";
+            using var game = new Game(Game.Script(DemoPolygons, wasAlive, queue));
+            game.Run(4);
+            Assert.Equal("queued", game.Host.ChatLines.Single().text);
+            Assert.Contains(game.Host.Sites, s => s.player == 0 && s.type == BuildingType.SawMill && Utilities.GetDistance(new Coord(s.x, s.y), new Coord(44, 44)) <= 10);
+        }
+
+        [Fact]
         public void AScriptThatFailsValidationIsReportedAndNotRun()
         {
             using var game = new Game(Game.Script(DemoPolygons, DemoTriggers, DemoConditions, version: 7));

@@ -31,7 +31,7 @@ public unsafe class ScriptRulesTests : IClassFixture<ScriptRulesTests.DemoGame>,
     // What a test adds to the static script state is named "srt..." and removed here.
     public void Dispose()
     {
-        foreach (IDictionary map in new IDictionary[] { variableMap, variableMapFromGameString, variableMapFromGameNumber, areaMap, defendingGroups })
+        foreach (IDictionary map in new IDictionary[] { variableMap, variableMapFromGameString, variableMapFromGameNumber, areaMap, pointMap, defendingGroups })
             foreach (string key in map.Keys.Cast<string>().Where(k => k.StartsWith("srt") || k.Contains("_srt")).ToList())
                 map.Remove(key);
     }
@@ -139,6 +139,30 @@ public unsafe class ScriptRulesTests : IClassFixture<ScriptRulesTests.DemoGame>,
         finally { variableMapFromGameNumber.Remove("getMapSize()"); }
         Assert.Null(N("playerIsAI()", "1"));
         Assert.Null(N("srtUnset", ""));
+    }
+
+    [Fact]
+    public void PlayerWasAliveHoldsUpToThePlayerCountAndHasBuildingInAreaCountsFinishedOnesUnlessStatesAreNamed()
+    {
+        Trig("srtWas", "playerWasAlive()", "==", "True", playerCountInGame.ToString());
+        Trig("srtWasNot", "playerWasAlive()", "==", "True", (playerCountInGame + 1).ToString());
+        Assert.True(Eval("srtWas"));
+        Assert.False(Eval("srtWasNot"));
+
+        areaMap["srtHome"] = JsonConvert.DeserializeObject<Polygon>("{'name':'srtHome','type':'AREA','points':[{'x':20,'y':20},{'x':60,'y':20},{'x':60,'y':60},{'x':20,'y':60}]}");
+        Trig("srtDone", "hasBuildingInArea()", "==", "True", "1;SmallTower;1;srtHome");
+        Trig("srtBuilding", "hasBuildingInArea()", "==", "True", "1;SmallTower;1;srtHome;BuildingInProgress");
+        Assert.True(Eval("srtDone"));
+        Assert.False(Eval("srtBuilding"));
+        var d = host.Data;
+        int tower = Enumerable.Range(1, d->maxBuildingIndex).First(i => d->buildings[i].type == BuildingType.SmallTower && d->buildings[i].owningPlayerIndex == 0);
+        d->buildings[tower].constructionState = ConstructionState.BuildingInProgress_3;
+        try
+        {
+            Assert.False(Eval("srtDone"));
+            Assert.True(Eval("srtBuilding"));
+        }
+        finally { d->buildings[tower].constructionState = ConstructionState.Completed; }
     }
 
     [Fact]
@@ -254,6 +278,40 @@ public unsafe class ScriptRulesTests : IClassFixture<ScriptRulesTests.DemoGame>,
         Act("defendGroupReset", "1;srtA").execute();
         Assert.Empty(reset.Intersect(defendingGroups.Keys));
         Assert.Subset(defendingGroups.Keys.ToHashSet(), kept.ToHashSet());
+    }
+
+    [Fact]
+    public void DefendAndAttackByThreatForAnyPlayerSendEveryPlayersSoldiers()
+    {
+        IEnumerable<string> Defenders(string group) => defendingGroups.Keys.Where(k => k.EndsWith(group)).Select(k => k.Split('/')[0]).Distinct().OrderBy(p => p);
+        var everyIndex = Enumerable.Range(0, playerCountInGame).Select(i => i.ToString());
+        Act("defend", "Any;1;100;Swords;10;srtD").execute();
+        Assert.Equal(everyIndex, Defenders("srtD"));
+        Act("attackByThreat", "Any;1;100;Swords;10;srtT").execute();
+        Assert.Equal(everyIndex, Defenders("srtT"));
+    }
+
+    [Fact]
+    public void ActionsParseTheirDocumentedFormsAndRefuseAnUnknownSpell()
+    {
+        pointMap["srtP"] = JsonConvert.DeserializeObject<Polygon>("{'name':'srtP','type':'POINT','points':[{'x':44,'y':44}]}");
+        Act("talkText", "Any;Hello");
+        Act("changeUnitOwner", "1;1;srtNoArea;Any;Sword;2");
+        Assert.False(ScriptAction.createAction("castSpell").parse("1;srtNoArea;srtP;Fly"));
+    }
+
+    [Fact]
+    public void ActionsThatFindNothingToWorkOnOrAnOddTextSizeDoNotThrow()
+    {
+        pointMap["srtFar"] = JsonConvert.DeserializeObject<Polygon>("{'name':'srtFar','type':'POINT','points':[{'x':12,'y':12}]}");
+        pointMap["srtP"] = JsonConvert.DeserializeObject<Polygon>("{'name':'srtP','type':'POINT','points':[{'x':44,'y':44}]}");
+        Assert.False(Act("changeWorkCenter", "srtFar;srtP").execute());
+        Assert.False(Act("addUnitsToShip", "srtNoArea;1;Sword;>=;0;Any;1").execute());
+        Assert.True(Act("writeTextInAreaWithObjects", "1;srtNoArea;Any;HI;a;b;c;bigStone_1;5;True").execute());
+
+        areaMap["srtText"] = JsonConvert.DeserializeObject<Polygon>("{'name':'srtText','type':'AREA','points':[{'x':100,'y':10},{'x':120,'y':10},{'x':120,'y':30},{'x':100,'y':30}]}");
+        Assert.True(Act("writeTextInAreaWithObjects", "1;srtText;Any;HI;a;b;c;bigStone_1;7;True").execute());
+        Assert.Equal((byte)MapObject.bigStone_1, host.Tile(100, 10).objectId);
     }
 
     [Theory]
