@@ -14,11 +14,11 @@ namespace settlers_ai.common
         /// <summary>
         /// Arguments are taken in the order x, y, distance.
         /// </summary>
-        public RadiusOffset (Int16 v1, Int16 v2, Int16 v3) : this()
+        public RadiusOffset (Int16 x, Int16 y, Int16 distance) : this()
         {
-            this.x = v1;
-            this.y = v2;
-            this.distance = v3;
+            this.x = x;
+            this.y = y;
+            this.distance = distance;
         }
     }
 }
