@@ -244,7 +244,7 @@ namespace settlers_ai.s3
                 int offsetY = (int)y + offset1.y;
                 if (offsetX >= 0 && offsetX < (int)this.mapSize && offsetY >= 0 && offsetY < (int)this.mapSize && this.mapTiles[offsetX * 768 + offsetY].terrain == 5)
                 {
-                    bool hasTreeAround = false;
+                    bool hasPlanksAround = false;
                     foreach (RadiusOffset offset2 in RadiusOffsets.offsets)
                     {
                         // This assumes the offsets are ordered by distance, so the scan can stop
@@ -255,12 +255,12 @@ namespace settlers_ai.s3
                         int radiusOffY = offsetY + offset2.y;
                         if (radiusOffX >= 0 && radiusOffX < (int)this.mapSize && radiusOffY >= 0 && radiusOffY < (int)mapSize && this.mapTiles[radiusOffX * 768 + radiusOffY].objectId == 114)
                         {
-                            hasTreeAround = true;
+                            hasPlanksAround = true;
                             break;
                         }
                     }
                     // A terrain-5 tile only counts when no object 114 lies within that radius.
-                    if (!hasTreeAround)
+                    if (!hasPlanksAround)
                     {
                         foreach (int adjacentTileOffset in GetAdjacentTileOffsets((ushort)offsetX, (ushort)offsetY))
                         {
