@@ -661,7 +661,6 @@ namespace settlers_ai.functions
                     || (oldSettler.currentState != (int)SettlerState.SWORD_IN_TOWER_STATE
                         && oldSettler.currentState != (int)SettlerState.SPEAR_IN_TOWER_STATE
                         && oldSettler.currentState != (int)SettlerState.SOLDIER_DEFAULT_MOVING_STATE
-                        && oldSettler.currentState != (int)SettlerState.SOLDIER_IDLE_STATE
                         && oldSettler.currentState != (int)SettlerState.SOLDIER_IDLE_STATE))
                     {
                         groupIdentifications.RemoveAt(i);
@@ -783,7 +782,7 @@ namespace settlers_ai.functions
 
         private static int GetThreatLevelForTower(Building tower, int defenderIndex, int threatDistanceLow, int threatDistanceMedium, int threatDistanceHigh, List<Settler> settlersInTowers)
         {
-            Coord doofPos = tower.door;
+            Coord doorPos = tower.door;
             int threatLevel = 0;
 
 
@@ -797,7 +796,7 @@ namespace settlers_ai.functions
                 var attackers = GameData.Instance.settlerFunctions.GetListOfEnemySoldiers(defenderIndex);
                 foreach (Settler attacker in attackers)
                 {
-                    int currentDistance = doofPos.DistanceTo(attacker.currentCoord);
+                    int currentDistance = doorPos.DistanceTo(attacker.currentCoord);
                     if (currentDistance <= threatDistanceHigh)
                     {
                         threatLevel += 10 * MilitaryManager.GetThreadLevelBy(attacker);
@@ -817,7 +816,7 @@ namespace settlers_ai.functions
 
         private static int GetThreatLevelForTowerForAttackers(Building tower, int attackerIndex, int threatDistanceLow, int threatDistanceMedium, int threatDistanceHigh, List<Settler> settlersInTowers)
         {
-            Coord doofPos = tower.door;
+            Coord doorPos = tower.door;
             int threatLevel = 0;
 
 
@@ -830,7 +829,7 @@ namespace settlers_ai.functions
                 var attackers = GameData.Instance.settlerFunctions.GetListOfEnemySoldiers(attackerIndex);
                 foreach (Settler attacker in attackers)
                 {
-                    int currentDistance = doofPos.DistanceTo(attacker.currentCoord);
+                    int currentDistance = doorPos.DistanceTo(attacker.currentCoord);
                     if (currentDistance <= threatDistanceHigh)
                     {
                         threatLevel += 10 * MilitaryManager.GetThreadLevelBy(attacker);
