@@ -128,13 +128,13 @@ namespace settlers_ai.Tests
         {
             using var game = new Game();
             File.Delete("Map/debug.log");
-            new Logger().Log((sbyte)1, "JobTests", "not written");
+            new Logger().Log(1, "JobTests", "not written");
             Assert.False(File.Exists("Map/debug.log"));
 
             File.WriteAllText("Map/ENABLELOGFILEDEBUGGING", "");
             try
             {
-                new Logger().Log((sbyte)1, "JobTests", "written");
+                new Logger().Log(1, "JobTests", "written");
                 Assert.EndsWith("Player 1: [JobTests] written", File.ReadAllLines("Map/debug.log").Single());
             }
             finally

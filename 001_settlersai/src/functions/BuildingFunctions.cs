@@ -466,7 +466,7 @@ namespace settlers_ai.functions
                 for (int distance = 0; maxDistance >= distance; distance++)
                 {
                     BuildingSpot[] spots = buildingSpots.Where(bSpot => Utilities.GetDistance(bSpot.x, bSpot.y, coords.x, coords.y) == distance).ToArray();
-        			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "spots with distance <= " + distance + " available: " + spots.Length);
+        			GameData.Instance.logger.Log(-1, ScriptService.className, "spots with distance <= " + distance + " available: " + spots.Length);
                     if ((spots.Length != 0 && gameApi.CreateBuilding(spots.First().x, spots.First().y, playerIndex, buildingType)))
                     {
                         GameData.Instance.logger.Log(-1, ScriptService.className, "building placed at" + spots.First().x + "/" + spots.First().y);

@@ -54,7 +54,7 @@ namespace settlers_ai.services
             ScriptService.gameDataApi = gameDataApi;
             ScriptService.mapName = Utilities.getMapName(gameDataApi);
 
-            GameData.Instance.logger.Log((sbyte)-1, className, " started for map:" + ScriptService.mapName);
+            GameData.Instance.logger.Log(-1, className, " started for map:" + ScriptService.mapName);
             ScriptService.playerCountInGame = settlers_ai.functions.PlayerFunctions.GetPlayerCountInGame();
             ScriptService.teamCountInGame = GameData.Instance.playerFunctions.GetTeamCountInGame();
 
@@ -74,13 +74,13 @@ namespace settlers_ai.services
                         GameData.Instance.gameApi.AddChatMessage(0, "MapScript validation failed. Reason:");
                         GameData.Instance.gameApi.AddChatMessage(0, validationError);
                     }
-                    GameData.Instance.logger.Log((sbyte)-1, className, " load of JSON failed:\n" + validationError);
+                    GameData.Instance.logger.Log(-1, className, " load of JSON failed:\n" + validationError);
                     ScriptService.mapExt = null;
                 }
 
                 if (ScriptService.mapExt != null)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, className, " load of JSON succeeded.");
+                    GameData.Instance.logger.Log(-1, className, " load of JSON succeeded.");
 
                     for (var i = 0; i < ScriptService.buildingQueue.Length; i++)
                     {
@@ -98,7 +98,7 @@ namespace settlers_ai.services
                             ScriptService.mapExt.conditions[i].populatedActions[j] = ScriptAction.createAction(ScriptService.mapExt.conditions[i].actions[j].actionName);
                             if (ScriptService.mapExt.conditions[i].populatedActions[j] == null || !ScriptService.mapExt.conditions[i].populatedActions[j].parse(ScriptService.mapExt.conditions[i].actions[j].parameters))
                             {
-                                GameData.Instance.logger.Log((sbyte)-1, className, "failed to populate action:" + j + " in condition:" + ScriptService.mapExt.conditions[i].name + " => " + ScriptService.mapExt.conditions[i].populatedActions[j]?.ToString());
+                                GameData.Instance.logger.Log(-1, className, "failed to populate action:" + j + " in condition:" + ScriptService.mapExt.conditions[i].name + " => " + ScriptService.mapExt.conditions[i].populatedActions[j]?.ToString());
                                 ScriptService.mapExt.conditions[i].populatedActions[j] = null;
                             }
                         }
@@ -131,9 +131,9 @@ namespace settlers_ai.services
             {
                 for (var i = 0; i < ScriptService.mapExt.conditions.Length; i++)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " about to evaluate Condition: " + ScriptService.mapExt.conditions[i].name + " with " + ScriptService.mapExt.conditions[i].conditionString);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, " about to evaluate Condition: " + ScriptService.mapExt.conditions[i].name + " with " + ScriptService.mapExt.conditions[i].conditionString);
                     Boolean result = EvaluationFunctions.evaluateCondition(ScriptService.mapExt.conditions[i]);
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "result: " + result);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "result: " + result);
                     ScriptService.mapExt.conditions[i].cachedEvaluationResult = result;
                 }
             }
@@ -151,10 +151,10 @@ namespace settlers_ai.services
                 var filename = "Map/" + mapname + ".json";
                 if (!File.Exists(filename))
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " File does not exist:" + filename);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, " File does not exist:" + filename);
                     return null;
                 }
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " attempt to load JSON :" + filename);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " attempt to load JSON :" + filename);
                 using (var jsonRawStream = new StreamReader(filename))
                 {
                     var jsonRawString = jsonRawStream.ReadToEnd();
@@ -195,7 +195,7 @@ namespace settlers_ai.services
             catch (Exception e)
             {
                 schema = null;
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " loading JSON failed:" + e.Message);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " loading JSON failed:" + e.Message);
             }
             return null;
         }
@@ -205,14 +205,14 @@ namespace settlers_ai.services
             if ( idlePioList.ContainsKey(pioIndex))
             {
                 int val = idlePioList[pioIndex];
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " containing key: value was:" + val + " at " + pioIndex);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " containing key: value was:" + val + " at " + pioIndex);
                 idlePioList[pioIndex] = val + 1;
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " containing key: value now:" + idlePioList[pioIndex] + " at " + pioIndex);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " containing key: value now:" + idlePioList[pioIndex] + " at " + pioIndex);
                 return idlePioList[pioIndex] > 30;
             }
             else
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " value for first time checked:" + pioIndex);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " value for first time checked:" + pioIndex);
                 idlePioList[pioIndex] = 1;
                 return false;
             }
@@ -222,7 +222,7 @@ namespace settlers_ai.services
         {
             if (idlePioList.ContainsKey(pioIndex))
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " reset Timeout for:" + pioIndex);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " reset Timeout for:" + pioIndex);
                 idlePioList[pioIndex] = 0;
             }
             
@@ -242,8 +242,8 @@ namespace settlers_ai.services
             // not count, so they wait until one of those holds.
             if (ScriptService.mapExt != null && (ScriptService.mapExt.conditions.Length != 0 || ScriptService.buildingQueue != null && ScriptService.buildingQueue.Any(queue => queue.buildings.Count > 0) || (ScriptService.jobs != null && ScriptService.jobs.Count > 0)))
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "==========================TICK==" + ScriptService.gameDataApi->gameTick+ "==============================================");
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "==========================Evaluate Conditions============================================");
+                GameData.Instance.logger.Log(-1, ScriptService.className, "==========================TICK==" + ScriptService.gameDataApi->gameTick+ "==============================================");
+                GameData.Instance.logger.Log(-1, ScriptService.className, "==========================Evaluate Conditions============================================");
                 // Every condition is evaluated before any action runs. Actions that change game
                 // state in this tick therefore cannot affect another condition's result until the
                 // next run.
@@ -266,17 +266,17 @@ namespace settlers_ai.services
                 for (int i = 0; ScriptService.mapExt != null && i < ScriptService.mapExt.conditions.Length; i++)
                 {
                     bool val = ScriptService.mapExt.conditions[i].cachedEvaluationResult;
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " Condition: " + (ScriptService.mapExt.conditions[i].name) + " Evaluated to: " + val);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, " Condition: " + (ScriptService.mapExt.conditions[i].name) + " Evaluated to: " + val);
                     if (val)
                     {
                         try
                         {
                             ScriptAction.NewRunActions(ScriptService.mapExt.conditions[i].populatedActions, ScriptService.mapExt.conditions[i].name);
-                            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " returned from action: " + (ScriptService.mapExt.conditions[i].name));
+                            GameData.Instance.logger.Log(-1, ScriptService.className, " returned from action: " + (ScriptService.mapExt.conditions[i].name));
                         }
                         catch (Exception ex)
                         {
-                            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " failed to run action: " + (ScriptService.mapExt.conditions[i].name) + " " + ex.Message + " " + ex.StackTrace);
+                            GameData.Instance.logger.Log(-1, ScriptService.className, " failed to run action: " + (ScriptService.mapExt.conditions[i].name) + " " + ex.Message + " " + ex.StackTrace);
                         }
                     }
                 }
@@ -288,12 +288,12 @@ namespace settlers_ai.services
                 {
                     for (int i = 0; ScriptService.mapExt != null && i < ScriptService.ConditionsToRemove.Length; i++)
                     {
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " remove Condition from evaluationList:" + (ScriptService.ConditionsToRemove[i]));
+                        GameData.Instance.logger.Log(-1, ScriptService.className, " remove Condition from evaluationList:" + (ScriptService.ConditionsToRemove[i]));
                         // The lambda reads ConditionsToRemove[i] while Where is forced by ToArray
                         // in the same step, so it sees the current i.
                         ScriptService.mapExt.conditions = ScriptService.mapExt.conditions.Where(val => val.name != ScriptService.ConditionsToRemove[i]).ToArray();
 
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " removed Condition from evaluationList. new length is" + ScriptService.mapExt.conditions.Length);
+                        GameData.Instance.logger.Log(-1, ScriptService.className, " removed Condition from evaluationList. new length is" + ScriptService.mapExt.conditions.Length);
                     }
                     // The list is reset after use, so each removal request is applied only once.
                     ScriptService.ConditionsToRemove = new string[0];
@@ -301,7 +301,7 @@ namespace settlers_ai.services
                 
                 if(ScriptService.mapExt != null && ScriptService.conditionsToAdd.Count > 0)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " add new Conditions" + conditionsToAdd.Count);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, " add new Conditions" + conditionsToAdd.Count);
                     // New conditions go in front of the existing ones. They are added after
                     // removal, so a condition added and removed in the same tick stays. It is
                     // first evaluated on the next run.
@@ -309,7 +309,7 @@ namespace settlers_ai.services
                     conditionsToAdd.Clear();
                 }
 
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "teleport jobs:" + ScriptService.teleportJobs.Count);
+                GameData.Instance.logger.Log(-1, ScriptService.className, "teleport jobs:" + ScriptService.teleportJobs.Count);
                 // The loop walks backwards so that RemoveAt(i-1) does not shift the jobs still to
                 // be visited.
                 for (int i = ScriptService.teleportJobs.Count; ScriptService.teleportJobs.Count > 0 && i > 0; i--)
@@ -339,7 +339,7 @@ namespace settlers_ai.services
                     // dropped in that case and otherwise kept for the next run.
                     if (node.Value.checkAndAdvanceSettlers() == false)
                     {
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "settler move job with id " + (node.Value.uid) + " done. removing it.");
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "settler move job with id " + (node.Value.uid) + " done. removing it.");
                         ScriptService.jobs.Remove(node);
                     }
                     node = nextNode;
@@ -351,31 +351,31 @@ namespace settlers_ai.services
 
                 for (int i = 0; i < ScriptService.pioJobs.Count; i++)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check pio Job " + i +" of " + (ScriptService.pioJobs.Count));
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "check pio Job " + i +" of " + (ScriptService.pioJobs.Count));
                     ScriptedPioJob job = ScriptService.pioJobs.ElementAt(i);
                     //check if cordsToCapture is still valid
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check coords for job " + job.cordsToCapture.Count + " area: " + job.area.name + " " + job.amount + " player:" + job.player);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "check coords for job " + job.cordsToCapture.Count + " area: " + job.area.name + " " + job.amount + " player:" + job.player);
                     List<Coord> capturedCoords = new List<Coord>();
                     foreach (Coord crd in job.cordsToCapture)
                     {
                         // A tile counts as done once the player owns it or it is no longer
                         // capturable. Unreachable tiles therefore do not keep a job alive forever.
                         if(GameData.Instance.mapView.GetTile(crd.x, crd.y).owningPlayerIndex == job.player.playerIndex || ! GameData.Instance.gameApi.IsTileCapturable((uint)job.player.playerIndex, crd.x, crd.y)){
-                            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Coord is already captured. remove Coord"+crd.x+" / "+crd.y);
+                            GameData.Instance.logger.Log(-1, ScriptService.className, "Coord is already captured. remove Coord"+crd.x+" / "+crd.y);
                             capturedCoords.Add(crd);
                         }
                     }
                     if (job.cordsToCapture != null && job.cordsToCapture.Any())
                     {
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "amount of coords before:" + job.cordsToCapture.Count+" want to remove"+capturedCoords.Count+" coords");
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "amount of coords before:" + job.cordsToCapture.Count+" want to remove"+capturedCoords.Count+" coords");
                         // Except compares Coord values and drops duplicates too. The list
                         // therefore only shrinks, and repeated coordinates collapse to one.
                         job.cordsToCapture = job.cordsToCapture.Except(capturedCoords).ToList();
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "amount of coords after:" + job.cordsToCapture.Count);
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "amount of coords after:" + job.cordsToCapture.Count);
                     }
 
                     List<int> indexList = GameData.Instance.settlerFunctions.GetIndexListOfSettlersByTyp(job.player.playerIndex, SettlerType.Pioneer).ToList();
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "pios to use: " + indexList.Count);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "pios to use: " + indexList.Count);
 
                     // Missing pioneers are made by converting free carriers, up to the shortfall.
                     // Example: amount 5 with 2 pioneers gives at most 3 conversions. There may be
@@ -383,9 +383,9 @@ namespace settlers_ai.services
                     if (indexList.Count() < job.amount)
                     {
                         List<int> freeCarrier = GameData.Instance.settlerFunctions.GetIndexListOfFreeCarriers(job.player.playerIndex).ToList<int>();
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " free carriers of player : " + freeCarrier.Count() + " player:" + job.player.playerIndex);
+                        GameData.Instance.logger.Log(-1, ScriptService.className, " free carriers of player : " + freeCarrier.Count() + " player:" + job.player.playerIndex);
                         int amount = job.amount - indexList.Count();
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "freeCarrier: " + freeCarrier.Count());
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "freeCarrier: " + freeCarrier.Count());
                         if (freeCarrier.Any())
                         {
                             for (int j = 0; j < freeCarrier.Count() && amount > 0; j++)
@@ -410,7 +410,7 @@ namespace settlers_ai.services
                         // First() needs the player to have a completed headquarters. Without one
                         // it throws, and the tick's later work is lost to the caller.
                         Building headquarter = GameData.Instance.buildingFunctions.GetBuildingsCompletedBy((sbyte)job.player.playerIndex, BuildingType.Fortress).First<Building>();
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "job is done. move pios to:  " + headquarter.center);
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "job is done. move pios to:  " + headquarter.center);
                         // The whole pioneer list is sent back, not just those this job used.
                         // Pioneers from other jobs of the same player are sent to the headquarters
                         // too.
@@ -426,14 +426,14 @@ namespace settlers_ai.services
                     }
                     else
                     {
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "first and last coord to capture: " + job.cordsToCapture.First().x + "/" + job.cordsToCapture.First().y + " last: " + job.cordsToCapture.Last().x + "/" + job.cordsToCapture.Last().y);                       
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "first and last coord to capture: " + job.cordsToCapture.First().x + "/" + job.cordsToCapture.First().y + " last: " + job.cordsToCapture.Last().x + "/" + job.cordsToCapture.Last().y);                       
                         foreach(int index in indexList)
                         {
                             //Pio befindet sich nicht mehr innerhalb von der job->Area und ist auch nicht auf dem weg, die jobArea zu betreten (state:55)
                             Settler sett = GameData.Instance.settlerFunctions.GetSettler(index);
 
                             bool currentPosInside = Utilities.IsPointInPolygon(sett.currentCoord, job.area.points);
-                            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check pio at: " + sett.currentCoord.x + " / " + sett.currentCoord.y + " state:" +sett.currentState + " inside: "+currentPosInside);
+                            GameData.Instance.logger.Log(-1, ScriptService.className, "check pio at: " + sett.currentCoord.x + " / " + sett.currentCoord.y + " state:" +sett.currentState + " inside: "+currentPosInside);
                             // A pioneer is given a new tile in two cases. The first is outside the
                             // area in state 55, 302 or 303. The second is inside the area in state
                             // 55 once it has counted past 30 checks.
@@ -458,12 +458,12 @@ namespace settlers_ai.services
                                     crd = getCoordWithShortestDistance(job.cordsToCapture, sett.currentCoord);
                                 }
 
-                                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "found Coord for pio: " + crd);
+                                GameData.Instance.logger.Log(-1, ScriptService.className, "found Coord for pio: " + crd);
                                 if (crd != null)
                                 {
                                     GameData.Instance.gameApi.MoveSettler(index, ((Coord)crd).x, ((Coord)crd).y, MoveMode.PATROL_OR_PERFORM_ACTION_AT_TARGET, false);
                                     
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "move pio to: " + ((Coord)crd).x + "/" + ((Coord)crd).y);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "move pio to: " + ((Coord)crd).x + "/" + ((Coord)crd).y);
                                 }
                             }
                             // Any state other than 55 resets the idle counter. Only an unbroken
@@ -478,10 +478,10 @@ namespace settlers_ai.services
 
                 for (int i = 0; i < spj_to_remove.Count; i++)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "remove pio Job "+i);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "remove pio Job "+i);
                     ScriptService.pioJobs.Remove(spj_to_remove.ElementAt<ScriptedPioJob>(i));                    
                 }
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "done checking pio Jobs ");
+                GameData.Instance.logger.Log(-1, ScriptService.className, "done checking pio Jobs ");
 
                 foreach (BuildingQueue queue in buildingQueue)
                 {
@@ -507,12 +507,12 @@ namespace settlers_ai.services
                                 currentCount = indices.Count();
                             }
 
-                            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "set Count to:" + (currentCount));
+                            GameData.Instance.logger.Log(-1, ScriptService.className, "set Count to:" + (currentCount));
                             // Entries are tried front to back until the limit is met. Example:
                             // limit 4 with 2 active places at most 2 entries this tick.
                             for (int i = 0; i < queue.buildings.Count && (currentCount+buildingsCreated) < queue.maxConcurrentBuildings; i++)
                             {
-                                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "biq:" + queue.buildings[i].building);
+                                GameData.Instance.logger.Log(-1, ScriptService.className, "biq:" + queue.buildings[i].building);
                                 BuildingInQueue gameQueue = queue.buildings[i];
                                 if (gameQueue.point != null)
                                 {                                    
@@ -520,7 +520,7 @@ namespace settlers_ai.services
                                     // the target.
                                     if (!GameData.Instance.buildingFunctions.PlaceBuildingClosestToPoint(ScriptFunctions.getCoordForPoint(gameQueue.point.points[0]), (sbyte)queue.player.playerIndex, gameQueue.building, gameQueue.maxDistance))
                                     {
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "ERROR cannot place building at point " + gameQueue.point.points[0].name + " :"+ gameQueue.point.points[0].x + " /"+ gameQueue.point.points[0].y);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "ERROR cannot place building at point " + gameQueue.point.points[0].name + " :"+ gameQueue.point.points[0].x + " /"+ gameQueue.point.points[0].y);
                                         // The first failure stops the queue so later entries
                                         // cannot jump ahead. The failed entry stays at the front
                                         // and is retried next run.
@@ -529,7 +529,7 @@ namespace settlers_ai.services
                                     else
                                     {
                                         buildingsCreated++;
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "building placed at point:" + queue.player.playerIndex + " " + gameQueue.building + " " + gameQueue.point.points[0].x + "/" + gameQueue.point.points[0].y);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "building placed at point:" + queue.player.playerIndex + " " + gameQueue.building + " " + gameQueue.point.points[0].x + "/" + gameQueue.point.points[0].y);
                                     }
 
                                 }
@@ -537,67 +537,67 @@ namespace settlers_ai.services
                                 {
                                     if (!GameData.Instance.buildingFunctions.PlaceBuildingClosestToOtherBuilding((sbyte)queue.player.playerIndex, gameQueue.building, gameQueue.otherBuilding, gameQueue.maxDiggingEffort, gameQueue.maxDistance, gameQueue.minDistanceToSameBuilding))
                                     {
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "ERROR cannot place building close to other building" + gameQueue.otherBuilding);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "ERROR cannot place building close to other building" + gameQueue.otherBuilding);
                                         break;
                                     }
                                     else
                                     {
                                         buildingsCreated++;
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "building placed at other building:" + queue.player.playerIndex + " " + gameQueue.building + " at " + gameQueue.otherBuilding);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "building placed at other building:" + queue.player.playerIndex + " " + gameQueue.building + " at " + gameQueue.otherBuilding);
                                     }
                                 }
                                 else if (gameQueue.pointPreference != null)
                                 {
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "about to call placeBuildingClosest " + queue.player.playerIndex + " " + gameQueue.building + " " + gameQueue.pointPreference + " " + gameQueue.maxDiggingEffort + " "+ gameQueue.maxDistance);
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "functions " + GameData.Instance.buildingFunctions);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "about to call placeBuildingClosest " + queue.player.playerIndex + " " + gameQueue.building + " " + gameQueue.pointPreference + " " + gameQueue.maxDiggingEffort + " "+ gameQueue.maxDistance);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "functions " + GameData.Instance.buildingFunctions);
                                     if (!GameData.Instance.buildingFunctions.PlaceBuildingClosestToPreference((sbyte)queue.player.playerIndex, gameQueue.building, gameQueue.pointPreference, gameQueue.maxDiggingEffort, gameQueue.maxDistance, gameQueue.minDistanceToSameBuilding))
                                     {
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "ERROR cannot place building close to preference" + gameQueue.pointPreference) ;
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "ERROR cannot place building close to preference" + gameQueue.pointPreference) ;
                                         break;
                                     }
                                     else
                                     {
                                         buildingsCreated++;
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "building placed at preference:" + queue.player.playerIndex + " " + gameQueue.building + " at " + gameQueue.pointPreference);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "building placed at preference:" + queue.player.playerIndex + " " + gameQueue.building + " at " + gameQueue.pointPreference);
                                     }
                                 }
                                 else if (gameQueue.ressource != null)
                                 {
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "about to call placeBuilding towards Ressource " + queue.player.playerIndex + " " + gameQueue.building + " " + " " + gameQueue.maxDistance + " " + gameQueue.ressource);
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "functions " + GameData.Instance.buildingFunctions);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "about to call placeBuilding towards Ressource " + queue.player.playerIndex + " " + gameQueue.building + " " + " " + gameQueue.maxDistance + " " + gameQueue.ressource);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "functions " + GameData.Instance.buildingFunctions);
                                     if (!GameData.Instance.buildingFunctions.PlaceBuildingExpandingTowardsRessource((sbyte)queue.player.playerIndex, (BuildingType)gameQueue.building, gameQueue.maxDistance, (ImportantResources)gameQueue.ressource))
                                     {
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "ERROR cannot place building at ressource" + gameQueue.ressource);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "ERROR cannot place building at ressource" + gameQueue.ressource);
                                         break;
                                     }
                                     else
                                     {
                                         buildingsCreated++;
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "building placed towards ressource:" + queue.player.playerIndex + " " + gameQueue.building + " to " + gameQueue.ressource);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "building placed towards ressource:" + queue.player.playerIndex + " " + gameQueue.building + " to " + gameQueue.ressource);
                                     }
                                 }else if (gameQueue.blocker != null)
                                 {
                                     // A blocker entry holds the queue while any building of that
                                     // type is in an active state. When none is, it is consumed
                                     // like a placed building.
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "about to wait until all buildings of type " + queue.player.playerIndex + " " + gameQueue.blocker + " are finished");
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "functions " + GameData.Instance.buildingFunctions);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "about to wait until all buildings of type " + queue.player.playerIndex + " " + gameQueue.blocker + " are finished");
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "functions " + GameData.Instance.buildingFunctions);
                                     List<int> indexesWithBlokingType = GameData.Instance.buildingFunctions.GetBuildingsFromPlayerInStates((sbyte)queue.player.playerIndex, gameQueue.blocker.Value, constructionStatesToLookFor);
                                     if ( indexesWithBlokingType.Count > 0)
                                     {
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Blocking. waiting for "+indexesWithBlokingType.Count+" buildings to finish");
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "Blocking. waiting for "+indexesWithBlokingType.Count+" buildings to finish");
                                         break;
                                     }
                                     else
                                     {
                                         buildingsCreated++;
-                                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "blocking resolved:" + queue.player.playerIndex + " " + gameQueue.building + " to " + gameQueue.ressource);
+                                        GameData.Instance.logger.Log(-1, ScriptService.className, "blocking resolved:" + queue.player.playerIndex + " " + gameQueue.building + " to " + gameQueue.ressource);
                                     }
                                 }
                                 else
                                 {
                                     buildingsCreated++;
-                                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "nothing matched the build style. Is there trash in the queue?:" + (sbyte)queue.player.playerIndex);
+                                    GameData.Instance.logger.Log(-1, ScriptService.className, "nothing matched the build style. Is there trash in the queue?:" + (sbyte)queue.player.playerIndex);
                                 }
                                 
                             }
@@ -608,7 +608,7 @@ namespace settlers_ai.services
                             for (var i = 0; i < buildingsCreated; i++)
                             {
                                 queue.buildings.RemoveAt(0);
-                                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "removing Building from in queue");
+                                GameData.Instance.logger.Log(-1, ScriptService.className, "removing Building from in queue");
                             }
                         }
                     }
@@ -616,11 +616,11 @@ namespace settlers_ai.services
                 }
 
                 stopWatch.Stop();
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " Execution time needed " + stopWatch.ElapsedMilliseconds + " ms");                              
+                GameData.Instance.logger.Log(-1, ScriptService.className, " Execution time needed " + stopWatch.ElapsedMilliseconds + " ms");                              
             }
             else
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " skip execution. nothing to do.");
+                GameData.Instance.logger.Log(-1, ScriptService.className, " skip execution. nothing to do.");
             }
             return true;
         }
@@ -648,7 +648,7 @@ namespace settlers_ai.services
                     currentShortestDistance = distance;
                 }
             }
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " currentShortestDistance " + currentShortestDistance);
+            GameData.Instance.logger.Log(-1, ScriptService.className, " currentShortestDistance " + currentShortestDistance);
             return selectedCoord;
         }
 
@@ -663,13 +663,13 @@ namespace settlers_ai.services
         /// </summary>
         public static bool InMovementJob(int settlerIndex)
         {
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check if settler is already in movejob:" + settlerIndex);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "check if settler is already in movejob:" + settlerIndex);
             foreach(MovementJob job in ScriptService.jobs)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check job :" + job.uid + " with " + job.jobList.Count + " settlers");
+                GameData.Instance.logger.Log(-1, ScriptService.className, "check job :" + job.uid + " with " + job.jobList.Count + " settlers");
                 if (job.jobList.Where(set => set.settlerIndex == settlerIndex).Any())
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "=> true");
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "=> true");
                     return true;
                 }
             }
@@ -682,14 +682,14 @@ namespace settlers_ai.services
         /// </summary>
         public static void addPioJob(PlayerNumber player, Polygon area, int amount, String variableName, String strat)
         {
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "add pio job for player: " + player.playerIndex + " to capture area: " + area.name + " with pios: " + amount);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "add pio job for player: " + player.playerIndex + " to capture area: " + area.name + " with pios: " + amount);
             Coord[] coordsInside = area.capturableCoordinatesInside(player.playerIndex);
             if (coordsInside == null)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "cant add pio job to capture 'nothing' inside the area");
+                GameData.Instance.logger.Log(-1, ScriptService.className, "cant add pio job to capture 'nothing' inside the area");
                 return;
             }
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "found coords inside:" + coordsInside.Length);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "found coords inside:" + coordsInside.Length);
             List<Coord> coordsToCapture = new List<Coord>();
             foreach (Coord crd in coordsInside)
             {
@@ -721,7 +721,7 @@ namespace settlers_ai.services
                 {
                     buildinglogThreadactive = true;
                     Thread.CurrentThread.IsBackground = true;
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Starting BuildingLogging Thread");
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "Starting BuildingLogging Thread");
                     // The thread runs until runs stop for 2000 ms or the map script is unloaded.
                     // It then writes the log file once.
                     while (mapExt != null && (Utilities.CurrentTimeMillis() - lastExecutionTime) < 2000)
@@ -747,7 +747,7 @@ namespace settlers_ai.services
                                             // Later polls of the same building add nothing.
                                             if (collectedBuilding.Where(entry => log.building == entry.building && log.x == entry.x && log.y == entry.y).Count() == 0)
                                             {
-                                                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "add building to log: "+building.type+" time:"+currentTime +" "+building.center.x+"/"+building.center.y);
+                                                GameData.Instance.logger.Log(-1, ScriptService.className, "add building to log: "+building.type+" time:"+currentTime +" "+building.center.x+"/"+building.center.y);
 
                                                 collectedBuilding.AddLast(log);
                                             }
@@ -758,13 +758,13 @@ namespace settlers_ai.services
                         }
                         catch (Exception e)
                         {
-                            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "error logging failed: "+e.Message+" "+e.StackTrace);
+                            GameData.Instance.logger.Log(-1, ScriptService.className, "error logging failed: "+e.Message+" "+e.StackTrace);
                         }
 
                     }
                     this.writeLogBuildingJSON();
                     buildinglogThreadactive = false;
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Shutting down buildLogging Thread. Game not running anymore");
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "Shutting down buildLogging Thread. Game not running anymore");
                 });
                 thread.Start();
             }
@@ -776,7 +776,7 @@ namespace settlers_ai.services
 
         private void writeLogBuildingJSON()
         {
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Writing buildlog file");
+            GameData.Instance.logger.Log(-1, ScriptService.className, "Writing buildlog file");
             String mapNameForFile = ScriptService.mapName.Replace("\\", "");
             // The old log is deleted first, so AppendText starts a fresh file each time rather
             // than adding to an earlier one.

@@ -36,7 +36,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
             return true;
@@ -73,11 +73,11 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 }
                 else
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYEXPANSIONRESOURCE for player:" + player.playerIndex + " " + faction);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYEXPANSIONRESOURCE for player:" + player.playerIndex + " " + faction);
                 }
             }
             // For "any player" this reads the queue at player.playerIndex, when in range.
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by resource expansion. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
+            GameData.Instance.logger.Log(-1, ScriptService.className, "finished adding building by resource expansion. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
             return true;
         }
     }

@@ -35,11 +35,11 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 minDistanceToSameBuilding = Int32.Parse(tempParameters[6]);
                 // Runs during parse, so a player index outside buildingQueue throws and parse
                 // returns false.
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by OtherBuilding. Player:" + player.playerIndex + " now has " + ScriptService.buildingQueue[player.playerIndex].buildings.Count + " buildings in queue");
+                GameData.Instance.logger.Log(-1, ScriptService.className, "finished adding building by OtherBuilding. Player:" + player.playerIndex + " now has " + ScriptService.buildingQueue[player.playerIndex].buildings.Count + " buildings in queue");
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
             return true;
@@ -80,7 +80,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 }
                 else
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYOTHERBUILDING for player:" + player.playerIndex + " " + faction);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYOTHERBUILDING for player:" + player.playerIndex + " " + faction);
                     // Unlike the other queue actions, a rejected player makes execute return
                     // false.
                     return false;

@@ -37,7 +37,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
             return true;
@@ -81,11 +81,11 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 }
                 else
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYPREFERENCE for player(unparsed):" + player.playerIndex + " " + faction);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "Cannot add ADDBUILDINGTOQUEUEBYPREFERENCE for player(unparsed):" + player.playerIndex + " " + faction);
                 }
             }
             // Reads the queue at player.playerIndex, when in range, even on the "any player" branch.
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "finished adding building by Preference. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
+            GameData.Instance.logger.Log(-1, ScriptService.className, "finished adding building by Preference. Player:" + player.playerIndex + " now has " + ((player.playerIndex >= 0 && player.playerIndex < ScriptService.buildingQueue.Length) ? ScriptService.buildingQueue[player.playerIndex].buildings.Count.ToString() : "?") + " buildings in queue");
             return true;
         }
     }

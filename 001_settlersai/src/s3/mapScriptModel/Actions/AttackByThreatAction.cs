@@ -54,7 +54,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
             return true;
@@ -98,23 +98,23 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         /// </summary>
         private PlayerNumber[] getPlayersNotInSameTeamAlive(PlayerNumber p0)
         {
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check Team for PlayerIndex: " + p0.playerIndex);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "check Team for PlayerIndex: " + p0.playerIndex);
 
             uint team = GameData.Instance.playerFunctions.GetTeamBy((sbyte)p0.playerIndex);
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "get players For Not in Team: " + team);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "get players For Not in Team: " + team);
 
             int[] listOfPlayindexesNotInTeam = GameData.Instance.playerFunctions.GetListOfPlayindexNotInTeam(team).ToArray();
             List<PlayerNumber> playersNotInTeam = new List<PlayerNumber>();
 
             for (int playerIndex = 0; playerIndex < listOfPlayindexesNotInTeam.Length; playerIndex++)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,  " check playerIndex notInSameTeamAlive: " + listOfPlayindexesNotInTeam[playerIndex] + " alive: " + PlayerFunctions.IsAlive(listOfPlayindexesNotInTeam[playerIndex]));
+                GameData.Instance.logger.Log(-1, ScriptService.className,  " check playerIndex notInSameTeamAlive: " + listOfPlayindexesNotInTeam[playerIndex] + " alive: " + PlayerFunctions.IsAlive(listOfPlayindexesNotInTeam[playerIndex]));
                 if (PlayerFunctions.IsAlive(listOfPlayindexesNotInTeam[playerIndex]))
                 {
                     // Adds one because PlayerNumber is built from 1-based text while the list
                     // holds 0-based indexes; index 2 gives "3".
                     playersNotInTeam.Add(new PlayerNumber("" + (listOfPlayindexesNotInTeam[playerIndex]+1)));
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " add playerIndex notInSameTeamAlive: " + listOfPlayindexesNotInTeam[playerIndex]);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, " add playerIndex notInSameTeamAlive: " + listOfPlayindexesNotInTeam[playerIndex]);
                 }
             }
             return playersNotInTeam.ToArray();

@@ -36,7 +36,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
 
@@ -61,20 +61,20 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 }
                 catch (Exception)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "cant get amount for: " + amountOrVariable + " no integer and nothing stored in variables");
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + amountOrVariable + " no integer and nothing stored in variables");
                 }
             }
 
             var idPios = GameData.Instance.settlerFunctions.GetIndexListOfSettlersByTyp(player.playerIndex, SettlerType.Pioneer).ToList();
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "available pios: " + idPios.Count() + " vs amount needed " + amount);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "available pios: " + idPios.Count() + " vs amount needed " + amount);
             // Example: with 3 pioneers and amount 5, up to 2 free carriers are converted.
             if (idPios.Count() < amount)
             {
                 var idFreeCarrier = GameData.Instance.settlerFunctions.GetIndexListOfFreeCarriers(player.playerIndex).ToList();
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " free carriers of player : " + idFreeCarrier.Count() + " player:" + player.playerIndex);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " free carriers of player : " + idFreeCarrier.Count() + " player:" + player.playerIndex);
 
                 int toCreate = amount - idPios.Count();
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "freeCarrier: " + idFreeCarrier.Count());
+                GameData.Instance.logger.Log(-1, ScriptService.className, "freeCarrier: " + idFreeCarrier.Count());
                 if (idFreeCarrier.Any())
                 {
                     // Stops when enough are converted or carriers run out, so fewer than amount
@@ -95,7 +95,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     // true so the script goes on.
                     if (!idPios.Any())
                     {
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " no free carriers and no pios available. Action failed to execute. try again lter to recruit pios");
+                        GameData.Instance.logger.Log(-1, ScriptService.className, " no free carriers and no pios available. Action failed to execute. try again lter to recruit pios");
                         return true;
                     }
                 }

@@ -55,7 +55,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				}
 				catch (Exception)
 				{
-					GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, split[1] + " area does not exist. asume whole map");
+					GameData.Instance.logger.Log(-1, ScriptService.className, split[1] + " area does not exist. asume whole map");
 				}
 
 				// Building types and construction states are "|"-separated enum names. Any unknown
@@ -86,7 +86,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 			catch (Exception e)
 			{
-				GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+				GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
 				return false;
 			}
 
@@ -95,7 +95,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
 		public override bool execute()
 		{
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "get amount for: " + amountOrVariable);
+			GameData.Instance.logger.Log(-1, ScriptService.className, "get amount for: " + amountOrVariable);
 			int amountToReduce = 0;
 			// The amount is either a literal integer or the name of a stored variable. If it is
 			// neither, it stays 0 and no building is changed.
@@ -111,7 +111,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				}
 				catch (Exception e2)
 				{
-					GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "cant get amount for: " + amountOrVariable + " no integer and nothing stored in variables");
+					GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + amountOrVariable + " no integer and nothing stored in variables");
 				}
 			}
 
@@ -126,7 +126,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 					Building building = GameData.Instance.buildingFunctions.GetBuilding(buildingNumbers[i]);
 
 					BuildingSpot bestPoint = getClosestPointByPreference(building);
-					GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,
+					GameData.Instance.logger.Log(-1, ScriptService.className,
 						"change Workcenter to " + preference + " building " + buildingNumbers[i] + " " + building.type.ToString()
 						+ " at " + building.center.x + "/" + building.center.y + " to: " + bestPoint.x + "/" + bestPoint.y);
 
@@ -155,14 +155,14 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			Race race = GameData.Instance.playerFunctions.GetPlayerFaction((sbyte)pl.playerIndex);
 
 
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "leftover Tiles to use after buildings: " + stockArea.Count);
+			GameData.Instance.logger.Log(-1, ScriptService.className, "leftover Tiles to use after buildings: " + stockArea.Count);
 			// Keeps only tiles whose objectId is 0, so occupied tiles are never offered as a spot.
 			stockArea = stockArea.Where(cord => GameData.Instance.mapView.GetTile(cord.x, cord.y).objectId == 0).ToList();
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "leftover Tiles to use after objects: " + stockArea.Count);
+			GameData.Instance.logger.Log(-1, ScriptService.className, "leftover Tiles to use after objects: " + stockArea.Count);
 
 
 
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "got owned tiles " + stockArea.Count());
+			GameData.Instance.logger.Log(-1, ScriptService.className, "got owned tiles " + stockArea.Count());
 
 			int ecoSector = GameData.Instance.playerFunctions.GetEcoSectorIndex((sbyte)pl.playerIndex);
 
@@ -193,7 +193,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				possibleSpots = BestBuildingSpot.GetAllBuildingsSpotsBy((sbyte)pl.playerIndex, BuildingType.WoodCutter, stockArea.ToHashSet(), ecoSector, BuildingVariant.Variant1).ToArray();
 				for (int i = 0; i < possibleSpots.Length; i++)
 				{
-					GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "checking spot: " + i);
+					GameData.Instance.logger.Log(-1, ScriptService.className, "checking spot: " + i);
 					int stonesAround = MapFunctions.GetNumberOfStonesAround(
 						new Coord { x = possibleSpots[i].GetBuildingSpot().x, y = possibleSpots[i].GetBuildingSpot().y }, 10, (sbyte)pl.playerIndex);
 					if (stonesAround > 0)

@@ -39,7 +39,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				// are split on ";" directly.
 				String[] split = parameterString.Split(';');
 
-				GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parse Action: ACTION_MOVEUNITSToPoint:" + split[2]);
+				GameData.Instance.logger.Log(-1, ScriptService.className, " parse Action: ACTION_MOVEUNITSToPoint:" + split[2]);
 
 				player = new PlayerNumber(split[0]);
 				amount = int.Parse(split[1]);
@@ -58,7 +58,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				}
 				catch (Exception)
 				{
-					GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, split[2] + " area does not exist. asume whole map");
+					GameData.Instance.logger.Log(-1, ScriptService.className, split[2] + " area does not exist. asume whole map");
 				}
 
 				String[] typeStrings = split[3].Split('|');
@@ -90,7 +90,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 			catch (Exception e)
 			{
-				GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,
+				GameData.Instance.logger.Log(-1, ScriptService.className,
 					" parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
 				return false;
 			}
@@ -100,7 +100,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
 		public override unsafe bool execute()
 		{
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,
+			GameData.Instance.logger.Log(-1, ScriptService.className,
 				"UNSAFE change Owner in Area: " + area?.name
 				+ " for player: " + player.playerIndex + " settler: " + settlerTypes.Length + " amount:" + amount + " state: " + settlerStates.Length);
 
@@ -119,7 +119,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 
 			List<int> settlerNumbers = GameData.Instance.settlerFunctions.GetUnitsInArea(player, settlerTypes, area, amount, states, areaNegated,hpOperator,hp);
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " selected unit count from Area:" + settlerNumbers.Count);
+			GameData.Instance.logger.Log(-1, ScriptService.className, " selected unit count from Area:" + settlerNumbers.Count);
 
 			if (settlerNumbers.Count == 0)
 			{

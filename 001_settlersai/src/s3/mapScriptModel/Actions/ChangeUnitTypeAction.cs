@@ -50,7 +50,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				// the target type.
 				String[] split = parameterString.Split(';');
 
-				GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parse Action: changeUnitType:" + parameterString);
+				GameData.Instance.logger.Log(-1, ScriptService.className, " parse Action: changeUnitType:" + parameterString);
 
 				player = new PlayerNumber(split[0]);
 				amount = int.Parse(split[1]);
@@ -69,7 +69,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				}
 				catch (Exception)
 				{
-					GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, split[2] + " area does not exist. asume whole map");
+					GameData.Instance.logger.Log(-1, ScriptService.className, split[2] + " area does not exist. asume whole map");
 				}
 
 				String[] typeStrings = split[3].Split('|');
@@ -105,7 +105,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 			catch (Exception e)
 			{
-				GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,
+				GameData.Instance.logger.Log(-1, ScriptService.className,
 					" parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
 				return false;
 			}
@@ -115,7 +115,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
 		public override unsafe bool execute()
 		{
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, 
+			GameData.Instance.logger.Log(-1, ScriptService.className, 
 				" change Owner in Area: " + area?.name 
 				+ " for player: " + player.playerIndex + " settler: " + settlerTypes.Length + " amount:" + amount + " state: " + settlerStates.Length);
 
@@ -134,7 +134,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 
 			List<int> settlerNumbers = GameData.Instance.settlerFunctions.GetUnitsInArea(player, settlerTypes, area, amount, states, areaNegated, hpOperator, hp);
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " selected unit count from Area:" + settlerNumbers.Count);
+			GameData.Instance.logger.Log(-1, ScriptService.className, " selected unit count from Area:" + settlerNumbers.Count);
 
 			if (settlerNumbers.Count == 0)
 			{

@@ -32,7 +32,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 			}
 			catch (Exception e)
 			{
-				GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+				GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
 				return false;
 			}
 
@@ -48,7 +48,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 				return false;
 			}
 			var buildingObj = GameData.Instance.buildingFunctions.GetBuildingNearCoord(pointBuilding.points[0]).First();
-			GameData.Instance.logger.Log((sbyte)-1, ScriptService.className,
+			GameData.Instance.logger.Log(-1, ScriptService.className,
 				"change Workcenter to " + pointWorkcenter.name + " building " + building + " " + buildingObj.type.ToString()
 				+ " at " + buildingObj.center.x + "/" + buildingObj.center.y + " to: " + pointWorkcenter.points[0].x + "/" + pointWorkcenter.points[0].y);
 

@@ -116,7 +116,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 if (indexes[i] >=0)
                 {
                     Building b = GameData.Instance.buildingFunctions.GetBuilding(indexes[i]);
-                    GameData.Instance.logger.Log((sbyte)(-1), ScriptService.className, "reset WorkArea building "+indexes[i]+ " "+b.type + " at " + b.center.x+"/"+b.center.y);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "reset WorkArea building "+indexes[i]+ " "+b.type + " at " + b.center.x+"/"+b.center.y);
                     GameData.Instance.gameApi.ResetWorkRadius(indexes[i]);
                 }
             }

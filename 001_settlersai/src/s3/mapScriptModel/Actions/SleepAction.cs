@@ -27,7 +27,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
         public override Boolean parse(String parameterString)
         {
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " about to parse sleep: " + parameterString);
+            GameData.Instance.logger.Log(-1, ScriptService.className, " about to parse sleep: " + parameterString);
             try
             {
                 this.parameterString = parameterString;
@@ -35,7 +35,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
 
@@ -45,15 +45,15 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         public override Boolean execute()
         {
 
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " about to exec sleep: " + parameterString);
+            GameData.Instance.logger.Log(-1, ScriptService.className, " about to exec sleep: " + parameterString);
             // Conditions are matched by name, so only the first condition with conditionName is
             // changed.
             for (int j = 0; j<ScriptService.mapExt.conditions.Length;j++)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "check condition: "+ ScriptService.mapExt.conditions[j].name);
+                GameData.Instance.logger.Log(-1, ScriptService.className, "check condition: "+ ScriptService.mapExt.conditions[j].name);
                 if (ScriptService.mapExt.conditions[j].name == conditionName)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "modify trigger for condition: " + ScriptService.mapExt.conditions[j].name);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "modify trigger for condition: " + ScriptService.mapExt.conditions[j].name);
                     Trigger t = new Trigger();
                     // The name carries the action index and current milliseconds, so two sleeps in
                     // one condition get different keys.
@@ -66,11 +66,11 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     t.comparingValue = ((GameData.Instance.playerFunctions.GetGameTimeSeconds() + sleepFor) + "");
                     if (ScriptService.variableMap.ContainsKey(t.name))
                     {
-                        GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "Contains key " + t.name + " already. overwritting! WARNING!");
+                        GameData.Instance.logger.Log(-1, ScriptService.className, "Contains key " + t.name + " already. overwritting! WARNING!");
                     }
                     ScriptService.variableMap[t.name] = t;
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " created Trigger: " + t.name + " with comparing value:" + t.comparingValue);
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "sleep until:" + (GameData.Instance.playerFunctions.GetGameTimeSeconds() + sleepFor) + " sleep! for " + parameterString + " seconds skip action: current pos:" + i + " new length:" + (ScriptService.mapExt.conditions[j].actions.Length - (i + 1)) + " on Condition: " + conditionName+" on trigger "+t.name);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, " created Trigger: " + t.name + " with comparing value:" + t.comparingValue);
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "sleep until:" + (GameData.Instance.playerFunctions.GetGameTimeSeconds() + sleepFor) + " sleep! for " + parameterString + " seconds skip action: current pos:" + i + " new length:" + (ScriptService.mapExt.conditions[j].actions.Length - (i + 1)) + " on Condition: " + conditionName+" on trigger "+t.name);
                     // From here on the condition waits on the new trigger instead of its old
                     // condition string.
                     ScriptService.mapExt.conditions[j].conditionString = t.name;
@@ -82,7 +82,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                     return true;
                 }
             }
-            GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "failed to sleep could not find condition: " + conditionName);
+            GameData.Instance.logger.Log(-1, ScriptService.className, "failed to sleep could not find condition: " + conditionName);
             // False when no condition has that name; nothing is changed.
             return false;
         }

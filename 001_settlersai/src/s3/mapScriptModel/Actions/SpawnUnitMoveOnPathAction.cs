@@ -30,7 +30,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             {
                 this.parameterString = parameterString;
                 String[] tempParameters = ScriptFunctions.getParameters(parameterString);
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " run Action: spawnUnitMoveOnPath :" + tempParameters[2]);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " run Action: spawnUnitMoveOnPath :" + tempParameters[2]);
                 player = new PlayerNumber(tempParameters[0]);
                 settlerType = (SettlerType)Enum.Parse(typeof(SettlerType), tempParameters[1]);
                 // A path name not in pathMap throws here, so parse returns false.
@@ -39,7 +39,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
             }
             catch (Exception e)
             {
-                GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
+                GameData.Instance.logger.Log(-1, ScriptService.className, " parsing failed in: " + isAction() + " with: " + parameterString + " error: " + e.StackTrace);
                 return false;
             }
 
@@ -65,7 +65,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 }
                 catch (Exception)
                 {
-                    GameData.Instance.logger.Log((sbyte)-1, ScriptService.className, "cant get amount for: " + amountOrVariable + " no integer and nothing stored in variables");
+                    GameData.Instance.logger.Log(-1, ScriptService.className, "cant get amount for: " + amountOrVariable + " no integer and nothing stored in variables");
                 }
             }
 
