@@ -74,7 +74,7 @@ namespace settlers_ai.functions
                     // The same-type list is fetched only when a minimum spacing is asked for.
                     // Otherwise null is passed on and no spacing penalty applies.
                     if (minDistanceToSameBuilding > 0) {
-            		   buildingsOfSameType = GetBuildingsBy((sbyte)playerIndex,buildingType.Value).ToArray();
+            		   buildingsOfSameType = GetBuildingsBy(playerIndex,buildingType.Value).ToArray();
                     }
                     HashSet<Coord> ownedTiles;
                     // In the first 30 seconds of game time the owned-tile list is replaced by
@@ -230,9 +230,9 @@ namespace settlers_ai.functions
                 }
                 Building[] buildingsOfSameType = null;
                     if (minDistanceToSameBuilding > 0) {
-            		   buildingsOfSameType = GetBuildingsBy((sbyte)playerIndex,buildingType.Value).ToArray();
+            		   buildingsOfSameType = GetBuildingsBy(playerIndex,buildingType.Value).ToArray();
                     }
-                    Building[] buildings = GetBuildingsBy((sbyte)playerIndex, BuildingType.Any).ToArray();
+                    Building[] buildings = GetBuildingsBy(playerIndex, BuildingType.Any).ToArray();
                     GameData.Instance.logger.Log(-1, ScriptService.className, "pre get Tiles: " + ownedTiles.Count + "with race " + GameData.Instance.factions[playerIndex].race);
                     Race faction = GameData.Instance.playerFunctions.GetPlayerFaction(playerIndex);
                     // Removes every tile covered by any of this player's buildings. Each pass

@@ -67,7 +67,7 @@ public class BuildingPlanner
     {
         // Footprint tiles of the chosen building for this race; every spot of any type that blocks
         // one of them is dropped.
-        HashSet<Coord> removeCoordinate = BuildingSize.GetCoords(new Coord((ushort)scoredBuildingSpot.GetBuildingSpot().x, (ushort)scoredBuildingSpot.GetBuildingSpot().y), scoredBuildingSpot.GetBuildingType(), faction.race);
+        HashSet<Coord> removeCoordinate = BuildingSize.GetCoords(new Coord(scoredBuildingSpot.GetBuildingSpot().x, scoredBuildingSpot.GetBuildingSpot().y), scoredBuildingSpot.GetBuildingType(), faction.race);
 
         HashSet<Coord> coordinatesSet = new HashSet<Coord>(removeCoordinate);
 

@@ -891,7 +891,7 @@ namespace settlers_ai.functions
 
             if (tower.HasValue)
             {
-                GameData.Instance.settlerFunctions.GetIndexListOfSoldiers((sbyte)tower.Value.owningPlayerIndex);
+                GameData.Instance.settlerFunctions.GetIndexListOfSoldiers(tower.Value.owningPlayerIndex);
 
                 int percentualAmountOfSoldiers = usableSoldiers.Length * amountPercent;
                 for (int i = 0; i < usableSoldiers.Length && i < percentualAmountOfSoldiers; i++)

@@ -790,7 +790,7 @@ namespace settlers_ai.services
             {
                 foreach (Polygon poly in this.createPoints(collectedBuilding))
                 {
-                    String polyToAppend = Newtonsoft.Json.JsonConvert.SerializeObject(poly).ToString();
+                    String polyToAppend = Newtonsoft.Json.JsonConvert.SerializeObject(poly);
                     streamWriter.WriteLine(polyToAppend + ",\n");
                 }
 

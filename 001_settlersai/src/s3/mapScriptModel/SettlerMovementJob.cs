@@ -29,7 +29,7 @@ namespace settlers_ai.s3.mapScriptModel {
 		/// </summary>
 		public unsafe bool reachedDestination() {
 			if (settlerIndex <= ScriptService.gameDataApi->maxSettlerIndex) {
-				Settler s = ScriptService.gameDataApi->settlers[(int)settlerIndex];
+				Settler s = ScriptService.gameDataApi->settlers[settlerIndex];
 
 				if (((s.currentCoord.x >= lastSendX - 5 &&
 				     s.currentCoord.y >= lastSendY - 5 &&
@@ -55,7 +55,7 @@ namespace settlers_ai.s3.mapScriptModel {
 				return true;
 			}
 			if (settlerIndex <= ScriptService.gameDataApi->maxSettlerIndex) {
-				Settler s = ScriptService.gameDataApi->settlers[(int)settlerIndex];
+				Settler s = ScriptService.gameDataApi->settlers[settlerIndex];
 				// Any of these differences means the slot now holds another unit, so true again
 				// means the job is no longer valid.
 				if (s.healthPoints == 0 || s.type != type || s.owningPlayerIndex != playerIndex||s.owningPlayerIndex == -1|| s.race != race) {

@@ -43,7 +43,7 @@ namespace settlers_ai.aiBehavior.s3.economy
             // A copy is used so that matched entries can be removed while faction.buildingsBuild
             // is left intact.
             var tempBuildingsBuild = new List<CustomBuilding>(faction.buildingsBuild);
-            var buildings = GameData.Instance.buildingFunctions.GetBuildingsBy((sbyte) faction.playerIndex);
+            var buildings = GameData.Instance.buildingFunctions.GetBuildingsBy(faction.playerIndex);
 
             foreach (var x in tempBuildingsBuild)
             {
