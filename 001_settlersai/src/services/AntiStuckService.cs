@@ -108,9 +108,9 @@ namespace settlers_ai.services
 
             // Only these three state values lead to a move order, and only for CPU-controlled
             // owners.
-            if (settler.currentState == 53 ||
-                settler.currentState == 55 ||
-                settler.currentState == 142)
+            if (settler.currentState == (int)SettlerState.SOLDIER_DEFAULT_MOVING_STATE ||
+                settler.currentState == (int)SettlerState.SOLDIER_IDLE_STATE ||
+                settler.currentState == (int)SettlerState.SOLDIER_ATTACKING_UNIT_IN_TOWER)
             {
                 if (GameData.Instance.playerFunctions.IsCpuPlayer(settler.owningPlayerIndex))
                 {

@@ -26,7 +26,7 @@ namespace settlers_ai.services
                     if (settler.owningPlayerIndex != -1 && settler.type == SettlerType.TowerDoor)
                     {
                         // Check if Tower Door is set correctly on Tile
-                        if (settler.currentState == 173 && settler.healthPoints > 0)
+                        if (settler.currentState == (int)SettlerState.TOWER_DOOR_STATE_NOT_ATTACKED && settler.healthPoints > 0)
                         {
                             unsafe
                             {

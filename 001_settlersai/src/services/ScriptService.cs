@@ -437,7 +437,7 @@ namespace settlers_ai.services
                             // A pioneer is given a new tile in two cases. The first is outside the
                             // area in state 55, 302 or 303. The second is inside the area in state
                             // 55 once it has counted past 30 checks.
-                            if ((!currentPosInside && ((sett.currentState) == 55 || (sett.currentState) == 302 || (sett.currentState) == 303))
+                            if ((!currentPosInside && ((sett.currentState) == 55 || (sett.currentState) == (int)SettlerState.PIONEER_DIGGING || (sett.currentState) == (int)SettlerState.PIONEER_FINISHED_CLAIMING))
                             || (currentPosInside && (sett.currentState) == 55 && checkIdleForMoreThan5Seconds(index)))
                             {
                                 Coord? crd;

@@ -154,11 +154,11 @@ namespace settlers_ai.s3.api
         {
             // The range is 115..126, wider than the comment's 120..126; getNumStones therefore
             // returns 1..12.
-            return objectId >= 115 && objectId <= 126;
+            return objectId >= (int)ObjectIds.StonesStart && objectId <= (int)ObjectIds.StonesEnd;
         }
         public bool hasTree()
         {
-            return objectId >= 68 && objectId <= 83;
+            return objectId >= (int)ObjectIds.TreesStart && objectId <= (int)ObjectIds.TreesEnd;
         }
         public ushort getNumStones()
         {

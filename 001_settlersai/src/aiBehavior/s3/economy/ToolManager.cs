@@ -24,11 +24,11 @@ namespace settlers_ai.aiBehavior.s3.economy
             ecoSectorIndex = GameData.Instance.playerFunctions.GetEcoSectorIndex(faction.playerIndex);
             ecoSector = GameData.Instance.playerFunctions.GetEcoSector(ecoSectorIndex);
             GameData.Instance.logger.Log(faction.playerIndex, className, "Player: " + faction.playerIndex + " ecoSectorIndex: " + ecoSectorIndex + "ecoSector owningPlayer:" + ecoSector.owningPlayer);
-            // Sets starting production shares in the faction's eco sector for item ids 19, 20 and
-            // 18. The ids are passed as raw numbers, not ItemType values.
-            GameData.Instance.gameApi.ChangeItemProductionPercentage(ecoSectorIndex, 19, 9);
-            GameData.Instance.gameApi.ChangeItemProductionPercentage(ecoSectorIndex, 20, 5);
-            GameData.Instance.gameApi.ChangeItemProductionPercentage(ecoSectorIndex, 18, 1);
+            // Sets starting production shares in the faction's eco sector for bows, spears and
+            // swords.
+            GameData.Instance.gameApi.ChangeItemProductionPercentage(ecoSectorIndex, (int)ItemType.Bows, 9);
+            GameData.Instance.gameApi.ChangeItemProductionPercentage(ecoSectorIndex, (int)ItemType.Spears, 5);
+            GameData.Instance.gameApi.ChangeItemProductionPercentage(ecoSectorIndex, (int)ItemType.Swords, 1);
         }
 
         private bool BuildTool(ItemType itemType)

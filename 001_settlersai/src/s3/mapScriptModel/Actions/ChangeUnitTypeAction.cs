@@ -33,7 +33,7 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 		/// </summary>
 		private static readonly List<ushort> statesAllowingConvert = new List<ushort>()
 		{
-			1, 2, (ushort)SettlerState.SOLDIER_IDLE_STATE, (ushort)SettlerState.SWORD_IN_TOWER_STATE, (ushort)SettlerState.SOLDIER_ATTACKING_UNIT_IN_TOWER, (ushort)SettlerState.TOWER_SOLDIER_DEFENDING_IN_DOOR
+			(ushort)SettlerState.SETTLER_STATE_IDLE, (ushort)SettlerState.SETTLER_STATE_MOVING, (ushort)SettlerState.SOLDIER_IDLE_STATE, (ushort)SettlerState.SWORD_IN_TOWER_STATE, (ushort)SettlerState.SOLDIER_ATTACKING_UNIT_IN_TOWER, (ushort)SettlerState.TOWER_SOLDIER_DEFENDING_IN_DOOR
 		};
 
 
