@@ -227,7 +227,7 @@ namespace settlers_installer.shared.download
             InstalledVersion = (string)Registry.GetValue(@"HKEY_CURRENT_USER\Software\Settlers United\S4\Game", PatchName + "VersionInstalled", null);
         }
 
-        private void OnDownloaderOnDownloadFileCompleted(object e,AsyncCompletedEventArgs args)
+        private void OnDownloaderOnDownloadFileCompleted(object sender,AsyncCompletedEventArgs args)
         {
             if (args.Cancelled)
             {
@@ -284,14 +284,13 @@ namespace settlers_installer.shared.download
             try
             {
                 File.Move(ZipPath, oldPath, true);
-                string v5 = ZipPath;
                 var deltaApplier = new DeltaApplier
                 {
                     SkipHashCheck = false
                 };
                 using (var basisStream = new FileStream(oldPath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 using (var deltaStream = new FileStream(PatchDeltaPath, FileMode.Open, FileAccess.Read, FileShare.Read))
-                using (var outputStream = new FileStream(v5, FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
+                using (var outputStream = new FileStream(ZipPath, FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
                 {
                     deltaApplier.Apply(basisStream, new BinaryDeltaReader(deltaStream, new ConsoleProgressReporter()), outputStream);
                 }
@@ -391,9 +390,9 @@ namespace settlers_installer.shared.download
                                     if (IsInsideFolder(Constants.S4HE_AppPath, dirPath) && Directory.Exists(dirPath))
                                     {
                                         string[] FileList = Directory.GetFiles(dirPath);
-                                        foreach (string File in FileList)
+                                        foreach (string filePath in FileList)
                                         {
-                                            System.IO.File.Delete(File);
+                                            File.Delete(filePath);
                                         }
                                     }
                                 }
