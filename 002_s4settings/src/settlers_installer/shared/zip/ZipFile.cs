@@ -164,11 +164,11 @@ namespace settlers_installer.shared.zip
                                     {
                                         if (Directory.Exists(Constants.S4HE_AppPath + line.Substring(0, line.Length - 1))) // Remove end symbol "\" in folder string
                                         {
-                                            foreach (string folder in Directory.GetFiles(Constants.S4HE_AppPath + line.Substring(0, line.Length - 1)))
+                                            foreach (string file in Directory.GetFiles(Constants.S4HE_AppPath + line.Substring(0, line.Length - 1)))
                                             {
-                                                if (!folder.Contains("S4HD") && !folder.Contains("S4UNITED"))
+                                                if (!file.Contains("S4HD") && !file.Contains("S4UNITED"))
                                                 {
-                                                    File.Delete(folder);
+                                                    File.Delete(file);
                                                 }
                                             }
                                         }
@@ -221,9 +221,9 @@ namespace settlers_installer.shared.zip
                                         if (Directory.Exists(Constants.S4HE_AppPath + line.Substring(0, line.Length - 1))) // Remove end symbol "\" in folder string
                                         {
                                             var dir = Directory.GetFiles(Constants.S4HE_AppPath + line.Substring(0, line.Length - 1));
-                                            foreach (var folder in dir)
+                                            foreach (var file in dir)
                                             {
-                                                File.Delete(folder);
+                                                File.Delete(file);
                                             }
                                         }
                                     }
