@@ -204,13 +204,13 @@ namespace s4settings
             // Fix Mine Alter
             if (File.Exists(WarningTypesSettings) && App.S4_MineAlert == 1)
             {
-                var miandAlert = new IniFile(WarningTypesSettings);
-                miandAlert.Write("GUI_WARN_MINE_EMPTY", "<WARNING_ECO_MISSING_RESOURCES>", "WARNINGMSG_CLASSIFICATION");
+                var mineAlert = new IniFile(WarningTypesSettings);
+                mineAlert.Write("GUI_WARN_MINE_EMPTY", "<WARNING_ECO_MISSING_RESOURCES>", "WARNINGMSG_CLASSIFICATION");
             }
             else
             {
-                var miandAlert = new IniFile(WarningTypesSettings);
-                miandAlert.Write("GUI_WARN_MINE_EMPTY", "", "WARNINGMSG_CLASSIFICATION");
+                var mineAlert = new IniFile(WarningTypesSettings);
+                mineAlert.Write("GUI_WARN_MINE_EMPTY", "", "WARNINGMSG_CLASSIFICATION");
             }
 
             if (File.Exists(GameSettings) && App.S4_ClassicControl == 1)

@@ -24,8 +24,7 @@ namespace settlers_installer.shared.exe
                 // Fixed offset inside S4_Main.exe; the byte here is compared with 0x22 and written
                 // as 0x22.
                 fs.Position = 0x01A6;
-                int c;
-                if ((c = fs.ReadByte()) == 0x22) return true;
+                if (fs.ReadByte() == 0x22) return true;
             }
             return false;
         }

@@ -25,10 +25,10 @@ namespace settlers_installer.shared.folder
             {
                 foreach (string file in Directory.GetFiles(Folder))
                 {
-                    DateTime UnusedFile = File.GetLastWriteTime(file);
-                    if (UnusedFilesThreshold >= UnusedFile)
+                    DateTime lastWriteTime = File.GetLastWriteTime(file);
+                    if (UnusedFilesThreshold >= lastWriteTime)
                     {
-                        string ArchivFolder = Folder + @"\Archiv-" + UnusedFile.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        string ArchivFolder = Folder + @"\Archiv-" + lastWriteTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         if (!Directory.Exists(ArchivFolder))
                         {
                             Directory.CreateDirectory(ArchivFolder);

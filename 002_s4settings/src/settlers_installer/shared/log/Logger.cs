@@ -22,7 +22,7 @@ namespace settlers_installer.shared.log
         /// <summary>
         /// Holds the ids already seen by LogDebugOnce, so each id is handled at most once per run.
         /// </summary>
-        static readonly List<int> msgs = new List<int>();
+        static readonly List<int> seenIds = new List<int>();
 
         static Exception? lastException = null;
 
@@ -84,10 +84,10 @@ namespace settlers_installer.shared.log
         [Conditional("DEBUG")]
         public static void LogDebugOnce(string msg, int id)
         {
-            if (msgs.Contains(id))
+            if (seenIds.Contains(id))
                 return;
 
-            msgs.Add(id);
+            seenIds.Add(id);
         }
     }
 
