@@ -6,7 +6,7 @@ using settlers_installer.shared.log;
 namespace settlers_installer.shared.hash
 {
     /// <summary>
-    /// Accumulates mismatches across several CheckMD5Hash calls. Filename lists the failing names
+    /// Accumulates mismatches across several CheckSha256Hash calls. Filename lists the failing names
     /// separated by spaces, and Error stays true once set.
     /// </summary>
     internal class Hash
@@ -20,20 +20,20 @@ namespace settlers_installer.shared.hash
         internal bool Error;
 
         /// <summary>
-        /// Despite the names, this compares SHA-256. The file passes if it matches either expected
+        /// This compares SHA-256. The file passes if it matches either expected
         /// hash, ignoring case. Read errors, such as a missing file, count as a mismatch and set
         /// Error.
         /// </summary>
-        internal void CheckMD5Hash(string Path, string File, string MD256, string MD256Alt = "")
+        internal void CheckSha256Hash(string Path, string File, string expectedHash, string expectedHashAlt = "")
         {
             //SHA256
             try
             {
-                if ((GetMD5Hash(Path + File) != MD256.ToUpper()) && (GetMD5Hash(Path + File) != MD256Alt.ToUpper()))
+                if ((GetSha256Hash(Path + File) != expectedHash.ToUpper()) && (GetSha256Hash(Path + File) != expectedHashAlt.ToUpper()))
                 {
                     Filename = Filename + " " + File;
                     Error = true;
-                    Logger.LogError(File + " : " + GetMD5Hash(Path + File));
+                    Logger.LogError(File + " : " + GetSha256Hash(Path + File));
                 }
             }
             catch (Exception ex)
@@ -48,7 +48,7 @@ namespace settlers_installer.shared.hash
         /// Returns uppercase hex without dashes, which is why the expected values are upper-cased
         /// before comparing.
         /// </summary>
-        private static string GetMD5Hash(String filename)
+        private static string GetSha256Hash(String filename)
         {
             using (var fs = File.OpenRead(filename))
             {
