@@ -43,33 +43,12 @@ namespace settlers_ai.s3.mapScriptModel.Actions
                 // For any player, indices run from 0 to playerCountInGame minus 1.
                 for (int playerIndex = 0; playerIndex < ScriptService.playerCountInGame; playerIndex++)
                 {
-                    // Any tries swords, bows and spears in that order. The points are read again
-                    // before each try, so an earlier upgrade can use up the points for a later
-                    // one.
-                    if (soldierType == s3.api.SoldierType.Any)
-                    {
-                        TryUpgrade(s3.api.SoldierType.Swords, playerIndex);
-                        TryUpgrade(s3.api.SoldierType.Bows, playerIndex);
-                        TryUpgrade(s3.api.SoldierType.Spears, playerIndex);
-                    }
-                    else
-                    {
-                        TryUpgrade(soldierType, playerIndex);
-                    }
+                    TryUpgrade(soldierType, playerIndex);
                 }
             }
             else
             {
-                if (soldierType == s3.api.SoldierType.Any)
-                {
-                    TryUpgrade(s3.api.SoldierType.Swords, player.playerIndex);
-                    TryUpgrade(s3.api.SoldierType.Bows, player.playerIndex);
-                    TryUpgrade(s3.api.SoldierType.Spears, player.playerIndex);
-                }
-                else
-                {
-                    TryUpgrade(soldierType, player.playerIndex);
-                }
+                TryUpgrade(soldierType, player.playerIndex);
             }
 
             return true;
@@ -82,6 +61,15 @@ namespace settlers_ai.s3.mapScriptModel.Actions
         /// </summary>
         private void TryUpgrade(s3.api.SoldierType type, int playerIndex)
         {
+            // Any tries swords, bows and spears in that order. The points are read again before
+            // each try, so an earlier upgrade can use up the points for a later one.
+            if (type == s3.api.SoldierType.Any)
+            {
+                TryUpgrade(s3.api.SoldierType.Swords, playerIndex);
+                TryUpgrade(s3.api.SoldierType.Bows, playerIndex);
+                TryUpgrade(s3.api.SoldierType.Spears, playerIndex);
+                return;
+            }
             // The player is looked up again in every check, so each comparison sees the current
             // counts.
             if (GameData.Instance.playerFunctions.GetPlayer(playerIndex).availableSoldierUpgradePoints <
