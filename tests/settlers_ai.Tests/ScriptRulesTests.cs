@@ -108,6 +108,17 @@ public unsafe class ScriptRulesTests : IClassFixture<ScriptRulesTests.DemoGame>,
         Assert.Equal(expected, variableMapFromGameNumber["srtR"]);
     }
 
+    [Fact]
+    public void SetRandomNumberDrawsFromMinUpToMax()
+    {
+        var roll = Act("setRandomNumber", "srtRoll;10;12");
+        for (int i = 0; i < 20; i++)
+        {
+            roll.execute();
+            Assert.InRange(variableMapFromGameNumber["srtRoll"], 10, 11);
+        }
+    }
+
     static bool InHome(Coord c) => c.x > 20 && c.x < 60 && c.y > 20 && c.y < 60;
 
     [Fact]

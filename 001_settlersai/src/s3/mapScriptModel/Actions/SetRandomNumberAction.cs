@@ -51,9 +51,9 @@ namespace settlers_ai.s3.mapScriptModel.Actions
 
         public override bool execute()
         {
-            // The offset is applied after drawing, so the upper bound passed in is max itself, not
-            // max-min. For example, min 10 and max 5 give results starting at 10.
-            int i = GameData.Instance.gameApi.NextRandomInt(max);
+            // The draw covers max-min values before the offset, so the result lies from min up to
+            // max, not including max. For example, min 10 and max 12 give 10 or 11.
+            int i = GameData.Instance.gameApi.NextRandomInt(max - min);
             i += min;
             GameData.Instance.logger.Log(-1, ScriptService.className, " execute Random Action with min: " + min + " max:" + max + " for:" + variableName + "result: "+i);
             ScriptService.variableMapFromGameNumber[variableName] = i;
