@@ -104,6 +104,21 @@ namespace settlers_ai.Tests
         }
 
         [Fact]
+        public void PioneersCaptureAnAreaAndTheScriptHearsWhenItIsDone()
+        {
+            // Player 1 of the demo map already owns the area and has no headquarters.
+            const string own = "{\"id\": 1, \"name\": \"Own\", \"type\": \"AREA\", \"points\": [{\"id\": 1, \"name\": \"o1\", \"x\": 32, \"y\": 32}, {\"id\": 2, \"name\": \"o2\", \"x\": 36, \"y\": 32}, {\"id\": 3, \"name\": \"o3\", \"x\": 36, \"y\": 36}, {\"id\": 4, \"name\": \"o4\", \"x\": 32, \"y\": 36}]}";
+            const string captured = ",{\"id\": 2, \"name\": \"capturedDone\", \"conditionVariable\": \"captured\", \"parameters\": \"\", \"operatorSign\": \"==\", \"comparingValue\": \"True\"}";
+            const string conditions =
+                "{\"id\": 1, \"name\": \"Capture\", \"conditionString\": \"p1IsAI\", \"actions\": [{\"id\": 1, \"actionName\": \"captureAreaWithPios\", \"parameters\": \"1;Own;2;captured;Closest\"}, {\"id\": 2, \"actionName\": \"removeCondition\", \"parameters\": \"\"}]}," +
+                "{\"id\": 2, \"name\": \"Done\", \"conditionString\": \"capturedDone\", \"actions\": [{\"id\": 1, \"actionName\": \"chatText\", \"parameters\": \"1;Any;area captured\"}, {\"id\": 2, \"actionName\": \"removeCondition\", \"parameters\": \"\"}]}";
+            ScriptService.variableMapFromGameString.Remove("captured");
+            using var game = new Game(Game.Script(own, P1IsAi + captured, conditions));
+            game.Run(6);
+            Assert.Equal("area captured", game.Host.ChatLines.Single().text);
+        }
+
+        [Fact]
         public void AScriptThatFailsValidationIsReportedAndNotRun()
         {
             using var game = new Game(Game.Script(DemoPolygons, DemoTriggers, DemoConditions, version: 7));

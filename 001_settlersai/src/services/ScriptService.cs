@@ -407,19 +407,22 @@ namespace settlers_ai.services
                     {
                         //remove pio Job
                         spj_to_remove.Add(job);
-                        // First() needs the player to have a completed headquarters. Without one
-                        // it throws, and the tick's later work is lost to the caller.
-                        Building headquarter = GameData.Instance.buildingFunctions.GetBuildingsCompletedBy((sbyte)job.player.playerIndex, BuildingType.Fortress).First<Building>();
-                        GameData.Instance.logger.Log(-1, ScriptService.className, "job is done. move pios to:  " + headquarter.center);
-                        // The whole pioneer list is sent back, not just those this job used.
-                        // Pioneers from other jobs of the same player are sent to the headquarters
-                        // too.
-                        int index, count = indexList.Count;
-                        unchecked
+                        // Without a completed headquarters the pioneers stay where they are.
+                        List<Building> headquarters = GameData.Instance.buildingFunctions.GetBuildingsCompletedBy((sbyte)job.player.playerIndex, BuildingType.Fortress).ToList();
+                        if (headquarters.Any())
                         {
-                            //move pio to hq
-                            for (index = 0; index < count; ++index)
-                                GameData.Instance.gameApi.MoveSettler(indexList.ElementAt<int>(index), headquarter.center.x, headquarter.center.y, MoveMode.DEFAULT, false);
+                            Building headquarter = headquarters.First();
+                            GameData.Instance.logger.Log(-1, ScriptService.className, "job is done. move pios to:  " + headquarter.center);
+                            // The whole pioneer list is sent back, not just those this job used.
+                            // Pioneers from other jobs of the same player are sent to the headquarters
+                            // too.
+                            int index, count = indexList.Count;
+                            unchecked
+                            {
+                                //move pio to hq
+                                for (index = 0; index < count; ++index)
+                                    GameData.Instance.gameApi.MoveSettler(indexList.ElementAt<int>(index), headquarter.center.x, headquarter.center.y, MoveMode.DEFAULT, false);
+                            }
                         }
 
                         ScriptService.variableMapFromGameString[job.variable] = "True";
