@@ -148,6 +148,27 @@ namespace settlers_ai.Tests
             Assert.False(map[45, 45].IsBorder);
         }
 
+        [Fact]
+        public void ARunAgainAfterATowerChangedHandsStartsFromTheTowersAndTerrainIsCountedOnTheMapOnly()
+        {
+            var calc = new ExpansionCalculator();
+            calc.CalculateExpansionWithSpeed();
+            Assert.Equal(1, calc.map[90, 90].PlayerId);
+            int tower = Slots(b => b.center.x == 96 && b.center.y == 96).Single();
+            Host.Data->buildings[tower].owningPlayerIndex = 0;
+            try
+            {
+                calc.CalculateExpansion();
+                Assert.Equal(0, calc.map[90, 90].PlayerId);
+            }
+            finally { Host.Data->buildings[tower].owningPlayerIndex = 1; }
+            calc.CalculateExpansionWithSpeed();
+            Assert.Equal(1, calc.map[90, 90].PlayerId);
+
+            int size = (int)Host.Data->mapSize;
+            Assert.Equal(size * size, calc.CountTerrainTypes().Values.Sum());
+        }
+
         [Theory]
         [InlineData(0x30)]  // impassable
         [InlineData(0x14)]  // slow

@@ -116,6 +116,8 @@ public class ExpansionCalculator
         // Each entry carries the owning player so that ownership spreads from the tower it was
         // reached from.
         var list = new Queue<(Coord, int)> { };
+        // Ownership from an earlier run is cleared, so a second run starts from the towers again.
+        foreach (var tile in map) tile.PlayerId = -1;
         
         // Calculate expandsion
         
@@ -200,6 +202,9 @@ public class ExpansionCalculator
             }
         }
         
+        // Ownership and spots from an earlier run are cleared, so a second run starts afresh.
+        foreach (var tile in map) { tile.PlayerId = -1; tile.BuildingCanBePlaced = false; }
+
         // Initialize queue    
         foreach(var tower in GameData.Instance.buildingFunctions.GetAllTowers())
         {
@@ -237,8 +242,8 @@ public class ExpansionCalculator
                     {
                         walkingCosts[newCoord.x, newCoord.y] = costs;
                         queue.Enqueue(newCoord, costs);
-                        // BuildingCanBePlaced is set only here and only to true, so calling this a
-                        // second time on the same instance never clears it.
+                        // BuildingCanBePlaced is set only here and only to true; each run clears it
+                        // first.
                         map[newCoord.x, newCoord.y].PlayerId = map[p.x, p.y].PlayerId;
                         //Store if we can place a building
                         if (tile.objectId == 0)
@@ -259,13 +264,12 @@ public class ExpansionCalculator
     /// </summary>
     public Dictionary<byte, int> CountTerrainTypes()
     {
-        // Reads terrain from the live map view for all 768x768 positions, including those beyond
-        // mapSize.
+        // Reads terrain from the live map view for the positions inside mapSize only.
         var terrainCounts = new Dictionary<byte, int>();
         
-        for (int i = 0; i < map.GetLength(0); i++)
+        for (int i = 0; i < GameData.Instance.mapView.mapSize; i++)
         {
-            for (int j = 0; j < map.GetLength(1); j++)
+            for (int j = 0; j < GameData.Instance.mapView.mapSize; j++)
             {
                 var tile = GameData.Instance.mapView.GetTile((ushort)i, (ushort)j);
                 byte terrain = tile.terrain;
