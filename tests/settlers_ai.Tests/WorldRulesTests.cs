@@ -169,6 +169,18 @@ namespace settlers_ai.Tests
             Assert.Equal(size * size, calc.CountTerrainTypes().Values.Sum());
         }
 
+        [Fact]
+        public void EachRaceTakesItsOwnTempleForAnotherRacesTemple()
+        {
+            var small = new Dictionary<Race, BuildingType> { [Race.Roman] = BuildingType.SmallTempleRomans, [Race.Egypt] = BuildingType.Sphinx, [Race.Asia] = BuildingType.SmallTempleAsia, [Race.Amazon] = BuildingType.SmallTempleAmazon };
+            var big = new Dictionary<Race, BuildingType> { [Race.Roman] = BuildingType.BigTempleRomans, [Race.Egypt] = BuildingType.Pyramid, [Race.Asia] = BuildingType.BigTempleAsian, [Race.Amazon] = BuildingType.BigTempleAmazon };
+            foreach (var race in small.Keys)
+            {
+                Assert.All(small.Values, t => Assert.Equal(small[race], BuildingFunctions.ReplaceFactionExclusiveBuildings(race, t)));
+                Assert.All(big.Values, t => Assert.Equal(big[race], BuildingFunctions.ReplaceFactionExclusiveBuildings(race, t)));
+            }
+        }
+
         [Theory]
         [InlineData(0x30)]  // impassable
         [InlineData(0x14)]  // slow

@@ -145,11 +145,11 @@ namespace settlers_ai.functions
                 {
                     return null;
                 }
-                if (buildingTypetoExchange == BuildingType.Pyramid || buildingTypetoExchange == BuildingType.BigTempleAmazon || buildingTypetoExchange == BuildingType.BigTemple3)
+                if (buildingTypetoExchange == BuildingType.Pyramid || buildingTypetoExchange == BuildingType.BigTempleAmazon || buildingTypetoExchange == BuildingType.BigTemple2)
                 {
                     return BuildingType.BigTempleAsian;
                 }
-                if (buildingTypetoExchange == BuildingType.Sphinx || buildingTypetoExchange == BuildingType.SmallTempleAsia || buildingTypetoExchange == BuildingType.SmallTempleAmazon)
+                if (buildingTypetoExchange == BuildingType.Sphinx || buildingTypetoExchange == BuildingType.SmallTempleRomans || buildingTypetoExchange == BuildingType.SmallTempleAmazon)
                 {
                     return BuildingType.SmallTempleAsia;
                 }
