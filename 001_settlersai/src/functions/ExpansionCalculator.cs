@@ -199,12 +199,12 @@ public class ExpansionCalculator
             for (int j = 0; j < walkingCosts.GetLength(1); j++)
             {
                 walkingCosts[i, j] = Int32.MaxValue;
+                // Ownership and spots from an earlier run are cleared, so a second run starts afresh.
+                map[i, j].PlayerId = -1;
+                map[i, j].BuildingCanBePlaced = false;
             }
         }
         
-        // Ownership and spots from an earlier run are cleared, so a second run starts afresh.
-        foreach (var tile in map) { tile.PlayerId = -1; tile.BuildingCanBePlaced = false; }
-
         // Initialize queue    
         foreach(var tower in GameData.Instance.buildingFunctions.GetAllTowers())
         {
